@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AltitudeJumpObstacle : Obstacle {
+
+	[HideInInspector]
+	public Vector3 jumpForce;
+}

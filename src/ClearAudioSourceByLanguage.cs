@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClearAudioSourceByLanguage : MonoBehaviour {
+
+	void OnEnable () 
+	{
+		if (LocalizationManager.getInstance().getLanguageLoaded() == "Japanese") {
+			GetComponent<USPlayAudioEvent>().audioClip = null;
+		}
+	}
+}

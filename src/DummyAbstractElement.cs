@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DummyAbstractElement : AbstractTrackElement
+{
+    public override void Initialize()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LevelUpInformer : MonoBehaviour {
+		
+		public void CloseInformer()
+		{
+			BoxReward.instance.popUpInfo.Open(true);
+			gameObject.SetActive(false);
+		}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class NoBannerMoveHelper : MonoBehaviour {
+
+    public float quantity;
+
+}

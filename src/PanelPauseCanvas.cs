@@ -1,0 +1,140 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GameAnalyticsSDK;
+using UnityEngine.Events;
+
+
+public class PanelPauseCanvas : MonoBehaviour
+{
+
+    public static PanelPauseCanvas instance = null;
+
+    public Text          timerText;
+    public Text          moneyInfo;
+    public Text          metersInfo;
+    public Text          bestMeters;
+    public Image         background;
+    public Image         buttonPause;
+    public Text          canvasNumber;
+ 
+    private bool          _countDownActivated;
+    private float         _currentTime;
+    private bool          _resumeGame = true;
+    private float         _timeToStart = 3f;
+    private float         _divisor = Mathf.Pow(10, 6);
+
+    private void OnEnable()
+    {
+        Blackboard.Instance.saveData.onBatteryBankChangedEvent += HandlerOnBatteryBankChangedEvent;
+    }
+
+    private void OnDisable()
+    {
+        Blackboard.Instance.saveData.onBatteryBankChangedEvent -= HandlerOnBatteryBankChangedEvent;
+    }
+
+    private void Start()
+    {
+        instance = this;              
+        _currentTime = _timeToStart;
+    }
+
+   
+
+    private void Update()
+    {
+
+    }
+
+    public void Open()
+    {  
+        moneyInfo.text = GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Total).ToString();
+
+        float digitDistance = Mathf.Floor(GameMode.Instance.GetDistance());
+        float bestRecord = Mathf.Round(Blackboard.Instance.saveData.bestRecord);
+        string digitDistanceText = digitDistance.ToString();
+        string bestRecordText = bestRecord.ToString();
+        metersInfo.text = digitDistanceText;
+
+        bestMeters.text = bestRecord > digitDistance ? bestRecordText : digitDistanceText;
+
+        gameObject.SetActive(true);
+        _resumeGame = false;
+        timerText.text = "PAUSED";
+        Time.timeScale = 0;
+        GameHud.Instance.DisableAllPasiveArrows();
+
+        canvasNumber.color = new Color(0, 0, 0, 0);
+        ChangePauseUI();
+        GGpause();
+    }
+
+    public void androidGGinit()
+    {
+        GameAnalytics.GGIsReward = false;
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        jo.Call("GGinit");
+    }
+
+    void GGpause()
+    {
+        bool showPasue = GameAnalytics.GGInt == "1" || GameAnalytics.GGInt == "2" || GameAnalytics.GGInt == "3";
+        if (showPasue)
+        {
+                androidGGinit();
+        }
+    }
+
+    void ChangePauseUI()
+    {
+        Transform[] allChildren = transform.GetComponentsInChildren<Transform>();
+        int num = 0;
+        while (num < allChildren.Length)
+        {
+            Debug.Log("下载界面"+allChildren[num].name+num);
+            bool find_componeng_text = allChildren[num].GetComponent<Text>() != null;
+            if (find_componeng_text)
+            {
+                Debug.Log("文本" + allChildren[num].GetComponent<Text>().text);
+                bool coinsearn = allChildren[num].GetComponent<Text>().text == "Actual coins earned";
+                if (coinsearn)
+                {
+                    allChildren[num].GetComponent<Text>().text = "已搜集的金币";
+                }
+                bool distancerun = allChildren[num].GetComponent<Text>().text == "Distance Run";
+                if (distancerun)
+                {
+                    allChildren[num].GetComponent<Text>().text = "里程数";
+                }
+                bool bestdistance = allChildren[num].GetComponent<Text>().text == "Best Distance";
+                if (bestdistance)
+                {
+                    allChildren[num].GetComponent<Text>().text = "最高纪录";
+                }
+                bool resumeback = allChildren[num].GetComponent<Text>().text == "RESUME";
+                if (resumeback)
+                {
+                    allChildren[num].GetComponent<Text>().text = "继续";
+                }
+                bool pausePlay = allChildren[num].GetComponent<Text>().text == "PAUSE";
+                if (pausePlay)
+                {
+                    allChildren[num].GetComponent<Text>().text = "暂停";
+                } 
+            }
+            num++;
+        }
+    }
+
+    public void Close()
+    {
+        _resumeGame = true;
+        gameObject.SetActive(false);
+    }
+
+    private void HandlerOnBatteryBankChangedEvent(int _currentBatteryBank, int _quantity)
+    {
+        moneyInfo.text = _currentBatteryBank.ToString();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlatformsCollection : ScriptableObject
+{
+    public MarketingScreenshots.PublishingPlatform[] platforms;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ScriptableTest : ScriptableObject
+{
+    public string prueba;
+    public int pepe;
+}
