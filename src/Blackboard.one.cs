@@ -529,7 +529,7 @@ public class Blackboard : MonoBehaviour
         int currentDayYear = DateTime.UtcNow.DayOfYear;
 
         if (currentDayYear != saveData.lastYearDayNumber)
-            saveData.lastYearDayNumber = currentWeekDay;
+            saveData.lastYearDayNumber = currentDayYear;
 
         saveData.currentDayTotalScore += _score;
 

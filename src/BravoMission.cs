@@ -307,7 +307,7 @@ public class BravoMission : ScriptableObject
     /// An empty list or null entries count as satisfied; the first dependency not complete at
     /// _level ends the loop with false.
     /// </summary>
-    public bool AreDependenciesCompleted(int _level)
+    public bool AreDependenciesCompleted(int _level = 0)
     {
         bool _areMissionDependenciesCompleted = true;
 

@@ -255,7 +255,7 @@ public class SkinsManager : MonoBehaviour {
 	void Start ()
 	{
 		//First time check if the fastest mode is on
-		if (QualitySettingsConfigurator.Instance.currentQualitySetting == SystemInfo.SystemQualitySetting.Low){
+		if (QualitySettingsConfigurator.Instance.currentQualitySetting == QualitySettingsConfigurator.Quality.Low){
 			menuShader = lowQualityShader;
 		}	
 	}

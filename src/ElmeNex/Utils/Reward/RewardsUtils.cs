@@ -6,7 +6,12 @@ public enum RewardType
     SPECIAL_SKIN,
     MATERIAL,
     MONEY,
-    NONE
+    NONE,
+    ARMOR,
+    // The coins share of RamdomRewardBox, as the card and gift screens name it.
+    COIN = MONEY,
+    POWERUP = MONEY,
+    COINS_TYPE_C = MONEY
 }
 
 namespace ElmeNex.Utils.Reward

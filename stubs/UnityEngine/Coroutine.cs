@@ -1,0 +1,96 @@
+// Stand-in for Unity's coroutine handle and yield instructions, which the headless Player's
+// scheduler waits on.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Child, Other, Custom, Async }
+
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator routine;
+        internal string methodName;
+        internal bool done;
+        internal Wait wait;
+        internal float until;
+        internal int frame;
+        internal object current;
+        internal Coroutine parent;
+        internal Coroutine child;
+        internal Coroutine other;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            this.owner = owner;
+            this.routine = routine;
+        }
+
+        internal bool Holds(IEnumerator r) { return ReferenceEquals(routine, r) || (child != null && child.Holds(r)); }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext() { return keepWaiting; }
+
+        public void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal Func<bool> doneWhen = () => true;
+
+        public bool isDone { get { return doneWhen(); } }
+
+        public float progress { get { return isDone ? 1f : 0.9f; } }
+
+        public bool allowSceneActivation { get; set; } = true;
+
+        public int priority { get; set; }
+    }
+}

@@ -1,0 +1,226 @@
+// Stand-in for Unity's Transform: the hierarchy and local and world position, rotation and scale,
+// plain math with no engine behind it.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.Headless;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentValue;
+        Vector3 localPos = Vector3.zero;
+        Quaternion localRot = Quaternion.identity;
+        Vector3 localScl = Vector3.one;
+
+        public bool hasChanged { get; set; }
+
+        public Transform parent
+        {
+            get { return parentValue; }
+            set { SetParent(value, true); }
+        }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            bool wasActive = gameObject.activeInHierarchy;
+            SetParentQuiet(p, worldPositionStays);
+            bool isActive = gameObject.activeInHierarchy;
+            if (wasActive && !isActive) Lifecycle.Deactivate(gameObject);
+            else if (!wasActive && isActive) Lifecycle.Activate(gameObject);
+        }
+
+        internal void SetParentQuiet(Transform p, bool worldPositionStays)
+        {
+            Vector3 pos = position;
+            Quaternion rot = rotation;
+            Vector3 scale = lossyScale;
+            if (parentValue != null) parentValue.children.Remove(this);
+            parentValue = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+        }
+
+        static float Div(float a, float b) { return b == 0f ? a : a / b; }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.parentValue != null) t = t.parentValue;
+                return t;
+            }
+        }
+
+        public int childCount { get { return children.Count; } }
+
+        public int GetChildCount() { return children.Count; }
+
+        public Transform GetChild(int index) { return children[index]; }
+
+        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (parentValue == null) return;
+            parentValue.children.Remove(this);
+            parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
+        }
+
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform c in t.children)
+                    if (c.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string n) { return Find(n); }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t != null; t = t.parentValue)
+                if (t == p) return true;
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
+        }
+
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+
+        public Vector3 localPosition { get { return localPos; } set { localPos = value; hasChanged = true; } }
+
+        public Quaternion localRotation { get { return localRot; } set { localRot = value; hasChanged = true; } }
+
+        public Vector3 localScale { get { return localScl; } set { localScl = value; hasChanged = true; } }
+
+        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return parentValue == null ? localPos : parentValue.TransformPoint(localPos); }
+            set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentValue == null ? localRot : parentValue.rotation * localRot; }
+            set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+
+        public Vector3 lossyScale
+        {
+            get { return parentValue == null ? localScl : Vector3.Scale(parentValue.lossyScale, localScl); }
+        }
+
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+
+        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+
+        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+
+        public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
+
+        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 s = lossyScale;
+            Vector3 v = Quaternion.Inverse(rotation) * (p - position);
+            return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
+        }
+
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
+
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        }
+
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+
+        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
+        }
+
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = localRot * q;
+            else rotation = q * rotation;
+        }
+
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+
+        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
+
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = localRot * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 dir = worldPosition - position;
+            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
+        }
+    }
+}
