@@ -61,6 +61,9 @@ namespace UnityEngine.Headless
             Random.InitState(seed);
             Time.Reset();
             Input.Clear();
+            RenderSettings.Reset();
+            AudioListener.Reset();
+            AssetBundle.Reset();
         }
 
         public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
