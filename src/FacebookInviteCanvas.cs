@@ -34,7 +34,7 @@ public class FacebookInviteCanvas : MonoBehaviour
             return;
         }
 
-        Utils.logObject(result);
+        Prime31.Utils.logObject(result);
 
         var dict = result as Hashtable;
         var data = dict["data"] as ArrayList;

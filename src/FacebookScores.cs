@@ -182,7 +182,7 @@ public class FacebookScores : MonoBehaviour
 
                         if (p.position == 1 || p.position == 0)
                         {
-                            BravoMissionManager.Instance.IncreaseValue("FACEBOOK_FIRST_POSITION");
+                            BravoMissionManager.Instance.IncreaseValue("FACEBOOK_FIRST_POSITION", 1f);
                         }
                     }
 

@@ -122,7 +122,7 @@ public class FacebookScoresCanvas : MonoBehaviour
 	void completionHandler(string error, object result)
 	{
 		if(error != null) { Debug.LogError(error); return; }		
-		Utils.logObject(result);
+		Prime31.Utils.logObject(result);
 	}
 
     // I need to recreate the dictionary each time a new list is received from Facebook  
@@ -148,7 +148,7 @@ public class FacebookScoresCanvas : MonoBehaviour
                                                 // leaves the old board in place.
                                                 Clear();
 
-                                                Utils.logObject(obj);
+                                                Prime31.Utils.logObject(obj);
 					 Dictionary<string, object> dict = obj as Dictionary<string, object>;
                      
                 		foreach(KeyValuePair<string, object> kvp in dict)

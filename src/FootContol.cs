@@ -44,7 +44,7 @@ public class FootContol : MonoBehaviour
 	
     private void OnEnable()
     {
-		if ((int)QualitySettingsConfigurator.Instance.currentQualitySetting < (int)QualitySettingsConfigurator.QUALITY_SETTING.NORMAL)
+		if ((int)QualitySettingsConfigurator.Instance.currentQualitySetting < (int)QualitySettingsConfigurator.Quality.Medium)
 		{
 			enabled = false;
 		}

@@ -218,7 +218,7 @@ public class GameDirector : MonoBehaviour {
 
 		if (firstTime == false) {
 			firstTime = true;
-			ModulesManager.Instance.EnableModule(_currentModule, preset: null, activateCollider: true);
+			ModulesManager.Instance.EnableModule(_currentModule, null, true, null);
 		}
 
 		Module nextModule = null;
@@ -329,10 +329,10 @@ public class GameDirector : MonoBehaviour {
 			// returns null, a normal module is drawn instead, and whether the player is Flying is
 			// passed as forceFlyingMode to both draws.
 			if (!FlyMode && zoneCollection.rareModules.Length > 0 && UnityEngine.Random.Range(0.0f, 1.0f) > probabilityCapToSpawnRareModule) {
-				nextModule = modulesManager.GetModule(zoneCollection.rareModules, _currentModule, forceFlyingMode : playerScript.currentState == RunbotPlayer.CHARACTER_STATES.Flying);
+				nextModule = modulesManager.GetModule(zoneCollection.rareModules, _currentModule, flyMode : playerScript.currentState == RunbotPlayer.CHARACTER_STATES.Flying);
 			}
 			if (nextModule == null) {
-				nextModule = modulesManager.GetModule(zoneCollection.normalModules, _currentModule, forceFlyingMode : playerScript.currentState == RunbotPlayer.CHARACTER_STATES.Flying);
+				nextModule = modulesManager.GetModule(zoneCollection.normalModules, _currentModule, flyMode : playerScript.currentState == RunbotPlayer.CHARACTER_STATES.Flying);
 			}
 		}
 
@@ -360,7 +360,7 @@ public class GameDirector : MonoBehaviour {
 		// still returned and lastModule becomes null.
 		Module nextModulePooled = modulesManager.GetInstantiatedModuleFromPool(nextModule);
 		if (nextModulePooled != null) {
-			modulesManager.EnableModule(nextModulePooled, _currentModule, activateCollider: !FlyMode);
+			modulesManager.EnableModule(nextModulePooled, _currentModule, !FlyMode);
 		}
 		else {
 			Debug.LogError("[ERROR] No next module found, currentModule: " + _currentModule + " in zone: " + currentZone);
@@ -489,7 +489,7 @@ public class GameDirector : MonoBehaviour {
 		Module[] modulesToReturn = new Module[1];
 		ModulesManager.TutorialEntry tutorialModuleEntry = ModulesManager.Instance.tutorialModules[tutorialIndex];
 		modulesToReturn[0] = modulesManager.GetInstantiatedModuleFromPool(tutorialModuleEntry.module);
-		modulesManager.EnableModule(modulesToReturn[0], _currentModule, preset: tutorialModuleEntry.preset, activateCollider: !FlyMode);
+		modulesManager.EnableModule(modulesToReturn[0], _currentModule, !FlyMode, tutorialModuleEntry.preset);
 		tutorialIndex ++;
 		return modulesToReturn;
 	}

@@ -606,7 +606,7 @@ public class GameHudCanvas : MonoBehaviour
 
         this.runbotPlayer.EnableShield(false);
         this.shield.GetComponent<HudShield>().DisableShieldButton(runbotPlayer.robotSpecs.shieldCooldown);
-        int rank = Blackboard.Instance.GetComponent<ExperienceModule>().GetRank(Blackboard.Instance.saveData.playerExperience);
+        int rank = (int)Blackboard.Instance.GetComponent<ExperienceModule>().GetRank(Blackboard.Instance.saveData.playerExperience);
     }
 
     private void isRevivepop()

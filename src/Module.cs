@@ -118,7 +118,7 @@ public class Module : MonoBehaviour
 		}
 	}
 
-    public void PlaceObstaclesAndItems(bool _obstacles, Preset _noRandomPreset, bool anySecretBox = false)
+    public void PlaceObstaclesAndItems(bool _obstacles = false, Preset _noRandomPreset = null, bool anySecretBox = false)
     {
         if (_obstacles)
         {

@@ -71,7 +71,7 @@ public class PurchaseController : MonoBehaviour
         IAP.requestProductData(productID, productIdAndroid, productList =>
         {
             Debug.Log("Product list received");
-            Utils.logObject(productList);
+            Prime31.Utils.logObject(productList);
         });
         Debug.Log("[IOS] Contador id " +productID.Length) ;
         RequestProductData1();

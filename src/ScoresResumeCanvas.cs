@@ -132,7 +132,7 @@ public class ScoresResumeCanvas : MonoBehaviour
 
 			Clear ();
 
-			Utils.logObject (obj);
+			Prime31.Utils.logObject (obj);
 
 			Dictionary<string, object> dict = obj as Dictionary<string, object>;
 			

@@ -234,7 +234,7 @@ public class TutorialManager : MonoBehaviour
         }
 
 
-        if (previousState == RunbotPlayer.CHARACTER_STATES.Flying && runbotPlayer.currentState == RunbotPlayer.CHARACTER_STATES.Normal)
+        if (previousState == RunbotPlayer.CHARACTER_STATES.Flying && runbotPlayer.currentState == RunbotPlayer.CHARACTER_STATES.Running)
         {
             youPlayState = true;
             Blackboard.Instance.showTutorial = false;

@@ -26,7 +26,22 @@ namespace GameAnalyticsSDK
 
         public static void NewDesignEvent(string eventName) { Record("design " + eventName); }
 
+        public static void NewResourceEvent(GA_Resource.GAResourceFlowType flowType, string currency, float amount, string itemType, string itemId)
+        {
+            GA_Resource.NewEvent(flowType, currency, amount, itemType, itemId);
+        }
+
+        public static void NewProgressionEvent(GA_Progression.GAProgressionStatus progressionStatus, string progression01, int score)
+        {
+            Record("progression " + progressionStatus + " " + progression01 + " " + score);
+        }
+
         public void androidGGinit(Action<bool> callback) { }
+    }
+
+    public static class GA_Progression
+    {
+        public enum GAProgressionStatus { GAProgressionStatusStart = 1, GAProgressionStatusComplete = 2, GAProgressionStatusFail = 3 }
     }
 
     public static class GA_Wrapper

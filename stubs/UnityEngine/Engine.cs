@@ -165,6 +165,22 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
+    /// <summary>Editor gizmos: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+
+        public static Matrix4x4 matrix { get; set; }
+
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
     /// <summary>Kept as lines of key, kind and value in PlayerPrefs.txt in the data folder.</summary>
     public static class PlayerPrefs
     {

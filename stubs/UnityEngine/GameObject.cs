@@ -75,7 +75,8 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             Serialization.FillDefaults(c);
-            components.Add(c);
+            if (c is Transform t) { transform.HandOverTo(t); components[0] = t; } // a RectTransform replaces the Transform
+            else components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             if (activeInHierarchy) Lifecycle.Added(c);

@@ -957,6 +957,8 @@ namespace UnityEngine
         public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 
+        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
+
         // Blends every channel, alpha included; t is clamped to [0, 1].
         public static Color Lerp(Color a, Color b, float t)
         {

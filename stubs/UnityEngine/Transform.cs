@@ -54,6 +54,20 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
+        /// <summary>Gives the new transform of this object (a RectTransform) this one's place, children and local values.</summary>
+        internal void HandOverTo(Transform t)
+        {
+            t.localPos = localPos;
+            t.localRot = localRot;
+            t.localScl = localScl;
+            t.parentValue = parentValue;
+            if (parentValue != null) parentValue.children[parentValue.children.IndexOf(this)] = t;
+            parentValue = null;
+            foreach (Transform c in children) c.parentValue = t;
+            t.children.AddRange(children);
+            children.Clear();
+        }
+
         public Transform root
         {
             get

@@ -25,7 +25,7 @@ namespace UnityEngine.Headless
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && IsElement(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsElement(t.GetGenericArguments()[0]);
-            if (t.Namespace == "UnityEngine" && (t.IsValueType || t == typeof(AnimationCurve))) return true;
+            if (t.Namespace == "UnityEngine" && (t.IsValueType || t == typeof(AnimationCurve) || t == typeof(Gradient))) return true;
             return IsSerializableClass(t) && !t.IsGenericTypeDefinition;
         }
 
@@ -93,6 +93,7 @@ namespace UnityEngine.Headless
                 return copy;
             }
             if (v is AnimationCurve curve) return new AnimationCurve { keys = curve.keys };
+            if (v is Gradient gradient) return new Gradient { colorKeys = gradient.colorKeys, alphaKeys = gradient.alphaKeys };
             if (t.IsValueType || !IsSerializableClass(t)) return v;
             object obj = New(t);
             CopyFields(v, obj, map);
@@ -145,6 +146,15 @@ namespace UnityEngine.Headless
             copy.activeSelfValue = source.activeSelfValue;
             map[source] = copy;
             Transform st = source.transform, ct = copy.transform;
+            if (st.GetType() != typeof(Transform))
+            {
+                ct = (Transform)Activator.CreateInstance(st.GetType(), true);
+                ct.gameObject = copy;
+                copy.transform.HandOverTo(ct);
+                copy.components[0] = ct;
+                foreach (FieldInfo f in st.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly) f.SetValue(ct, f.GetValue(st));
+            }
             map[st] = ct;
             ct.localPosition = st.localPosition;
             ct.localRotation = st.localRotation;

@@ -1,0 +1,67 @@
+/*
+ * A secret box (a card for the game-over card draw) lying on the track. When the player runs into
+ * it, GameMode counts it (and plays the HUD's card animation), and it hides with a sound and a
+ * particle burst.
+ */
+using UnityEngine;
+
+public class SecretBox : AbstractItem
+{
+	public AudioClip pickupSound;
+	public GameObject pickupParticle;
+
+	void Awake()
+	{
+		if (pickupParticle != null)
+		{
+			PoolManager.Instance.Register(pickupParticle);
+		}
+	}
+
+	void OnTriggerEnter(Collider _collider)
+	{
+		if (_collider.CompareTag("Player"))
+		{
+			PickUp();
+		}
+	}
+
+	private void PickUp()
+	{
+		// Only once: the box hides as soon as it is taken.
+		if (!gameObject.activeSelf)
+		{
+			return;
+		}
+
+		SoundManager.Instance.Play2DSound(pickupSound);
+
+		if (pickupParticle != null)
+		{
+			Poolable pooled = PoolManager.Instance.GetPool(pickupParticle).GetElement();
+			if (pooled != null)
+			{
+				GameObject particle = pooled.gameObject;
+				particle.transform.position = transform.position;
+				particle.transform.rotation = pickupParticle.transform.rotation;
+				particle.SetActive(true);
+
+				ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
+				if (particleSystem != null)
+				{
+					particleSystem.Play();
+				}
+			}
+		}
+
+		gameObject.SetActive(false);
+
+		GameMode.Instance.AddSecretBoxPicked(this);
+	}
+
+	public override void Initialize(string _currentModule)
+	{
+		currentModule = _currentModule;
+		gameObject.SetActive(true);
+	}
+}
