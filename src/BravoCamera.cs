@@ -7,12 +7,5 @@ using UnityEngine;
 
 public class BravoCamera : MonoBehaviour
 {
-	[SerializeField]
-	private float smoothValue = 5f;
-
-	public float smooth
-	{
-		get { return smoothValue; }
-		set { smoothValue = value; }
-	}
+	public float smooth = 8f;
 }

@@ -7,12 +7,11 @@
 using UnityEngine;
 using System.Collections;
 
-public class RunbotCamera : MonoBehaviour
+public class RunbotCamera : BravoCamera
 {
     /// <summary>
     /// How fast the camera reaches its place (per second)
     /// </summary>
-    public float smooth = 8f;
     /// <summary>
     /// How fast the camera turns to the look-at point (per second)
     /// </summary>
