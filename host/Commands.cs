@@ -1,4 +1,4 @@
-// The host's commands, one a line: frames N, wait SECONDS, scene, show, quit.
+// The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -29,6 +29,7 @@ namespace Host
                 case "wait": Player.Frames((int)Math.Ceiling(float.Parse(words[1], CultureInfo.InvariantCulture) * 60f)); break;
                 case "scene": Scene(); break;
                 case "show": Show(); break;
+                case "click": Click(string.Join(" ", words.Skip(1))); break;
                 case "quit": Player.Quit(); break;
                 default: Console.Out.WriteLine("unknown command: " + words[0]); break;
             }
@@ -51,6 +52,18 @@ namespace Host
                     if (text == null || (c is Behaviour b && !b.enabled)) continue;
                     Console.Out.WriteLine(Path(go.transform) + ": " + text.GetValue(c));
                 }
+        }
+
+        /// <summary>Presses the active uGUI Button (or Toggle) named NAME, else the active UIControl named NAME.</summary>
+        static void Click(string name)
+        {
+            foreach (GameObject go in Player.SceneObjects().Where(g => g.activeInHierarchy && g.name == name))
+            {
+                if (go.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button button && button.Press()) return;
+                if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle && toggle.Press()) return;
+                if (go.GetComponent<UIControl>() is UIControl control && control.enabled) { InputManager.Click(control); return; }
+            }
+            Console.Out.WriteLine("no active button " + name);
         }
 
         static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }

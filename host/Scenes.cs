@@ -5,13 +5,15 @@ using UnityEngine.Headless;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string Splash = "Splash";
 
         public static void Register()
         {
             Player.RegisterScene(Splash, BuildSplash);
+            RegisterMainMenu();
+            RegisterGame();
         }
 
         static void BuildSplash()

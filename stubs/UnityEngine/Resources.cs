@@ -105,7 +105,8 @@ namespace UnityEngine
             }
             else if (soType == null)
             {
-                asset = new TextAsset(File.ReadAllBytes(file));
+                Type made = AssetFiles.TypeFor(file, wanted);
+                asset = made == null ? null : AssetFiles.Make(file, made);
             }
             if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
             cache[key] = asset;

@@ -16,6 +16,7 @@ namespace UnityEngine
         readonly string path;
         readonly byte[] data = new byte[0];
         readonly string errorValue;
+        readonly int frame = Time.frameCount;
         bool bundleLoaded;
         AssetBundle bundle;
 
@@ -54,13 +55,14 @@ namespace UnityEngine
             return scheme > 0 ? null : url;
         }
 
-        public override bool keepWaiting { get { return false; } }
+        /// <summary>As in Unity, a request is never done in the frame it was made.</summary>
+        public override bool keepWaiting { get { return !isDone; } }
 
         public string url { get { return urlValue; } }
 
-        public bool isDone { get { return true; } }
+        public bool isDone { get { return Time.frameCount > frame; } }
 
-        public float progress { get { return 1f; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
 
         /// <summary>Null when the request worked.</summary>
         public string error { get { return errorValue; } }
