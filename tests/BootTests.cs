@@ -11,7 +11,7 @@ public class BootTests
         {
             run.Commands("wait 2");
             Assert.Contains("NO SAVED DATA FOUND, CREATING A NEW ONE", run.Log);
-            Assert.Contains("Scene 'MainMenu' couldn't be loaded", run.Log);
+            Assert.Equal("MainMenu", UnityEngine.Headless.Player.LoadedScene);
             Blackboard.Instance.saveData.batteryCells = 321;
             run.Commands("quit");
             Assert.True(File.Exists(Path.Combine(run.Data, Environment.UserName + ".json")));

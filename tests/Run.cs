@@ -22,6 +22,14 @@ public sealed class Run : IDisposable
         return this;
     }
 
+    /// <summary>What the host printed for these commands.</summary>
+    public string Output(params string[] lines)
+    {
+        int from = log.ToString().Length;
+        Commands(lines);
+        return log.ToString().Substring(from);
+    }
+
     public Run Commands(params string[] lines)
     {
         foreach (string line in lines) Host.Commands.Execute(line);

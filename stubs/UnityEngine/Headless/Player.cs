@@ -43,7 +43,9 @@ namespace UnityEngine.Headless
         /// <summary>Starts anew: no objects, no assets, time at zero, the given data folder and seed.</summary>
         public static void Reset(string dataPath, int seed, bool development)
         {
-            foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
+            // OnDestroy may make new objects (a singleton asked for once more): those go too.
+            for (int i = 0; i < 10 && objects.Any(g => !g.destroyed); i++)
+                foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             objects.Clear();
             pendingDestroys.Clear();
             prefabs.Clear();
