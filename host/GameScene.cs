@@ -267,14 +267,12 @@ namespace Host
             return player;
         }
 
-        /// <summary>A text mesh label (BravoTextMesh, once that class is in the build).</summary>
+        /// <summary>A text mesh label.</summary>
         static BravoText Label(GameObject parent, string name, bool active)
         {
-            System.Type type = typeof(BravoText).Assembly.GetType("BravoTextMesh");
-            if (type == null) return null;
             GameObject go = Child(parent, name, active);
             go.AddComponent<TextMesh>();
-            return (BravoText)go.AddComponent(type);
+            return go.AddComponent<BravoTextMesh>();
         }
 
         static Text HudText(GameObject parent, string name, string text)
