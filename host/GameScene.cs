@@ -261,7 +261,7 @@ namespace Host
                 pickupEnergy = Make<ParticleSystem>(go, "PickupEnergy"),
                 reviveParticles = GamePrefabs.Get("ReviveParticles").GetComponent<ParticleSystem>(),
                 autoArmor = Child(go, "AutoArmor", false),
-                magneticField = Child(go, "MagneticField", false),
+                magneticField = Make<ParticleSystem>(go, "MagneticField", false).gameObject,
                 highJumpParticles = new[] { Make<ParticleSystem>(go, "JumpLeftFoot"), Make<ParticleSystem>(go, "JumpRightFoot") },
             };
             return player;

@@ -29,3 +29,43 @@ public class RunTests
         }
     }
 }
+
+public class RunRuleTests
+{
+    [Fact]
+    public void TheMagnetDrawsBatteriesToTheRobot()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3", "click Button Play", "wait 12");
+            RunbotPlayer player = GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();
+            PowerItem battery = Object.FindObjectsOfType<PowerItem>()
+                .OrderBy(p => Vector3.Distance(p.transform.position, player.transform.position)).First();
+            Vector3 before = battery.transform.position;
+
+            player.ConfigMagneticObjectPicked(true);
+            run.Commands("frames 5");
+
+            Assert.NotEqual(before, battery.transform.position);
+        }
+    }
+
+    [Fact]
+    public void LivesComeBackWithTimeUpToTheMaximum()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3");
+            LivesManager lives = Singleton<LivesManager>.Instance;
+            int now = lives.ConvertToUnixTimestamp(System.DateTime.Now);
+            PlayerPrefs.SetInt("Lives", 2);
+            PlayerPrefs.SetInt("LivesSaveTimestamp", now - LivesManager.secondsToEarnALife - 100);
+            Assert.Equal(3, lives.livesAvailable);
+            PlayerPrefs.SetInt("LivesSaveTimestamp", now - 10 * LivesManager.secondsToEarnALife);
+            Assert.Equal(LivesManager.maxLives, lives.livesAvailable);
+            PlayerPrefs.SetInt("Lives", 0);
+            PlayerPrefs.SetInt("LivesSaveTimestamp", now);
+            Assert.False(lives.SpendLive());
+        }
+    }
+}
