@@ -159,25 +159,7 @@ public class PowerItem : AbstractItem
 			return;
 		}
 
-		SoundManager.Instance.Play2DSound(pickupSound);
-
-		if (pickupParticle != null)
-		{
-			Poolable pooled = PoolManager.Instance.GetPool(pickupParticle).GetElement();
-			if (pooled != null)
-			{
-				GameObject particle = pooled.gameObject;
-				particle.transform.position = myTransform.position;
-				particle.transform.rotation = pickupParticle.transform.rotation;
-				particle.SetActive(true);
-
-				ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
-				if (particleSystem != null)
-				{
-					particleSystem.Play();
-				}
-			}
-		}
+		PlayPickupEffects(pickupSound, pickupParticle, myTransform);
 
 		gameObject.SetActive(false);
 
@@ -186,6 +168,32 @@ public class PowerItem : AbstractItem
 		if (!bravoCoin && _player != null)
 		{
 			_player.AddPower(powerQuantity);
+		}
+	}
+
+	/// <summary>
+	/// The sound and the pooled particle burst of an item taken at the given place.
+	/// </summary>
+	internal static void PlayPickupEffects(AudioClip _sound, GameObject _particle, Transform _at)
+	{
+		SoundManager.Instance.Play2DSound(_sound);
+
+		if (_particle != null)
+		{
+			Poolable pooled = PoolManager.Instance.GetPool(_particle).GetElement();
+			if (pooled != null)
+			{
+				GameObject particle = pooled.gameObject;
+				particle.transform.position = _at.position;
+				particle.transform.rotation = _particle.transform.rotation;
+				particle.SetActive(true);
+
+				ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
+				if (particleSystem != null)
+				{
+					particleSystem.Play();
+				}
+			}
 		}
 	}
 

@@ -34,25 +34,7 @@ public class SecretBox : AbstractItem
 			return;
 		}
 
-		SoundManager.Instance.Play2DSound(pickupSound);
-
-		if (pickupParticle != null)
-		{
-			Poolable pooled = PoolManager.Instance.GetPool(pickupParticle).GetElement();
-			if (pooled != null)
-			{
-				GameObject particle = pooled.gameObject;
-				particle.transform.position = transform.position;
-				particle.transform.rotation = pickupParticle.transform.rotation;
-				particle.SetActive(true);
-
-				ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
-				if (particleSystem != null)
-				{
-					particleSystem.Play();
-				}
-			}
-		}
+		PowerItem.PlayPickupEffects(pickupSound, pickupParticle, transform);
 
 		gameObject.SetActive(false);
 
