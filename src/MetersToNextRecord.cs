@@ -31,7 +31,7 @@ public class MetersToNextRecord : MonoBehaviour
 	{
 		float distanceToNextRecord = 0;
 
-		if (GameMode.Instance.gameState == GameMode.GAME_STATES.Start) {
+		if (GameMode.Instance.gameState == GameMode.GAME_STATE.INTRO) {
 			distanceToNextRecord = Blackboard.Instance.saveData.bestRecord;
 		} else {
 			distanceToNextRecord = Blackboard.Instance.saveData.bestRecord - GameMode.Instance.GetDistance ();

@@ -21,7 +21,7 @@ public class PathBlocker : MonoBehaviour {
 				Vector3 blockedPaths = Vector3.one;
 				if(!singlePath)
 				{
-					if(pathPosition == GameMode.RUNNING_PATHS.LEFT)
+					if(pathPosition == GameMode.RUNNING_PATHS.Left)
 					{
 						blockedPaths = new Vector3(0f, 0f, 1f);
 					}
