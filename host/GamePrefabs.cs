@@ -1,6 +1,7 @@
-// The prefabs the game scene holds as references: the track modules of each zone (their presets
-// are the JSON files of src/Resources/ModulePresets), the pick-ups, obstacles, the drone enemy and
-// the robot's effects. Registered under "Game/<name>"; the scene takes them with Get.
+// The prefabs the game scene holds as references: the track modules of each zone, the pick-ups,
+// obstacles, the drone enemy and the robot's effects, registered under "Game/<name>" (the scene
+// takes them with Get); and the modules' presets, the data assets that place obstacles on a module
+// by prefab reference, registered under "ModulePresets/<name>" where the modules load them.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +16,31 @@ namespace Host
 
         static readonly string[] RoofsPresets = { "Roofs_Pasive_1", "Roofs_Pasive_2", "Roofs_1", "Roofs_2", "Roofs_3" };
 
+        /// <summary>The power items of a preset: one each step (4 by default) along the module, at lane x.
+        /// A preset with no more places than the director's most items (7) gets a battery at each.</summary>
+        static Vector3[] Row(float x, float from, float to, float step = 4f)
+        {
+            List<Vector3> items = new List<Vector3>();
+            for (float z = from; z <= to; z += step) items.Add(new Vector3(x, 1f, z));
+            return items.ToArray();
+        }
+
+        static Vector3[] Zigzag() { return new[] { new Vector3(-2.5f, 1f, 8f), new Vector3(0f, 1f, 12f), new Vector3(2.5f, 1f, 16f), new Vector3(0f, 1f, 20f), new Vector3(-2.5f, 1f, 24f), new Vector3(0f, 1f, 28f), new Vector3(2.5f, 1f, 32f), new Vector3(0f, 1f, 36f) }; }
+
+        /// <summary>The presets: the passive ones (the first games) keep their obstacles off the middle
+        /// lane, where a robot that is not steered runs; the others block any lane.</summary>
+        static readonly Dictionary<string, Func<Preset>> presets = new Dictionary<string, Func<Preset>>
+        {
+            { "Roofs_Pasive_1", () => MakePreset("Roofs_Pasive_1", true, Row(0f, 3f, 39f, 6f), O("ObstacleJump", 10f, 1), O("ObstacleSlide", 20f, -1), O("ObstacleDodge", 30f, 1)) },
+            { "Roofs_Pasive_2", () => MakePreset("Roofs_Pasive_2", true, Row(0f, 3f, 39f, 6f), O("Mine", 10f, -1), O("TracklaserObstacle", 16f, 1), O("DestroyableWallSingle", 30f, -1), O("ObstacleVault", 36f, 1)) },
+            { "Roofs_Pasive_Jetpack", () => MakePreset("Roofs_Pasive_Jetpack", true, Row(0f, 12f, 28f), O("ObstacleDodge", 20f, -1)) },
+            { "Roofs_1", () => MakePreset("Roofs_1", false, Row(0f, 8f, 36f), O("ObstacleJump", 10f, 0), O("ObstacleSlide", 20f, -1), O("ObstacleDodge", 30f, 1)) },
+            { "Roofs_2", () => MakePreset("Roofs_2", false, Row(2.5f, 8f, 36f), O("MultiObstacle", 15f, -1), O("Mine", 30f, 0)) },
+            { "Roofs_3", () => MakePreset("Roofs_3", false, Zigzag(), O("TracklaserObstacle", 10f, -1), O("DestroyableWallSingle", 25f, 0), O("ObstacleVault", 35f, 1)) },
+            { "Flying_1", () => MakePreset("Flying_1", false, Row(0f, 5f, 35f), O("AirMine", 10f, -1, 3f), O("AirMineMovable", 25f, 0, 3f, new Vector3(2f, 0f, 0f))) },
+            { "Helicopter_1", () => MakePreset("Helicopter_1", false, Row(0f, 8f, 36f), O("ObstacleDodge", 12f, -1), O("AirMine", 20f, 1, 1.5f), O("Mine", 30f, 0)) },
+        };
+
         static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>
         {
             { "RoofsA", () => ModuleAsset("RoofsA", ModulesManager.ZONE.NONE, true, RoofsPresets) },
@@ -27,6 +53,9 @@ namespace Host
             { "HelicopterA", () => ModuleAsset("HelicopterA", ModulesManager.ZONE.NONE, true, "Helicopter_1") },
             { "HelicopterToRoofs", () => ModuleAsset("HelicopterToRoofs", ModulesManager.ZONE.ROOFS, true, "Helicopter_1") },
             { "LandModule", () => ModuleAsset("LandModule", ModulesManager.ZONE.NONE, true, "Roofs_1") },
+            // The first game's modules where the tutorial puts its secret boxes and its jetpack (by name).
+            { "TutorialCards", () => ModuleAsset("TutorialCards", ModulesManager.ZONE.NONE, true, "Roofs_Pasive_1") },
+            { "TutorialJetpack", () => ModuleAsset("TutorialJetpack", ModulesManager.ZONE.NONE, true, "Roofs_Pasive_Jetpack") },
             { "FallKillTrigger", FallKillTrigger },
             { "PowerItem", () => Battery("PowerItem", 1, false) },
             { "PowerItemX3", () => Battery("PowerItemX3", 3, false) },
@@ -35,8 +64,19 @@ namespace Host
             { "PowerUpMagnetic", () => PowerUpAsset("PowerUpMagnetic", PowerUp.POWERUP_TYPE.Magnetic) },
             { "PowerUpJetpack", () => PowerUpAsset("PowerUpJetpack", PowerUp.POWERUP_TYPE.Jetpack) },
             { "PowerUpMultiplier", () => PowerUpAsset("PowerUpMultiplier", PowerUp.POWERUP_TYPE.ScoreMultiplier) },
+            { "PowerUpArmor", () => PowerUpAsset("PowerUpArmor", PowerUp.POWERUP_TYPE.AutoArmorRefill) },
+            { "PowerUpShield", () => PowerUpAsset("PowerUpShield", PowerUp.POWERUP_TYPE.AutoShieldRefill) },
+            { "PowerUpShoot", () => PowerUpAsset("PowerUpShoot", PowerUp.POWERUP_TYPE.AutoShootRefill) },
             { "ObstacleJump", () => ObstacleAsset("ObstacleJump", ActionTypes.OBSTACLES.JumpHigh, new Vector3(0f, 0.75f, 0f), new Vector3(2f, 1.5f, 0.5f)) },
+            { "ObstacleVault", () => ObstacleAsset("ObstacleVault", ActionTypes.OBSTACLES.JumpWithHands, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 1f, 0.5f)) },
             { "ObstacleSlide", () => ObstacleAsset("ObstacleSlide", ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 2f, 0f), new Vector3(2f, 1f, 0.5f)) },
+            { "ObstacleDodge", () => ObstacleAsset("ObstacleDodge", ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f)) },
+            { "MultiObstacle", MultiObstacleAsset },
+            { "Mine", MineAsset },
+            { "AirMine", () => AirMineAsset(false) },
+            { "AirMineMovable", () => AirMineAsset(true) },
+            { "TracklaserObstacle", TrackLaserAsset },
+            { "DestroyableWallSingle", DestroyableWallAsset },
             { "Enemy", Drone },
             { "LaserBullet", LaserBullet },
             { "AimReticle", () => Asset("AimReticle", go => go.AddComponent<AimReticle>()) },
@@ -56,6 +96,53 @@ namespace Host
                 Func<GameObject> build = prefab.Value;
                 Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(build()));
             }
+            foreach (KeyValuePair<string, Func<Preset>> preset in presets)
+                Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);
+        }
+
+        static readonly string[] ObstacleNames = { "ObstacleJump", "ObstacleVault", "ObstacleSlide", "ObstacleDodge", "MultiObstacle", "Mine", "AirMine", "AirMineMovable", "TracklaserObstacle", "DestroyableWallSingle" };
+
+        /// <summary>An obstacle of a preset: its prefab, its distance along the module, its lane
+        /// (cell index -1, 0, 1: 2.5 units to the left per step), its height, and a Vector3 field
+        /// value for the obstacle (velocity).</summary>
+        class Placed
+        {
+            public string prefab;
+            public float z;
+            public int lane;
+            public float height;
+            public Vector3 velocity;
+        }
+
+        static Placed O(string prefab, float z, int lane, float height = 0f, Vector3 velocity = default(Vector3))
+        {
+            return new Placed { prefab = prefab, z = z, lane = lane, height = height, velocity = velocity };
+        }
+
+        /// <summary>A preset as the module editor saves it: a column of three cells (the lanes) at
+        /// each obstacle's distance, the cell holding the obstacle's prefab; and the power items' places.</summary>
+        static Preset MakePreset(string name, bool pasive, Vector3[] powerItems, params Placed[] obstacles)
+        {
+            Preset preset = ScriptableObject.CreateInstance<Preset>();
+            preset.name = name;
+            preset.minDifficulty = 0f;
+            preset.maxDifficulty = 10f;
+            preset.pasiveTutorial = pasive;
+            preset.version = 1;
+            preset.powerItems = new List<Vector3>(powerItems);
+            foreach (Placed placed in obstacles)
+            {
+                Column column = new Column(3, Vector3.forward, ((char)('A' + preset.columns.Count)).ToString());
+                column.columnAxisOffset = placed.z;
+                column.localOffset = Vector3.up * placed.height;
+                column.SetPreset(preset);
+                for (int n = 0; n < column.cells.Length; n++) column.cells[n].cellIndex = n - 1;
+                Cell cell = column.cells[placed.lane + 1];
+                cell.obstacle = Get(placed.prefab);
+                if (placed.velocity != Vector3.zero) cell.SetVectorValue("velocity", placed.velocity);
+                preset.columns.Add(column);
+            }
+            return preset;
         }
 
         public static GameObject Get(string name) { return Resources.Load<GameObject>(Path + name); }
@@ -102,18 +189,22 @@ namespace Host
                     finalModules = new[] { GetModule("HelicopterToRoofs") }, cornerModules = none, altitudeModules = none,
                 },
             };
-            manager.availibleObstacles = new[] { Get("ObstacleJump").GetComponent<AbstractTrackElement>(), Get("ObstacleSlide").GetComponent<AbstractTrackElement>() };
+            manager.availibleObstacles = Array.ConvertAll(ObstacleNames, n => Get(n).GetComponent<AbstractTrackElement>());
             manager.fallKillTrigger = Get("FallKillTrigger");
             manager.powerItem = Get("PowerItem");
             manager.powerItemX3 = Get("PowerItemX3");
             manager.bravoCoinItem = Get("BravoCoin");
             manager.secretBox = Get("SecretBox");
-            manager.powerUps = new[] { Get("PowerUpMagnetic").GetComponent<PowerUp>(), Get("PowerUpJetpack").GetComponent<PowerUp>(), Get("PowerUpMultiplier").GetComponent<PowerUp>() };
+            manager.powerUps = Array.ConvertAll(new[] { "PowerUpMagnetic", "PowerUpJetpack", "PowerUpMultiplier", "PowerUpArmor", "PowerUpShield", "PowerUpShoot" }, n => Get(n).GetComponent<PowerUp>());
             manager.moduleToLandWithJetpack = GetModule("LandModule");
-            // The first game's track: plain roof modules in a fixed order, each with its own presets.
+            // The first game's track: plain roof modules in a fixed order, each with its own presets;
+            // the third holds the tutorial's secret boxes, the fifth its jetpack.
             List<ModulesManager.TutorialEntry> tutorial = new List<ModulesManager.TutorialEntry>();
             for (int i = 0; i < 24; i++)
-                tutorial.Add(new ModulesManager.TutorialEntry { module = GetModule(new[] { "RoofsA", "RoofsB", "RoofsC" }[i % 3]) });
+                tutorial.Add(new ModulesManager.TutorialEntry { module = GetModule(i == 2 ? "TutorialCards" : i == 4 ? "TutorialJetpack" : new[] { "RoofsA", "RoofsB", "RoofsC" }[i % 3]) });
+            // The tutorial's own modules are in no zone, so their entries name their presets.
+            tutorial[2].preset = Resources.Load<Preset>("ModulePresets/Roofs_Pasive_1");
+            tutorial[4].preset = Resources.Load<Preset>("ModulePresets/Roofs_Pasive_Jetpack");
             manager.tutorialModules = tutorial.ToArray();
             return manager;
         }
@@ -197,18 +288,175 @@ namespace Host
             return go;
         }
 
-        /// <summary>An obstacle: the trigger ahead of it where the robot may act, and its solid body.</summary>
+        /// <summary>An obstacle: its solid body (the first collider, which Land obstacles turn off), and
+        /// the trigger ahead of it in its lane where the robot may act.</summary>
         static GameObject ObstacleAsset(string name, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size)
         {
             GameObject go = new GameObject(name);
-            go.layer = LayerMask.NameToLayer("Obstacle");
-            Obstacle obstacle = go.AddComponent<Obstacle>();
-            obstacle.obstacleType = type;
-            obstacle.onDestroyParticles = Get("ExplosionParticles");
-            BoxCollider body = go.AddComponent<BoxCollider>();
-            body.center = center;
-            body.size = size;
+            Obs(go, type, center, size);
+            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
             go.AddComponent<MeshRenderer>();
+            return go;
+        }
+
+        /// <summary>The obstacle script TO with its body (none if size is zero) and its trigger.</summary>
+        static TO Obs<TO>(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size) where TO : Obstacle
+        {
+            go.layer = LayerMask.NameToLayer("Obstacle");
+            TO obstacle = go.AddComponent<TO>();
+            obstacle.obstacleType = type;
+            if (size != Vector3.zero)
+            {
+                BoxCollider body = go.AddComponent<BoxCollider>();
+                body.center = center;
+                body.size = size;
+            }
+            BoxCollider trigger = go.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.center = new Vector3(0f, 1.5f, -3f);
+            trigger.size = new Vector3(2f, 3f, 6f);
+            return obstacle;
+        }
+
+        static void Obs(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size) { Obs<Obstacle>(go, type, center, size); }
+
+        /// <summary>A barrier over two lanes (this one and the next to the right): the body is the
+        /// parent's, each lane's trigger is a child obstacle's, and they share the parent's effect.</summary>
+        static GameObject MultiObstacleAsset()
+        {
+            GameObject go = new GameObject("MultiObstacle");
+            go.layer = LayerMask.NameToLayer("Obstacle");
+            MultiObstacle multi = go.AddComponent<MultiObstacle>();
+            multi.multiObstacleParticleDestroy = Get("ExplosionParticles");
+            BoxCollider body = go.AddComponent<BoxCollider>();
+            body.center = new Vector3(-1.25f, 0.75f, 0f);
+            body.size = new Vector3(4.5f, 1.5f, 0.5f);
+            go.AddComponent<MeshRenderer>();
+            for (int lane = 0; lane < 2; lane++)
+            {
+                GameObject part = GameScene.Child(go, "Part" + lane);
+                part.transform.localPosition = new Vector3(-2.5f * lane, 0f, 0f);
+                Obs(part, ActionTypes.OBSTACLES.JumpHigh, Vector3.zero, Vector3.zero);
+            }
+            return go;
+        }
+
+        static ParticleSystem Explosion(GameObject parent)
+        {
+            return GameScene.Make<ParticleSystem>(parent, "Explosion", false);
+        }
+
+        /// <summary>A mine on the floor with its laser across the lane: jumped over.</summary>
+        static GameObject MineAsset()
+        {
+            GameObject go = new GameObject("Mine");
+            Mine mine = Obs<Mine>(go, ActionTypes.OBSTACLES.JumpMedium, new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.5f));
+            mine.onDestroyParticles = Get("ExplosionParticles");
+            mine.damage = 10f;
+            mine.mine = GameScene.Make<MeshRenderer>(go, "MineBody").transform;
+            mine.mine.gameObject.AddComponent<AudioSource>();
+            mine.laser = GameScene.Make<MeshRenderer>(go, "Laser").gameObject;
+            mine.explodeParticles = Explosion(go);
+            return go;
+        }
+
+        /// <summary>A mine in the air, an enemy the robot may shoot; the movable one goes side to side.</summary>
+        static GameObject AirMineAsset(bool movable)
+        {
+            GameObject go = new GameObject(movable ? "AirMineMovable" : "AirMine");
+            Vector3 center = new Vector3(0f, 1f, 0f), size = new Vector3(1.5f, 1.5f, 1.5f);
+            ParticleSystem explosion = Explosion(go);
+            if (movable)
+            {
+                AirMineMovable mine = Obs<AirMineMovable>(go, ActionTypes.OBSTACLES.Dodge, center, size);
+                mine.damage = 10f;
+                mine.maxDistance = 5f;
+                mine.explodeParticles = explosion;
+            }
+            else
+            {
+                AirMine mine = Obs<AirMine>(go, ActionTypes.OBSTACLES.Dodge, center, size);
+                mine.damage = 10f;
+                mine.explodeParticles = explosion;
+            }
+            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<AudioSource>();
+            AirMineEnemy enemy = go.AddComponent<AirMineEnemy>();
+            enemy.enemyLifeRange = new MinMax { min = 10f, max = 30f };
+            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
+            enemy.isTargeteable = true;
+            enemy.isAutoShootable = true;
+            return go;
+        }
+
+        /// <summary>A laser turret on the track: when the robot passes its trigger it loads and then
+        /// fires a beam along its lane (forward), where it may burn the robot.</summary>
+        static GameObject TrackLaserAsset()
+        {
+            GameObject go = new GameObject("TracklaserObstacle");
+            go.layer = LayerMask.NameToLayer("Obstacle");
+            TracklaserObstacle laser = go.AddComponent<TracklaserObstacle>();
+            laser.delay = 0.2f;
+            laser.distance = 12f;
+            laser.activeTime = 1f;
+            laser.loadTime = 1f;
+            laser.triggerDistance = -12f;
+            go.AddComponent<MeshRenderer>();
+            WeaponAbstract weapon = GameScene.Make<WeaponAbstract>(go, "LaserWeapon");
+            weapon.transform.localPosition = new Vector3(0f, 1f, 0f);
+            weapon.loadTime = new MinMax { min = 1f, max = 1f };
+            weapon.shootPoint = weapon.transform;
+            weapon.shootDamage = 10f;
+            weapon.coolDownTime = 0f;
+            weapon.muzzleFlashParticles = Get("MuzzleFlash");
+            weapon.bullet = Get("LaserBullet").GetComponent<BulletAbstract>();
+            weapon.gameObject.AddComponent<AudioSource>();
+            TrackLaserLoadingEffect effect = GameScene.Make<TrackLaserLoadingEffect>(weapon.gameObject, "LoadingEffect", false);
+            effect.laserPath = effect.gameObject.AddComponent<LineRenderer>();
+            effect.originalColorStart = Color.red;
+            effect.originalColorEnd = Color.red;
+            weapon.loadingEffect = effect;
+            laser.laserWeapon1 = weapon;
+            laser.surpriseTrigger = SurpriseTriggerOf(go, laser);
+            return go;
+        }
+
+        static SurpriseTrigger SurpriseTriggerOf(GameObject go, SurpriseObstacle obstacle)
+        {
+            SurpriseTrigger trigger = GameScene.Make<SurpriseTrigger>(go, "SurpriseTrigger");
+            trigger.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, 1.5f, 0f);
+            box.size = new Vector3(7.5f, 3f, 1f);
+            trigger.obstacleToEnable = obstacle;
+            return trigger;
+        }
+
+        /// <summary>A wall that rises when the robot nears, with a mine on it: shooting the mine
+        /// breaks the wall; else it is an obstacle to dodge.</summary>
+        static GameObject DestroyableWallAsset()
+        {
+            GameObject go = new GameObject("DestroyableWallSingle");
+            DestroyableWallSingle wall = go.AddComponent<DestroyableWallSingle>();
+            wall.triggerDistance = -10f;
+            GameObject body = GameScene.Child(go, "Wall");
+            Obs(body, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f));
+            body.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
+            body.AddComponent<MeshRenderer>();
+            body.AddComponent<Animation>();
+            wall.wall1 = body;
+            GameObject mineObject = GameScene.Child(go, "WallMine");
+            mineObject.transform.localPosition = new Vector3(0f, 1.5f, -0.3f);
+            mineObject.AddComponent<SphereCollider>().radius = 0.3f;
+            DestroyableWallMine mine = mineObject.AddComponent<DestroyableWallMine>();
+            mine.lightFlare = GameScene.Make<MeshRenderer>(mineObject, "LightFlare").gameObject;
+            mine.enemyLifeRange = new MinMax { min = 10f, max = 30f };
+            mine.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
+            mine.isTargeteable = true;
+            wall.mine1 = mine;
+            wall.surpriseTrigger = SurpriseTriggerOf(go, wall);
             return go;
         }
 

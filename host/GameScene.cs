@@ -106,6 +106,9 @@ namespace Host
             director.probabilityToSpawnEnemy = 1f;
             director.delayBetweenSpecialItemSpawn = 10f;
 
+            BulletsManager bullets = new GameObject("BulletsManager").AddComponent<BulletsManager>();
+            bullets.availibleBullets = new[] { GamePrefabs.Get("LaserBullet").GetComponent<BulletAbstract>() };
+
             EnemiesManager enemies = new GameObject("EnemiesManager").AddComponent<EnemiesManager>();
             enemies.availibleEnemies = new[] { director.enemyToSpawn };
 
@@ -133,7 +136,8 @@ namespace Host
             Make<Animator>(tutorial.flyTutorial, "FlyTutorialAnimation");
             tutorial.hudPlayer = Make<Animator>(hud.gameObject, "TutorialHudAnimator");
             tutorial.powType = PowerUp.POWERUP_TYPE.Jetpack;
-            tutorial.pow = new TutorialElement { keyModule = "TutorialJetpack", quantity = 1 };
+            // The module is told by its name, as the pool names its first copy.
+            tutorial.pow = new TutorialElement { keyModule = "TutorialJetpack0", quantity = 1 };
             tutorial.card = new TutorialElement { keyModule = "TutorialCards", quantity = 2 };
 
             IntroCue cue = new GameObject("IntroCue").AddComponent<IntroCue>();
@@ -226,6 +230,7 @@ namespace Host
             player.shadow = Make<MeshRenderer>(go, "Shadow").gameObject;
             player.autoShootWeapon = weapon;
             player.hudTutorialFly = Child(go, "HudTutorialFly", false);
+            Make<Animator>(player.hudTutorialFly, "FlyTutorialAnimation");
             player.canvasNumber = Make<Text>(go, "CanvasNumber").gameObject;
             player.maxnumberOfCollisionsLeft = 2f;
             player.robotSpecs = new RunbotPlayer.RobotSpecs
@@ -239,7 +244,7 @@ namespace Host
                 itemToLifeMultiplier = 1f,
                 aheadStartAfterburnerTime = -1f,
                 magneticFieldTime = 5f,
-                magneticFieldSize = 5f,
+                magneticFieldSize = 8f,
                 afterBurnerTime = 5f,
                 shieldActiveTime = 3f,
                 shieldCooldown = 10f,
@@ -345,6 +350,13 @@ namespace Host
             money.background = Make<Image>(money.gameObject, "Background");
             money.buttonPause = Make<Image>(money.gameObject, "ButtonPause");
             hud.hudMoneyPause = money;
+            // The batteries' particles that fly to the coins counter the first time the magnet ends.
+            ParticleForceEditor coinsParticles = Make<ParticleSystem>(money.gameObject, "CoinsParticles").gameObject.AddComponent<ParticleForceEditor>();
+            coinsParticles.destinyCoins = money.coinsText.transform;
+            coinsParticles.destinyAnimation = Make<Animator>(money.gameObject, "CoinsAnimator");
+            coinsParticles.moneyPauseGamePlay = money;
+            coinsParticles.particlesToMove = 10;
+            robot.particleCoinsAnimation = coinsParticles;
             gameMode.hudMoneygamePlay = money;
 
             hud.renderPanel = Child(go, "RenderPanel");

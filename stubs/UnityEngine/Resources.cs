@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources, ScriptableObject, TextAsset and JsonUtility. Assets come from the
 // files copied from src/Resources: text files are TextAssets; a JSON file whose "m_Script" names a
 // ScriptableObject class (or that is asked for as one) is that object, its serialized fields filled
-// from the JSON; prefabs come from the host's registry; anything else is missing (null).
+// from the JSON; prefabs and other assets come from the host's registry; anything else is missing (null).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,11 +53,11 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            GameObject prefab = Player.GetPrefab(path);
-            if (prefab != null)
+            Object registered = Player.GetAsset(path);
+            if (registered != null)
             {
-                if (systemTypeInstance.IsInstanceOfType(prefab)) return prefab;
-                if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return prefab.GetComponent(systemTypeInstance);
+                if (systemTypeInstance.IsInstanceOfType(registered)) return registered;
+                if (registered is GameObject prefab && typeof(Component).IsAssignableFrom(systemTypeInstance)) return prefab.GetComponent(systemTypeInstance);
             }
             string dir = Path.GetDirectoryName(Path.Combine(Player.ResourcesRoot, path));
             if (!Directory.Exists(dir)) return null;
@@ -75,7 +75,7 @@ namespace UnityEngine
             List<Object> found = new List<Object>();
             string prefix = path.Length == 0 ? "" : path.TrimEnd('/') + "/";
             foreach (string p in Player.PrefabPaths.Where(p => p.StartsWith(prefix)).ToArray())
-                found.Add(Player.GetPrefab(p));
+                found.Add(Player.GetAsset(p));
             string dir = Path.Combine(Player.ResourcesRoot, path);
             if (Directory.Exists(dir))
                 foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))

@@ -12,8 +12,8 @@ namespace UnityEngine.Headless
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-        static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
-        static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        static readonly Dictionary<string, Func<Object>> prefabBuilders = new Dictionary<string, Func<Object>>();
+        static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static List<Behaviour> deferred;
         static string pendingScene;
@@ -70,10 +70,14 @@ namespace UnityEngine.Headless
 
         public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 
-        public static void RegisterPrefab(string path, Func<GameObject> builder) { prefabBuilders[path] = builder; prefabs.Remove(path); }
+        public static void RegisterPrefab(string path, Func<GameObject> builder) { RegisterAsset(path, builder); }
 
-        /// <summary>Makes a prefab: the objects that build makes are assets, kept outside the scene.</summary>
-        public static GameObject BuildAsset(Func<GameObject> build)
+        /// <summary>Registers any asset that Resources.Load finds at path: a prefab, or a ScriptableObject
+        /// (a data asset that refers to prefabs, as the editor saves them).</summary>
+        public static void RegisterAsset(string path, Func<Object> builder) { prefabBuilders[path] = builder; prefabs.Remove(path); }
+
+        /// <summary>Makes an asset: the objects that build makes are assets, kept outside the scene.</summary>
+        public static T BuildAsset<T>(Func<T> build)
         {
             bool was = BuildingAsset;
             BuildingAsset = true;
@@ -81,14 +85,17 @@ namespace UnityEngine.Headless
             finally { BuildingAsset = was; }
         }
 
-        internal static GameObject GetPrefab(string path)
+        /// <summary>The registered asset at path, made on first use; null if none.</summary>
+        internal static Object GetAsset(string path)
         {
-            if (prefabs.TryGetValue(path, out GameObject go)) return go;
-            if (!prefabBuilders.TryGetValue(path, out Func<GameObject> builder)) return null;
-            go = BuildAsset(builder);
-            prefabs[path] = go;
-            return go;
+            if (prefabs.TryGetValue(path, out Object asset)) return asset;
+            if (!prefabBuilders.TryGetValue(path, out Func<Object> builder)) return null;
+            asset = BuildAsset(builder);
+            prefabs[path] = asset;
+            return asset;
         }
+
+        internal static GameObject GetPrefab(string path) { return GetAsset(path) as GameObject; }
 
         internal static IEnumerable<string> PrefabPaths { get { return prefabBuilders.Keys; } }
 
