@@ -37,6 +37,8 @@ namespace GameAnalyticsSDK
         }
 
         public void androidGGinit(Action<bool> callback) { }
+
+        public static void SetCustomDimension01(string dimension) { Record("dimension01 " + dimension); }
     }
 
     public static class GA_Progression

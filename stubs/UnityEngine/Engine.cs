@@ -90,13 +90,40 @@ namespace UnityEngine
             return new AsyncOperation { doneWhen = () => Player.SceneLoads > loads || !Player.HasScene(name) };
         }
 
-        public static void CaptureScreenshot(string filename) { Debug.Log("Screenshot " + filename + " (nothing is drawn headless)"); }
+        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 
         public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 
         internal static void RaiseLog(string message, LogType type) { logCallback?.Invoke(message, "", type); }
 
         public static void Quit() { Player.Quit(); }
+
+        /// <summary>Loads the scene at that place in the build's list (the host's scenes, in the order registered).</summary>
+        public static void LoadLevel(int index)
+        {
+            string name = Player.SceneNames.ElementAtOrDefault(index);
+            if (name == null)
+            {
+                Debug.LogError("Scene with build index: " + index + " couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            Player.RequestScene(name);
+        }
+
+        /// <summary>Writes the screen as a PNG, superSize times its size; nothing is drawn headless, so it is black.
+        /// A relative name goes into persistentDataPath, as on a phone.</summary>
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            int scale = Math.Max(1, superSize);
+            int w = Screen.width * scale, h = Screen.height * scale;
+            Color[] pixels = new Color[w * h];
+            for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.black;
+            string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
+            string folder = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
+            File.WriteAllBytes(path, ImageFiles.EncodePng(w, h, pixels));
+            Debug.Log("Screenshot " + path);
+        }
     }
 
     public static class Screen
