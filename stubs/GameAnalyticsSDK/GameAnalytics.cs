@@ -37,6 +37,22 @@ namespace GameAnalyticsSDK
         }
 
         public void androidGGinit(Action<bool> callback) { }
+
+        public static void NewDesignEvent(string eventName, float eventValue) { Record("design " + eventName + " " + eventValue); }
+
+        /// <summary>The custom dimension that the following events would carry.</summary>
+        public static string CustomDimension01;
+
+        public static void SetCustomDimension01(string customDimension)
+        {
+            CustomDimension01 = customDimension;
+            Record("dimension01 " + customDimension);
+        }
+
+        public static void NewBusinessEventGooglePlay(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature)
+        {
+            Record("business " + currency + " " + amount + " " + itemType + " " + itemId + " " + cartType);
+        }
     }
 
     public static class GA_Progression
