@@ -38,7 +38,14 @@ namespace GameAnalyticsSDK
 
         public void androidGGinit(Action<bool> callback) { }
 
-        public static void SetCustomDimension01(string dimension) { Record("dimension01 " + dimension); }
+        public static void NewDesignEvent(string eventName, float eventValue) { Record("design " + eventName + " " + eventValue); }
+
+        public static void SetCustomDimension01(string customDimension) { Record("dimension01 " + customDimension); }
+
+        public static void NewBusinessEventGooglePlay(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature)
+        {
+            Record("business " + currency + " " + amount + " " + itemType + " " + itemId + " " + cartType);
+        }
     }
 
     public static class GA_Progression
