@@ -1,4 +1,5 @@
-// The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, quit.
+// The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, tap X Y,
+// swipe DIR, key NAME, send NAME METHOD [ARG], quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,6 +31,10 @@ namespace Host
                 case "scene": Scene(); break;
                 case "show": Show(); break;
                 case "click": Click(string.Join(" ", words.Skip(1))); break;
+                case "tap": Tap(Number(words[1]), Number(words[2])); break;
+                case "swipe": Swipe(words[1]); break;
+                case "key": Key(words[1]); break;
+                case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                 case "quit": Player.Quit(); break;
                 default: Console.Out.WriteLine("unknown command: " + words[0]); break;
             }
@@ -64,6 +69,71 @@ namespace Host
                 if (go.GetComponent<UIControl>() is UIControl control && control.enabled) { InputManager.Click(control); return; }
             }
             Console.Out.WriteLine("no active button " + name);
+        }
+
+        static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
+
+        /// <summary>One frame with the finger in this phase at this point.</summary>
+        static void Finger(Vector2 position, Vector2 delta, TouchPhase phase)
+        {
+            Input.SetTouch(position, delta, phase);
+            Player.Step();
+        }
+
+        /// <summary>A finger down and up at X Y (two frames), then a frame with the finger lifted.</summary>
+        static void Tap(float x, float y)
+        {
+            Vector2 at = new Vector2(x, y);
+            Finger(at, Vector2.zero, TouchPhase.Began);
+            Finger(at, Vector2.zero, TouchPhase.Ended);
+            Player.Step();
+        }
+
+        /// <summary>
+        /// A finger down at the screen centre that moves a quarter of the screen height in that
+        /// direction over three frames, lifts, and a frame with the finger lifted.
+        /// </summary>
+        static void Swipe(string direction)
+        {
+            Vector2 step;
+            switch (direction)
+            {
+                case "left": step = new Vector2(-1f, 0f); break;
+                case "right": step = new Vector2(1f, 0f); break;
+                case "up": step = new Vector2(0f, 1f); break;
+                case "down": step = new Vector2(0f, -1f); break;
+                default: Console.Out.WriteLine("unknown swipe: " + direction); return;
+            }
+            step *= Screen.height / 12f;
+            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            Finger(at, Vector2.zero, TouchPhase.Began);
+            for (int i = 0; i < 3; i++)
+            {
+                at += step;
+                Finger(at, step, TouchPhase.Moved);
+            }
+            Finger(at, Vector2.zero, TouchPhase.Ended);
+            Player.Step();
+        }
+
+        /// <summary>Holds the KeyCode NAME for one frame.</summary>
+        static void Key(string name)
+        {
+            KeyCode key;
+            if (!Enum.TryParse(name, true, out key)) { Console.Out.WriteLine("unknown key: " + name); return; }
+            Input.PressKey(key);
+            Player.Step();
+        }
+
+        /// <summary>SendMessage to the active object NAME, with ARG as a number when it reads as one, else as a string.</summary>
+        static void Send(string name, string method, string arg)
+        {
+            GameObject go = Player.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+            if (go == null) { Console.Out.WriteLine("no active object " + name); return; }
+            float number;
+            if (arg == null) go.SendMessage(method);
+            else if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) go.SendMessage(method, number);
+            else go.SendMessage(method, arg);
         }
 
         static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
