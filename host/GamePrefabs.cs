@@ -293,8 +293,12 @@ namespace Host
         static GameObject ObstacleAsset(string name, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size)
         {
             GameObject go = new GameObject(name);
-            Obs(go, type, center, size);
-            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
+            Obstacle obstacle = Obs<Obstacle>(go, type, center, size);
+            obstacle.onDestroyParticles = Get("ExplosionParticles");
+            // Where the robot aims to pass it: over its top (a jump) or along its floor (a slide).
+            obstacle.passPoint = new GameObject("PassPoint").transform;
+            obstacle.passPoint.SetParent(go.transform, false);
+            obstacle.passPoint.localPosition = type == ActionTypes.OBSTACLES.SlideUnder ? Vector3.zero : new Vector3(center.x, center.y + size.y / 2f, center.z);
             go.AddComponent<MeshRenderer>();
             return go;
         }
