@@ -35,6 +35,8 @@ namespace Host
                 case "swipe": Swipe(words[1]); break;
                 case "key": Key(words[1]); break;
                 case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
+                case "load": Tools.Load(words[1]); break;
+                case "look": Tools.Look(string.Join(" ", words.Skip(1))); break;
                 case "quit": Player.Quit(); break;
                 default: Console.Out.WriteLine("unknown command: " + words[0]); break;
             }
@@ -57,6 +59,7 @@ namespace Host
                     if (text == null || (c is Behaviour b && !b.enabled)) continue;
                     Console.Out.WriteLine(Path(go.transform) + ": " + text.GetValue(c));
                 }
+            foreach (string drawn in GUI.drawn) Console.Out.WriteLine("OnGUI: " + drawn);
         }
 
         /// <summary>Presses the active uGUI Button (or Toggle) named NAME, else the active UIControl named NAME.</summary>
@@ -68,6 +71,7 @@ namespace Host
                 if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle && toggle.Press()) return;
                 if (go.GetComponent<UIControl>() is UIControl control && control.enabled) { InputManager.Click(control); return; }
             }
+            if (Tools.ClickGUI(name)) return;
             Console.Out.WriteLine("no active button " + name);
         }
 

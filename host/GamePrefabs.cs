@@ -94,7 +94,7 @@ namespace Host
             foreach (KeyValuePair<string, Func<GameObject>> prefab in builders)
             {
                 Func<GameObject> build = prefab.Value;
-                Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(build()));
+                Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(Effects.Dress(prefab.Key, build())));
             }
             foreach (KeyValuePair<string, Func<Preset>> preset in presets)
                 Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);

@@ -56,25 +56,30 @@ namespace UnityEngine
 
         public static Color color { get; set; } = Color.white;
 
-        public static bool Button(Rect position, string text) { return TakePress(text); }
+        public static bool Button(Rect position, string text) { Draw("[" + text + "]"); return TakePress(text); }
 
-        public static string TextArea(Rect position, string text) { return text; }
+        public static string TextArea(Rect position, string text) { Draw(text); return text; }
 
-        public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
+        public static string TextArea(Rect position, string text, GUIStyle style) { Draw(text); return text; }
 
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 
         public static void EndScrollView() { }
+
+        /// <summary>What the last OnGUI pass drew: each text area and label, each button as [label].</summary>
+        internal static readonly System.Collections.Generic.List<string> drawn = new System.Collections.Generic.List<string>();
+
+        internal static void Draw(string text) { drawn.Add(text); }
     }
 
     public static class GUILayout
     {
-        public static bool Button(string text) { return GUI.TakePress(text); }
+        public static bool Button(string text) { GUI.Draw("[" + text + "]"); return GUI.TakePress(text); }
 
         /// <summary>The value, flipped once when the host presses the toggle's label.</summary>
         public static bool Toggle(bool value, string text) { return GUI.TakePress(text) ? !value : value; }
 
-        public static void Label(string text) { }
+        public static void Label(string text) { GUI.Draw(text); }
 
         public static void Label(Texture image) { }
 

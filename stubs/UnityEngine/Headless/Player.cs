@@ -243,6 +243,8 @@ namespace UnityEngine.Headless
             Scheduler.RunFrame();
             RunMessage("LateUpdate");
             Scheduler.RunEndOfFrame();
+            GUI.drawn.Clear();
+            RunMessage("OnGUI");
             foreach (KeyValuePair<Object, float> d in pendingDestroys.ToArray())
             {
                 if (d.Value > Time.time) continue;
