@@ -1,5 +1,5 @@
 // The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, tap X Y,
-// swipe DIR, key NAME, send NAME METHOD [ARG], quit.
+// swipe DIR, key NAME, send NAME METHOD [ARG], load SCENE, look NAME, quit.
 using System;
 using System.Globalization;
 using System.IO;
