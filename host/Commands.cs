@@ -34,6 +34,8 @@ namespace Host
                 case "tap": Tap(Number(words[1]), Number(words[2])); break;
                 case "swipe": Swipe(words[1]); break;
                 case "key": Key(words[1]); break;
+                case "drag": TouchCommands.Drag(words.Skip(1).Select(Number).ToArray()); break;
+                case "pinch": TouchCommands.Pinch(words[1]); break;
                 case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                 case "quit": Player.Quit(); break;
                 default: Console.Out.WriteLine("unknown command: " + words[0]); break;

@@ -14,6 +14,7 @@ namespace Host
             Player.RegisterScene(Splash, BuildSplash);
             RegisterMainMenu();
             RegisterGame();
+            RegisterPoseEditor();
         }
 
         static void BuildSplash()

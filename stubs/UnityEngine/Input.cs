@@ -81,5 +81,18 @@ namespace UnityEngine
             if (touchList.Count > 0 && (touchList[0].phase == TouchPhase.Ended || touchList[0].phase == TouchPhase.Canceled)) touchList.Clear();
             mouseDown = mouseUp = false;
         }
+
+        /// <summary>The host's fingers: several touches at once (a pinch), the first mirrored on the mouse.</summary>
+        internal static void SetTouches(params Touch[] fingers)
+        {
+            touchList.Clear();
+            touchList.AddRange(fingers);
+            if (fingers.Length == 0) return;
+            TouchPhase phase = fingers[0].phase;
+            mousePosition = fingers[0].position;
+            mouseDown = phase == TouchPhase.Began;
+            mouseUp = phase == TouchPhase.Ended;
+            mouseHeld = phase != TouchPhase.Ended && phase != TouchPhase.Canceled;
+        }
     }
 }

@@ -1,0 +1,264 @@
+// The pose editor and photo mode. No route of the game reaches it from the start yet (the game
+// over and the inventory are other issues' scenes), so each test starts at the menu and then loads
+// "PoseEditor" as the game over's SceneLoader.LoadScene("PoseEditor") does.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+
+public class PoseEditorTests
+{
+    /// <summary>The menu, then the pose editor; a later visit when the tutorial was seen.</summary>
+    internal static Run Open(bool tutorialSeen, string friendId = null, string friendName = null)
+    {
+        Run run = new Run().Start();
+        run.Commands("wait 3");
+        Blackboard.Instance.saveData.firsTimePoseEditor = !tutorialSeen;
+        Blackboard.Instance.saveData.lastPlayerSurpassedID = friendId;
+        Blackboard.Instance.saveData.lastPlayerSurpassedName = friendName;
+        SceneLoader.LoadScene("PoseEditor");
+        run.Commands("frames 3");
+        Assert.Equal("PoseEditor", Player.LoadedScene);
+        return run;
+    }
+
+    /// <summary>The object at that path is there and active.</summary>
+    internal static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+    internal static CC_Control Joint(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<CC_Control>().First(c => c.name == name);
+    }
+
+    internal static string At(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        return p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture);
+    }
+
+    internal static float Angle(Quaternion a, Quaternion b)
+    {
+        float dot = Math.Min(1f, Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w));
+        return (float)(2.0 * Math.Acos(dot) * 180.0 / Math.PI);
+    }
+
+    static bool Same(Quaternion a, Quaternion b) { return Angle(a, b) < 0.5f; }
+
+    /// <summary>Four strokes back and forth over the joystick (lower right corner): 2400 pixels.</summary>
+    static readonly string[] JoystickStrokes =
+    {
+        "drag 950 180 1250 180", "drag 1250 180 950 180", "drag 950 180 1250 180", "drag 1250 180 950 180",
+        "drag 950 180 1250 180", "drag 1250 180 950 180", "drag 950 180 1250 180", "drag 1250 180 950 180",
+    };
+
+    [Fact]
+    public void TheEditorOpensWithTheRobotInAStoredPose()
+    {
+        using (Run run = Open(true))
+        {
+            PoseControl poseControl = UnityEngine.Object.FindObjectOfType<PoseControl>();
+            IEnumerable<StorePositions> stored = poseControl.positionDefault.storePositions;
+            Assert.Contains(stored, pose => pose.cc_Controls.Select((p, i) => Same(p.localRotation, poseControl.cc_Controls[i].transform.rotation)).All(x => x));
+            Assert.Same(GameObject.FindWithTag("Player").transform, SkinsManager.Instance.robotTransform);
+            Assert.True(PoseEditorTests.Shown("Canvas/Background"));
+            Assert.False(PoseEditorTests.Shown("Canvas/Blocker"));
+        }
+    }
+
+    [Fact]
+    public void DragOrbitsPinchZoomsTapPicksAndTheJoystickTurnsTheJoint()
+    {
+        using (Run run = Open(true))
+        {
+            Camera camera = Camera.main;
+            Vector3 before = camera.transform.position;
+            run.Commands("swipe right");
+            Assert.True(Vector3.Distance(before, camera.transform.position) > 1f);
+            Assert.Equal(10f, Vector3.Distance(camera.transform.position, new Vector3(0f, 1f, 0f)), 2);
+
+            run.Commands("pinch open");
+            Assert.Equal(10f, camera.fieldOfView);
+            run.Commands("pinch close", "pinch close", "pinch close");
+            Assert.Equal(100f, camera.fieldOfView);
+
+            CC_Control head = Joint("Head"), arm = Joint("ArmR");
+            run.Commands("tap " + At(head.transform.position));
+            Assert.Equal(Color.green, head.GetComponent<Renderer>().material.color);
+            run.Commands("tap " + At(arm.transform.position));
+            Assert.Equal(Color.red, head.GetComponent<Renderer>().material.color);
+            Assert.Equal(Color.green, arm.GetComponent<Renderer>().material.color);
+
+            Quaternion was = arm.transform.rotation;
+            Vector3 cameraAt = camera.transform.position;
+            run.Commands("drag 1088 180 1088 280");
+            Assert.True(Angle(was, arm.transform.rotation) > 10f);
+            Assert.Equal(cameraAt, camera.transform.position);
+        }
+    }
+
+    [Fact]
+    public void TheFirstVisitRunsTheTutorialAndALaterVisitHasNone()
+    {
+        using (Run run = Open(false))
+        {
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Move"));
+            for (int i = 0; i < 7; i++) run.Commands("swipe right");
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Move"));
+            run.Commands("swipe right");
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Zoom"));
+            run.Commands("pinch open");
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Transition"));
+            run.Commands("wait 1.1");
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Pick"));
+            run.Commands("tap " + At(Joint("ArmL").transform.position));
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Joystick"));
+            run.Commands(JoystickStrokes);
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Photo"));
+            run.Commands("click Button Photo", "frames 2");
+            Assert.True(PoseEditorTests.Shown("Canvas/Tuto/Tuto Share"));
+            Assert.True(Blackboard.Instance.saveData.firsTimePoseEditor);
+            run.Commands("click Button Repeat", "frames 1");
+            Assert.False(PoseEditorTests.Shown("Canvas/Tuto"));
+            Assert.True(PoseEditorTests.Shown("Canvas/Background"));
+            string saved = File.ReadAllText(Path.Combine(run.Data, Environment.UserName + ".json"));
+            Assert.Contains("\"firsTimePoseEditor\":false", saved);
+
+            run.Commands("click Button Close", "frames 3");
+            Assert.Equal("MainMenu", Player.LoadedScene);
+            SceneLoader.LoadScene("PoseEditor");
+            run.Commands("frames 3");
+            Assert.Null(GameObject.Find("TutorialPoseEditor"));
+            Assert.False(PoseEditorTests.Shown("Canvas/Tuto"));
+            Assert.True(PoseEditorTests.Shown("Canvas/Background"));
+        }
+    }
+
+    [Fact]
+    public void ThePhotoShowsWithAFlashIsSharedWithItsCaptionAndOkGoesToTheMenu()
+    {
+        using (Run run = Open(true, "friend-1", "Ann"))
+        {
+            run.Commands("click Button Photo", "frames 3");
+            RawImage photo = GameObject.Find("Canvas/PhotoPanel/Photo").GetComponent<RawImage>();
+            Assert.Equal(Screen.width, photo.texture.width);
+            Assert.Equal(Screen.height, photo.texture.height);
+            Image flash = GameObject.Find("Canvas/PhotoPanel/Flash").GetComponent<Image>();
+            Assert.True(flash.color.a > 0f);
+            run.Commands("wait 0.5");
+            Assert.True(flash.color.a <= 0f);
+
+            string posted = run.Output("click Button Share", "frames 2");
+            Assert.Matches(@"image posted \([1-9]\d* bytes\): I'm ahead of Ann in Runbot", posted);
+            Assert.True(PoseEditorTests.Shown("Canvas/CompletePopUp"));
+            run.Commands("click Button OK", "frames 2");
+            Assert.Equal("MainMenu", Player.LoadedScene);
+        }
+    }
+
+    [Fact]
+    public void ThePhotoScreenShowsTheLastFriendSurpassed()
+    {
+        using (Run run = Open(true, "friend-1", "Ann"))
+        {
+            string shown = run.Output("click Button Photo", "frames 3", "show");
+            Assert.Contains("Canvas/PhotoPanel/Friend Name: Ann", shown);
+            Sprite picture = GameObject.Find("Canvas/PhotoPanel/Friend Picture").GetComponent<Image>().sprite;
+            Assert.Equal("friend-1", picture.texture.name);
+        }
+    }
+}
+
+public class PoseEditorRuleTests
+{
+    static CC_Control Joint(Transform parent)
+    {
+        GameObject go = new GameObject("Joint");
+        go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go.AddComponent<CC_Control>();
+    }
+
+    [Fact]
+    public void StoreUtilsAppliesEachStoredRotationToItsJoint()
+    {
+        using (Run run = new Run().Start())
+        {
+            List<CC_Control> joints = new List<CC_Control> { Joint(null), Joint(null) };
+            StorePositions pose = ScriptableObject.CreateInstance<StorePositions>();
+            foreach (Vector3 euler in new[] { new Vector3(0f, 90f, 0f), new Vector3(30f, 0f, 0f), new Vector3(0f, 0f, 45f) })
+            {
+                StorePoint point = ScriptableObject.CreateInstance<StorePoint>();
+                point.localRotation = Quaternion.Euler(euler);
+                pose.cc_Controls.Add(point);
+            }
+            StoreUtils.LoadStorePos(pose, joints);
+            Assert.True(PoseEditorTests.Angle(Quaternion.Euler(0f, 90f, 0f), joints[0].transform.rotation) < 0.1f);
+            Assert.True(PoseEditorTests.Angle(Quaternion.Euler(30f, 0f, 0f), joints[1].transform.rotation) < 0.1f);
+        }
+    }
+
+    [Fact]
+    public void CcControlKeepsItsFrozenAxesAndTurnsTheOthersRelativeToItsParent()
+    {
+        using (Run run = new Run().Start())
+        {
+            GameObject parent = new GameObject("Parent");
+            parent.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            CC_Control joint = Joint(parent.transform);
+            joint.transform.localEulerAngles = new Vector3(0f, 0f, 10f);
+            joint.Freeze_Z = true;
+            joint.SetRotation(Quaternion.Euler(0f, 90f, 0f) * Quaternion.Euler(20f, 30f, 40f));
+            Assert.Equal(20f, joint.transform.localEulerAngles.x, 1);
+            Assert.Equal(30f, joint.transform.localEulerAngles.y, 1);
+            Assert.Equal(10f, joint.transform.localEulerAngles.z, 1);
+        }
+    }
+
+    [Fact]
+    public void TheTutorialPanelsStepToTheLastAndThenOnlyHide()
+    {
+        using (Run run = new Run().Start())
+        {
+            GameObject go = new GameObject("Tuto");
+            go.SetActive(false);
+            ChangeStateInfoTuto tuto = go.AddComponent<ChangeStateInfoTuto>();
+            GameObject a = new GameObject("A"), b = new GameObject("B");
+            b.SetActive(false);
+            tuto.tutos = new List<GameObject> { a, b };
+            go.SetActive(true);
+            tuto.ChangeNextTuto();
+            Assert.False(a.activeSelf);
+            Assert.True(b.activeSelf);
+            tuto.ChangeNextTuto();
+            Assert.False(b.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void WithoutAFriendSurpassedThePhotoIsSharedWithTheGenericCaption()
+    {
+        using (Run run = PoseEditorTests.Open(true))
+        {
+            string posted = run.Output("click Button Photo", "frames 2", "click Button Share", "frames 2");
+            Assert.Contains("): My robot Runbot", posted);
+        }
+    }
+
+    [Fact]
+    public void TheScreenshotKeyWritesABlankImageOfTheScreensSize()
+    {
+        using (Run run = PoseEditorTests.Open(true))
+        {
+            run.Commands("key Alpha1", "frames 1");
+            string file = Directory.GetFiles(run.Data, "Screenshot*.png").Single();
+            byte[] png = File.ReadAllBytes(file);
+            Assert.Equal(Screen.width, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+            Assert.Equal(Screen.height, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+        }
+    }
+}
