@@ -262,3 +262,30 @@ public class PoseEditorRuleTests
         }
     }
 }
+
+public class PoseEditorSkinTests
+{
+    // The catalogue of a skins bundle made here, as the menu would have loaded it.
+    [Fact(Skip = "waits for issue 7: the JsonFx stand-in must give T[] for JsonReader.Deserialize(text, typeof(List<T>)), as SkinsManager.cs:384 reads it")]
+    public void TheRobotWearsTheSavedSkin()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3");
+            string bundle = Path.Combine(run.Data, "bundles", "SkinsSDAndroid.unity3d");
+            Directory.CreateDirectory(bundle);
+            File.WriteAllText(Path.Combine(bundle, "MainAsset.txt"), "[{\"name\":\"RedSkin\",\"type\":\"MATERIAL\"}]");
+            File.WriteAllText(Path.Combine(bundle, "RedSkin.mat"), "");
+            Blackboard.Instance.onlineAssetBundleUrl = Path.Combine(run.Data, "bundles");
+            SkinsManager.Instance.DownloadAssetBundle(Blackboard.Instance.GetAssetBundleCompleteUrl(), 1);
+            run.Commands("wait 1");
+            Assert.NotNull(SkinsManager.Instance.GetAssetBundle());
+            Blackboard.Instance.saveData.firsTimePoseEditor = false;
+            Blackboard.Instance.saveData.equipedSkin = new SkinsManager.ElementDefinition { name = "RedSkin", type = SkinsManager.ElementType.MATERIAL };
+            SceneLoader.LoadScene("PoseEditor");
+            run.Commands("frames 3");
+            Assert.Equal("RedSkin", SkinsManager.Instance.CurrentSkin.name);
+            Assert.Same(GameObject.FindWithTag("Player").transform, SkinsManager.Instance.robotTransform);
+        }
+    }
+}
