@@ -15,6 +15,7 @@ namespace Host
             RegisterMainMenu();
             RegisterGame();
             RegisterTools();
+            RegisterPoseEditor();
         }
 
         static void BuildSplash()
