@@ -364,11 +364,7 @@ namespace Host
             hud.robotRenderPanel.activateRotation = false;
             hud.loadingVideoPupUp = Child(go, "LoadingVideoPopUp", false);
             hud.hudParent = go.transform;
-            hud.gameOver = Child(go, "GameOver", false);
-            hud.saveMePopUp = Child(go, "SaveMePopUp", false);
-            hud.preGameOver = Make<PopUpController>(go, "PreGameOver", false);
-            hud.preGameOverOnline = Make<PopUpController>(go, "PreGameOverOnline", false);
-            hud.store = Make<PopUpController>(go, "Store", false);
+            GameOverUI.Build(hud);
             hud.RefillPopUp = Child(go, "RefillPopUp", false);
             GameObject coinsPanel = Child(go, "CoinsPanel");
             hud.coins = HudText(coinsPanel, "Coins", "0");

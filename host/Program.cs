@@ -20,6 +20,7 @@ namespace Host
                     case "--data": data = Path.GetFullPath(args[++i]); break;
                     case "--seed": seed = int.Parse(args[++i]); break;
                     case "--development": development = true; break;
+                    case "--gg": GameAnalyticsSDK.GameAnalytics.GGInt = args[++i]; break;
                     default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
                 }
             }

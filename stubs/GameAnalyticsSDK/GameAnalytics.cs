@@ -10,7 +10,7 @@ namespace GameAnalyticsSDK
     {
         public static readonly List<string> Recorded = new List<string>();
 
-        public static GameAnalytics instance;
+        public static GameAnalytics instance = new GameAnalytics();
 
         public static string GGInt;
 
@@ -36,7 +36,12 @@ namespace GameAnalyticsSDK
             Record("progression " + progressionStatus + " " + progression01 + " " + score);
         }
 
-        public void androidGGinit(Action<bool> callback) { }
+        /// <summary>The reward video of the ad mode that GGInt selects: watched to the end, it answers true.</summary>
+        public void androidGGinit(Action<bool> callback)
+        {
+            Record("reward video watched to the end");
+            if (callback != null) callback(true);
+        }
 
         public static void NewDesignEvent(string eventName, float eventValue) { Record("design " + eventName + " " + eventValue); }
 
