@@ -1,5 +1,5 @@
 // The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, tap X Y,
-// swipe DIR, key NAME, send NAME METHOD [ARG], quit.
+// swipe DIR, key NAME, send NAME METHOD [ARG], background, foreground, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -35,6 +35,8 @@ namespace Host
                 case "swipe": Swipe(words[1]); break;
                 case "key": Key(words[1]); break;
                 case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
+                case "background": Player.Background(true); break;
+                case "foreground": Player.Background(false); break;
                 case "quit": Player.Quit(); break;
                 default: Console.Out.WriteLine("unknown command: " + words[0]); break;
             }

@@ -115,6 +115,7 @@ namespace Host
             GameObject settings = MenuObject(content, "Settings");
             menu.musicToggle = MenuToggle(settings, "Toggle Music", "MUSIC", menu.Music);
             menu.soundToggle = MenuToggle(settings, "Toggle Sound", "SOUND", menu.Sound);
+            Services.Menu(canvas, content, settings);
 
             menu.downloadingPopUp = MenuObject(canvas, "DownloadingPopUp");
             MenuText(menu.downloadingPopUp, "Title", "Downloading");

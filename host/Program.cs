@@ -35,6 +35,7 @@ namespace Host
             Scenes.Register();
             Prefabs.Register();
             Player.LoadSceneNow(Scenes.Splash);
+            Player.Focus(true);
         }
     }
 }

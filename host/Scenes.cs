@@ -23,6 +23,7 @@ namespace Host
             menuSplash.bravoSplashElements = new Renderer[] { splash.AddComponent<MeshRenderer>() };
             menuSplash.fadeSpeed = 1f;
             menuSplash.targetColor = new Color(1f, 1f, 1f, 0f);
+            Services.Build();
         }
     }
 }

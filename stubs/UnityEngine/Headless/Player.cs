@@ -258,6 +258,7 @@ namespace UnityEngine.Headless
         /// <summary>What the player does when the app goes away: pause, then quit messages.</summary>
         public static void Quit()
         {
+            Focus(false);
             foreach (Behaviour b in Behaviours())
                 if (b is MonoBehaviour && !b.destroyed && b.gameObject.activeInHierarchy) Messages.Send(b, "OnApplicationPause", true);
             foreach (Behaviour b in Behaviours())
@@ -267,5 +268,22 @@ namespace UnityEngine.Headless
         }
 
         internal static void RequestQuit() { QuitRequested = true; }
+
+        /// <summary>The app gains (true) or loses (false) the focus: OnApplicationFocus to every active script.</summary>
+        public static void Focus(bool focus)
+        {
+            foreach (Behaviour b in Behaviours())
+                if (b is MonoBehaviour && !b.destroyed && b.gameObject.activeInHierarchy) Messages.Send(b, "OnApplicationFocus", focus);
+        }
+
+        /// <summary>The app goes to the background (true: focus lost, then paused) or comes back
+        /// (false: resumed, then focus gained), as the home button and the return to the app do.</summary>
+        public static void Background(bool background)
+        {
+            if (background) Focus(false);
+            foreach (Behaviour b in Behaviours())
+                if (b is MonoBehaviour && !b.destroyed && b.gameObject.activeInHierarchy) Messages.Send(b, "OnApplicationPause", background);
+            if (!background) Focus(true);
+        }
     }
 }
