@@ -389,7 +389,7 @@ namespace Host
             hud.damageFlashColor = new Color(1f, 0f, 0f, 0.5f);
             hud.damageShieldFlashColor = new Color(0f, 0.6f, 1f, 0.5f);
             hud.metersColor = Color.white;
-            hud.facebookScores = Make<FacebookScores>(go, "FacebookScores", false);
+            hud.facebookScores = Services.HudScores(go);
             hud.multiplierText = Make<EasyFontTextMesh>(hudBase, "Multiplier");
             hud.multiplierFillBarRenderer = Make<MeshRenderer>(hudBase, "MultiplierFill");
             hud.elementsToMoveWithBanner = new Transform[0];

@@ -101,5 +101,36 @@ namespace Host
             row.userScore = Label(go, "Score", "");
             return row;
         }
+
+        /// <summary>The in-run friends' board of the HUD (FacebookScores): active in the scene, it
+        /// hides itself at Start while no session has its info.</summary>
+        public static FacebookScores HudScores(GameObject parent)
+        {
+            FacebookScores scores = GameScene.Make<FacebookScores>(parent, "FacebookScores");
+            scores.maxRows = 3;
+            scores.rowSeparation = 1f;
+            scores.exampleRow = HudRow(scores.gameObject, "Row");
+            scores.userScoreRow = HudRow(scores.gameObject, "UserRow");
+            scores.fiendT = HudRow(scores.gameObject, "NextFriend");
+            return scores;
+        }
+
+        static FacebookScoreRow HudRow(GameObject parent, string name)
+        {
+            FacebookScoreRow row = GameScene.Make<FacebookScoreRow>(parent, name, false);
+            row.facebookPicture = GameScene.Make<MeshRenderer>(row.gameObject, "Picture").gameObject;
+            row.facebookPicture.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            row.leaderboardPosition = HudLabel(row.gameObject, "Position");
+            row.userName = HudLabel(row.gameObject, "Name");
+            row.userScore = HudLabel(row.gameObject, "Score");
+            return row;
+        }
+
+        static BravoText HudLabel(GameObject parent, string name)
+        {
+            GameObject go = GameScene.Child(parent, name);
+            go.AddComponent<TextMesh>();
+            return go.AddComponent<BravoTextMesh>();
+        }
     }
 }
