@@ -1,5 +1,5 @@
 // The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, tap X Y,
-// swipe DIR, key NAME, send NAME METHOD [ARG], load SCENE, look NAME, quit.
+// swipe DIR, key NAME, send NAME METHOD [ARG], load SCENE, look NAME, background, foreground, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -39,6 +39,8 @@ namespace Host
                 case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                 case "load": Tools.Load(words[1]); break;
                 case "look": Tools.Look(string.Join(" ", words.Skip(1))); break;
+                case "background": Player.Background(true); break;
+                case "foreground": Player.Background(false); break;
                 case "quit": Player.Quit(); break;
                 default: Console.Out.WriteLine("unknown command: " + words[0]); break;
             }

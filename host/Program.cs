@@ -36,6 +36,7 @@ namespace Host
             Scenes.Register();
             Prefabs.Register();
             Player.LoadSceneNow(Scenes.Splash);
+            Player.Focus(true);
         }
     }
 }
