@@ -129,6 +129,7 @@ namespace Host
             MenuButton(refill, "buttonGet", "GET!", () => refillPopUp.WatchVideoRefill(refill));
             MenuButton(refill, "Button Back", "BACK", () => refill.SetActive(false));
             menu.refillPopUp = refill;
+            MenuExtras(canvas, content, robot, camera);
         }
     }
 }

@@ -36,7 +36,8 @@ namespace GameAnalyticsSDK
             Record("progression " + progressionStatus + " " + progression01 + " " + score);
         }
 
-        public void androidGGinit(Action<bool> callback) { }
+        /// <summary>The rewarded video: it reports that it was watched to the end.</summary>
+        public void androidGGinit(Action<bool> callback) { Record("rewarded video watched"); if (callback != null) callback(true); }
 
         public static void NewDesignEvent(string eventName, float eventValue) { Record("design " + eventName + " " + eventValue); }
 

@@ -50,6 +50,12 @@ namespace JsonFx.Json
     {
         public static T Deserialize<T>(string value) { return JsonConvert.DeserializeObject<T>(value, JsonWriter.Settings); }
 
-        public static object Deserialize(string value, Type type) { return JsonConvert.DeserializeObject(value, type, JsonWriter.Settings); }
+        /// <summary>As JsonFx does, a JSON array read for a list type comes back as an array of its items.</summary>
+        public static object Deserialize(string value, Type type)
+        {
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && value != null && value.TrimStart().StartsWith("["))
+                type = type.GetGenericArguments()[0].MakeArrayType();
+            return JsonConvert.DeserializeObject(value, type, JsonWriter.Settings);
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
     /// The assets of one bundle folder. An asset is the file whose name without extension is the asset's
     /// name (compared ignoring case, as Unity does). Asked for by type, a file gives an object of that type:
     /// a TextAsset of its bytes, a ScriptableObject filled from its JSON, or a blank Material, Texture2D,
-    /// Shader, ... named after it. Asked for without a type, the extension decides (see AssetFiles).
+    /// Shader, ... named after it (a GameObject gets the parts its file lists, a line each). Asked for without a type, the extension decides (see AssetFiles).
     /// The same asset loaded twice is the same object, as in Unity.
     /// </summary>
     public sealed class AssetBundle : Object
@@ -153,7 +153,19 @@ namespace UnityEngine
             }
             else if (made == typeof(GameObject))
             {
-                asset = Player.BuildAsset(() => new GameObject(name));
+                // A prefab file lists its parts, one child name a line; each part carries a MeshRenderer.
+                string[] parts = File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
+                asset = Player.BuildAsset(() =>
+                {
+                    GameObject go = new GameObject(name);
+                    foreach (string part in parts)
+                    {
+                        GameObject child = new GameObject(part);
+                        child.transform.SetParent(go.transform, false);
+                        child.AddComponent<MeshRenderer>();
+                    }
+                    return go;
+                });
             }
             else if (made == typeof(Shader))
             {

@@ -1,0 +1,142 @@
+// The main menu's side jobs: the robot's bones (where armor parts go) and visual upgrades, the
+// inventory of skins, the upgrades badge, the store, the difficulty toggle, the quality-bound
+// objects, the share button and the recharge-kit and refill info pop-ups.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>A localized label: a TextMesh whose text is the key BravoTextMesh translates in Awake.</summary>
+        static BravoTextMesh MenuLabel(GameObject parent, string name, string key, bool active = true)
+        {
+            GameObject go = MenuObject(parent, name, active);
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<TextMesh>().text = key;
+            BravoTextMesh label = go.AddComponent<BravoTextMesh>();
+            label.localizable = true;
+            label.dimensions = new Vector2(4f, 1f);
+            return label;
+        }
+
+        static SpriteBorderButton MenuSpriteButton(GameObject parent, string name)
+        {
+            GameObject go = MenuObject(parent, name);
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<exSpriteBorder>();
+            return go.AddComponent<SpriteBorderButton>();
+        }
+
+        static void MenuExtras(GameObject canvas, GameObject content, GameObject robot, GameObject camera)
+        {
+            // The robot's bones, which armor parts named "<Armor><Bone>" are attached to, and the
+            // visual upgrades on them (ConfigureRobotParts shows those bought).
+            GameObject chest = MenuObject(robot, "Chest");
+            GameObject head = MenuObject(chest, "Head");
+            ConfigureRobotParts parts = robot.AddComponent<ConfigureRobotParts>();
+            parts.upgradeChest = MenuObject(chest, "UpgradeChest");
+            parts.upgradeHead = MenuObject(head, "UpgradeHead");
+            parts.upgradeShoulderLeft = MenuObject(chest, "UpgradeShoulderLeft");
+            parts.upgradeShoulderRight = MenuObject(chest, "UpgradeShoulderRight");
+            parts.upgradeArmLeft = MenuObject(chest, "UpgradeArmLeft");
+            parts.upgradeArmRight = MenuObject(chest, "UpgradeArmRight");
+            parts.upgradeLegUpperLeft = MenuObject(robot, "UpgradeLegUpperLeft");
+            parts.upgradeLegUpperRight = MenuObject(robot, "UpgradeLegUpperRight");
+            parts.upgradeLegLowerLeft = MenuObject(robot, "UpgradeLegLowerLeft");
+            parts.upgradeLegLowerRight = MenuObject(robot, "UpgradeLegLowerRight");
+
+            // The inventory: the unlocked skins, left and right.
+            GameObject inventory = MenuObject(canvas, "InventoryPopUp", false);
+            InventoryCanvas inventoryCanvas = inventory.AddComponent<InventoryCanvas>();
+            inventoryCanvas.number = MenuText(inventory, "NewSkins", "");
+            inventoryCanvas.contSkin = MenuText(inventory, "SkinsCount", "");
+            MenuButton(inventory, "Button Skin Left", "<", () => inventoryCanvas.ChangeSkin(false));
+            MenuButton(inventory, "Button Skin Right", ">", () => inventoryCanvas.ChangeSkin(true));
+            MenuButton(inventory, "Button Inventory Back", "BACK", () => inventory.SetActive(false));
+            MenuButton(content, "Button Inventory", "INVENTORY", () => inventory.SetActive(true));
+
+            // The upgrades badge: how many upgrades can be bought now (all categories).
+            GameObject badge = MenuObject(content, "UpgradesBadge");
+            badge.AddComponent<MeshRenderer>();
+            GameObject quantity = MenuObject(badge, "Quantity");
+            quantity.AddComponent<MeshRenderer>();
+            quantity.AddComponent<TextMesh>();
+            badge.AddComponent<UpgradesAvailableBadge>().category = RunbotSaveGame.SHOP_CATEGORIES.NONE;
+
+            // The store: four battery packs with their prices.
+            GameObject store = MenuObject(canvas, "StorePopUp", false);
+            PurchaseController purchase = store.AddComponent<PurchaseController>();
+            purchase.coinText = MenuText(store, "Coins", "");
+            purchase.coins = MenuObject(store, "CoinPacks");
+            purchase.cards = MenuObject(store, "CardPacks", false);
+            string[] amounts = { "200", "600", "2900", "5000" };
+            Text[] prices = new Text[4];
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject pack = MenuObject(purchase.coins, "Pack" + (i + 1));
+                MenuText(pack, "Title", "Pack " + (i + 1) + "\n");
+                MenuText(pack, "Amount", amounts[i]);
+                prices[i] = MenuText(pack, "Price", "");
+                string sku = "com.marvelous.runbot.batterypack" + (i + 1);
+                MenuButton(pack, "Button Buy Pack" + (i + 1), "BUY", () => purchase.PurchaseAndroid1(sku));
+            }
+            purchase.Prices1 = prices[0];
+            purchase.Prices2 = prices[1];
+            purchase.Prices3 = prices[2];
+            purchase.Prices4 = prices[3];
+            purchase.buttonChange = MenuButton(store, "Button Change", "Coins", purchase.Selector).GetComponentInChildren<Text>();
+            MenuButton(store, "Button Store Back", "BACK", () => store.SetActive(false));
+            MenuButton(content, "Button Store", "STORE", () => store.SetActive(true));
+
+            // The difficulty toggle (a mesh button): hard or normal.
+            GameObject difficulty = MenuObject(content, "Toggle Difficulty");
+            difficulty.AddComponent<BoxCollider>();
+            difficulty.AddComponent<MeshButton>();
+            ToggleDifficultyButton toggle = difficulty.AddComponent<ToggleDifficultyButton>();
+            toggle.enableColor = Color.white;
+            toggle.disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+            toggle.option1Background = MenuObject(difficulty, "Hard").AddComponent<exSpriteBorder>();
+            toggle.option2Background = MenuObject(difficulty, "Normal").AddComponent<exSpriteBorder>();
+            MenuLabel(toggle.option1Background.gameObject, "Label", "DIFFICULTY_HARD");
+            MenuLabel(toggle.option2Background.gameObject, "Label", "DIFFICULTY_NORMAL");
+
+            // Quality: the post effects follow the tier, the bloom is off at Medium and below, the
+            // hangar's extra particles are gone at Medium and below, and a slow device lowers the tier.
+            camera.AddComponent<MobileBloom>();
+            camera.AddComponent<QualityAutoConfig>();
+            QualitySettingsDeactivateComponent bloomOff = camera.AddComponent<QualitySettingsDeactivateComponent>();
+            bloomOff.deactivateOn = QualitySettingsConfigurator.Quality.Medium;
+            bloomOff.componentsToDeactivate = new Behaviour[] { camera.GetComponent<MobileBloom>() };
+            MenuObject(null, "HangarDust").AddComponent<QualitySettingsDeactivateObject>().deactivateOn = QualitySettingsConfigurator.Quality.Medium;
+            MenuObject(null, "QualityCheck").AddComponent<FPSQualityAutoSetting>().minAcceptableFramerate = 30f;
+
+            // The share button: its first use grants coins once.
+            GameObject share = MenuObject(content, "Button Share");
+            ChangeTextF shareText = share.AddComponent<ChangeTextF>();
+            shareText.firsTime = MenuLabel(share, "FirstTime", "SHARE_FIRST_TIME").gameObject;
+            shareText.otherTime = MenuLabel(share, "OtherTime", "SHARE").gameObject;
+            share.AddComponent<Button>().onClick.AddListener(shareText.FirstTimeShare);
+
+            // The info pop-ups of the upgrades shop.
+            GameObject recharge = MenuObject(canvas, "RechargeItemPopUp", false);
+            RechargeItemPopUp rechargePopUp = recharge.AddComponent<RechargeItemPopUp>();
+            rechargePopUp.itemDescription = MenuLabel(recharge, "Description", "RECHARGE_KIT_DESCRIPTION");
+            rechargePopUp.itemDescription.multiline = true;
+            rechargePopUp.reactiveArmor = MenuObject(recharge, "ReactiveArmor");
+            rechargePopUp.autoShoot = MenuObject(recharge, "AutoShoot");
+            rechargePopUp.jetpack = MenuObject(recharge, "Jetpack");
+            rechargePopUp.magneticField = MenuObject(recharge, "MagneticField");
+            rechargePopUp.autoShield = MenuObject(recharge, "AutoShield");
+            rechargePopUp.closeButton = MenuSpriteButton(recharge, "Button Close Recharge");
+
+            GameObject refillInfo = MenuObject(canvas, "RefillInfoPopUp", false);
+            RefillInfoPopUp refillInfoPopUp = refillInfo.AddComponent<RefillInfoPopUp>();
+            refillInfoPopUp.title = MenuLabel(refillInfo, "Title", "REFILL_INFO_TITLE");
+            refillInfoPopUp.description = MenuLabel(refillInfo, "Description", "REFILL_INFO_DESCRIPTION");
+            refillInfoPopUp.description.multiline = true;
+            refillInfoPopUp.closeButton = MenuSpriteButton(refillInfo, "Button Close Refill Info");
+        }
+    }
+}
