@@ -94,6 +94,20 @@ public class MenuSideJobsTests
     }
 
     [Fact]
+    public void TheRobotRunsInTheEquippedSkin()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3");
+            Blackboard.Instance.saveData.UnlockItem(SkinsManager.Instance.GetElementFromCollection("CompleteSkinRed"), true);
+            run.Commands("click Button Inventory", "wait 1", "click Button Skin Right", "click Button Skin Left", "click Button Inventory Back");
+            run.Commands("click Button Play", "wait 9");
+            Assert.Equal("Game", Player.LoadedScene);
+            Assert.StartsWith("CompleteSkinRed", GameObject.FindWithTag("Player").GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name);
+        }
+    }
+
+    [Fact]
     public void AnArmorSetLoadsOntoTheRobotsBones()
     {
         using (Run run = new Run().Start())
