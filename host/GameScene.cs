@@ -1,6 +1,6 @@
 // The game scene ("Game", and "GameNight", the same run at night): the game mode and its director,
 // the modules manager with the track, the robot, the main camera and the HUD, as the scene holds
-// them. The intro cutscene is not built: an IntroCue object ends the intro as its sequence would.
+// them, with the intro cutscenes (host/Cutscenes.cs).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -15,12 +15,13 @@ namespace Host
             Player.RegisterScene("Game", BuildGame);
             Player.RegisterScene("GameNight", BuildGameNight);
             GamePrefabs.Register();
+            Cutscenes.RegisterPrefabs();
         }
 
         static void BuildGame() { GameScene.Build(); }
 
         /// <summary>The night run: the same scene; its night intro (instanceIntroNight) comes with the cutscenes.</summary>
-        static void BuildGameNight() { GameScene.Build(); }
+        static void BuildGameNight() { GameScene.Build(); Cutscenes.NightIntro(Object.FindObjectOfType<GameMode>()); }
     }
 
     /// <summary>The game scene's objects.</summary>
@@ -140,9 +141,7 @@ namespace Host
             tutorial.pow = new TutorialElement { keyModule = "TutorialJetpack0", quantity = 1 };
             tutorial.card = new TutorialElement { keyModule = "TutorialCards", quantity = 2 };
 
-            IntroCue cue = new GameObject("IntroCue").AddComponent<IntroCue>();
-            cue.gameMode = gameMode;
-            cue.hud = hud;
+            Cutscenes.Intro(gameMode, hud, robot);
 
             foreach (GameObject root in new[] { gameModeObject, cameraObject, start.gameObject, robot.gameObject, hud.gameObject, tutorial.gameObject })
                 Blank(root);
@@ -421,31 +420,6 @@ namespace Host
             gameHud.pasiveUpArrow = hud.pasiveUpArrow;
             gameHud.pasiveDownArrow = hud.pasiveDownArrow;
             return hud;
-        }
-    }
-
-    /// <summary>Stands in for the intro cutscene's end cue: once the intro has played its time, it
-    /// calls GameMode.IntroEnds and brings the HUD in (GameHudCanvas.Initialize), as the sequence's
-    /// closing events do. If the game started running without an intro, it does nothing.</summary>
-    public class IntroCue : MonoBehaviour
-    {
-        public GameMode gameMode;
-        public GameHudCanvas hud;
-        public float firstGameIntroSeconds = 4f;
-        public float introSeconds = 2f;
-
-        void Update()
-        {
-            if (gameMode == null || gameMode.gameState != GameMode.GAME_STATE.INTRO)
-            {
-                enabled = gameMode != null && gameMode.gameState == GameMode.GAME_STATE.INTRO;
-                return;
-            }
-            float seconds = gameMode.sequence1 != null && gameMode.sequence1.IsPlaying ? firstGameIntroSeconds : introSeconds;
-            if (Time.timeSinceLevelLoad < seconds) return;
-            enabled = false;
-            gameMode.IntroEnds();
-            hud.Initialize();
         }
     }
 }
