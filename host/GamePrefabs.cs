@@ -197,15 +197,8 @@ namespace Host
             manager.secretBox = Get("SecretBox");
             manager.powerUps = Array.ConvertAll(new[] { "PowerUpMagnetic", "PowerUpJetpack", "PowerUpMultiplier", "PowerUpArmor", "PowerUpShield", "PowerUpShoot" }, n => Get(n).GetComponent<PowerUp>());
             manager.moduleToLandWithJetpack = GetModule("LandModule");
-            // The first game's track: plain roof modules in a fixed order, each with its own presets;
-            // the third holds the tutorial's secret boxes, the fifth its jetpack.
-            List<ModulesManager.TutorialEntry> tutorial = new List<ModulesManager.TutorialEntry>();
-            for (int i = 0; i < 24; i++)
-                tutorial.Add(new ModulesManager.TutorialEntry { module = GetModule(i == 2 ? "TutorialCards" : i == 4 ? "TutorialJetpack" : new[] { "RoofsA", "RoofsB", "RoofsC" }[i % 3]) });
-            // The tutorial's own modules are in no zone, so their entries name their presets.
-            tutorial[2].preset = Resources.Load<Preset>("ModulePresets/Roofs_Pasive_1");
-            tutorial[4].preset = Resources.Load<Preset>("ModulePresets/Roofs_Pasive_Jetpack");
-            manager.tutorialModules = tutorial.ToArray();
+            // The first game's track: the tutorial's modules in order (host/TutorialModules.cs).
+            manager.tutorialModules = TutorialModules.Entries();
             return manager;
         }
 

@@ -16,6 +16,7 @@ namespace Host
             Player.RegisterScene("GameNight", BuildGameNight);
             GamePrefabs.Register();
             Cutscenes.RegisterPrefabs();
+            TutorialModules.Register();
         }
 
         static void BuildGame() { GameScene.Build(); }
@@ -140,6 +141,7 @@ namespace Host
             // The module is told by its name, as the pool names its first copy.
             tutorial.pow = new TutorialElement { keyModule = "TutorialJetpack0", quantity = 1 };
             tutorial.card = new TutorialElement { keyModule = "TutorialCards", quantity = 2 };
+            TutorialModules.Wire(tutorial);
 
             Cutscenes.Intro(gameMode, hud, robot);
 
