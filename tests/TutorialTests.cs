@@ -58,3 +58,22 @@ public class TutorialTests
         }
     }
 }
+
+public class IntroTests
+{
+    [Fact]
+    public void TheLongIntroPlaysItsEventsThenTheRunStarts()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3", "click Button Play", "wait 5", "wait 1");
+            GameMode mode = GameMode.Instance;
+            Assert.True(mode.sequence1.IsPlaying);
+            Assert.Equal(GameMode.GAME_STATE.INTRO, mode.gameState);
+            Assert.Equal("RobotHolder", GameObject.Find("Dropship").transform.parent.name);
+            run.Commands("wait 6");
+            Assert.Equal(GameMode.GAME_STATE.RUNNING, mode.gameState);
+            Assert.True(GameHudCanvas.Instance.contain.activeSelf);
+        }
+    }
+}
