@@ -22,7 +22,7 @@ namespace Host
 
     public static class Cutscenes
     {
-        public const float LongIntro = 6f;
+        public const float LongIntro = 4f;
         public const float ShortIntro = 2f;
 
         public static void RegisterPrefabs()

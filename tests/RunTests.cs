@@ -15,7 +15,11 @@ public class RunTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3", "click Button Play", "wait 10");
+            run.Commands("wait 3");
+            // Past the tutorial, whose lessons stop the robot until their swipe.
+            Blackboard.Instance.saveData.showTutorialsaved = false;
+            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
+            run.Commands("click Button Play", "wait 10");
             Transform robot = GameObject.FindWithTag("Player").transform;
             Vector3 start = robot.position;
             float before = Distance(run.Output("show"));
@@ -37,7 +41,10 @@ public class RunRuleTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3", "click Button Play", "wait 12");
+            run.Commands("wait 3");
+            Blackboard.Instance.saveData.showTutorialsaved = false;
+            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
+            run.Commands("click Button Play", "wait 12");
             RunbotPlayer player = GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();
             PowerItem battery = Object.FindObjectsOfType<PowerItem>()
                 .OrderBy(p => Vector3.Distance(p.transform.position, player.transform.position)).First();
