@@ -249,6 +249,7 @@ namespace Host
             BoxCollider box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.size = new Vector3(30f, 1f, 30f);
+            go.AddComponent<global::FallKillTrigger>();
             return go;
         }
 

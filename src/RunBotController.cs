@@ -252,12 +252,12 @@ public class RunBotController : MonoBehaviour
     {
         float height = _jumpForce >= 4f ? _jumpForce * 0.35f : 1.1f;
         Transform target = runbotPlayer != null ? runbotPlayer.movementTargetPosition : null;
-        if (target != null && IsAhead(target.position, 25f))
-        {
-            height = Mathf.Max(height, target.position.y - myTransform.position.y);
-        }
         SetAnimFloat("JumpType", _jumpForce);
         StartJump(MOVE_STATES.Jumping, height, "Jump");
+        if (target != null && IsAhead(target.position, 25f))
+        {
+            CarryOver(target.position);
+        }
         if (runbotPlayer != null && _jumpForce >= 4f)
         {
             runbotPlayer.EmitJumpParticles();
@@ -751,6 +751,27 @@ public class RunBotController : MonoBehaviour
                 EndAction();
                 break;
         }
+    }
+
+    /// <summary>
+    /// Makes the jump just started pass over the point ahead (the obstacle's pass point), as the
+    /// animation's target matching does: clear of it on the way, and landed beyond its far side
+    /// </summary>
+    private void CarryOver(Vector3 _point)
+    {
+        float s = EffectiveAnimSpeed();
+        float g = gravity * s * s;
+        float speed = runSpeed * s;
+        if (runbotPlayer != null && runbotPlayer.botMaxSpeed > 0f)
+        {
+            speed *= Mathf.Max(runbotPlayer.botSpeed / runbotPlayer.botMaxSpeed, 0.1f);
+        }
+        float along = Mathf.Max(Vector3.Dot(Flat(_point - myTransform.position, false), direction), 0.1f);
+        float clearance = Mathf.Max(_point.y - myTransform.position.y + 0.3f, 0.1f);
+        float reach = along / speed;
+        // Time in the air that puts the robot at the clearance height over the point, and past it
+        float airTime = Mathf.Max(reach + 2f * clearance / (g * reach), (along + 1.5f) / speed);
+        verticalSpeed = Mathf.Max(verticalSpeed, g * airTime * 0.5f);
     }
 
     private void StartJump(MOVE_STATES _state, float _height, string _trigger)
