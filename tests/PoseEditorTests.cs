@@ -266,7 +266,7 @@ public class PoseEditorRuleTests
 public class PoseEditorSkinTests
 {
     // The catalogue of a skins bundle made here, as the menu would have loaded it.
-    [Fact(Skip = "waits for issue 7: the JsonFx stand-in must give T[] for JsonReader.Deserialize(text, typeof(List<T>)), as SkinsManager.cs:384 reads it")]
+    [Fact]
     public void TheRobotWearsTheSavedSkin()
     {
         using (Run run = new Run().Start())
