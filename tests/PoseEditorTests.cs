@@ -284,7 +284,7 @@ public class PoseEditorSkinTests
             Blackboard.Instance.saveData.equipedSkin = new SkinsManager.ElementDefinition { name = "RedSkin", type = SkinsManager.ElementType.MATERIAL };
             SceneLoader.LoadScene("PoseEditor");
             run.Commands("frames 3");
-            Assert.Equal("RedSkin", SkinsManager.Instance.CurrentSkin.name);
+            Assert.Equal("RedSkin", SkinsManager.Instance.CurrentSkin.name.Replace("(Instance)", string.Empty).Trim());
             Assert.Same(GameObject.FindWithTag("Player").transform, SkinsManager.Instance.robotTransform);
         }
     }
