@@ -111,6 +111,9 @@ namespace Host
             gameOver.renderPanel = hud.renderPanel;
             gameOver.Cards = PopUp(go, "Cards");
             gameOver.LevelUp = PopUp(go, "LevelUp");
+            // The level up's RUN and HOME buttons (its other panels are not built yet).
+            UIButton(gameOver.LevelUp.gameObject, "Button Run", "RUN", hud.RestryGame);
+            UIButton(gameOver.LevelUp.gameObject, "Button Home", "HOME", hud.GoToMainMenuScene);
             return go;
         }
     }
