@@ -10,7 +10,7 @@ public class ServicesTests
 {
     /// <summary>What a new process starts with: the Facebook manager's session state empty and
     /// no listeners on the plug-ins' static events.</summary>
-    static void FreshStatics()
+    internal static void FreshStatics()
     {
         foreach (string name in new[] { "IsLogged", "UserId", "UserName", "HasAccesToken", "AllInfoReady" })
         {
