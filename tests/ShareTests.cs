@@ -34,6 +34,9 @@ public class ShareTests
             GameOverLeaderboardPanel panel = OpenSharePanel(run);
             Assert.StartsWith("I ran ", panel.postScores.postMessageSetInCode);
             Assert.EndsWith(" meters in RunBot! Can you beat me?", panel.postScores.postMessageSetInCode);
+            // The Everyplay manager turns itself off per device, so its share button is hidden.
+            Assert.False(BravoEveryplayManager.Instance.enableEveryplay);
+            Assert.False(panel.everyPlayButton.gameObject.activeSelf);
             int coins = Blackboard.Instance.saveData.batteryCells;
 
             string log = run.Output("click Button Post Scores", "frames 2");
