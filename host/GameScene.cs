@@ -366,6 +366,7 @@ namespace Host
             hud.loadingVideoPupUp = Child(go, "LoadingVideoPopUp", false);
             hud.hudParent = go.transform;
             GameOverUI.Build(hud);
+            PauseUI.Build(hud);
             hud.RefillPopUp = Child(go, "RefillPopUp", false);
             GameObject coinsPanel = Child(go, "CoinsPanel");
             hud.coins = HudText(coinsPanel, "Coins", "0");
