@@ -105,6 +105,7 @@ namespace Host
             BravoMissionManager manager = go.AddComponent<BravoMissionManager>();
             manager.path = "Missions";
             manager.missions = 3;
+            MissionRewards.Bind(go, manager.path);
             return go;
         }
 
