@@ -82,6 +82,7 @@ namespace Host
                 arms[i] = MenuObject(null, "MechanicalArm" + (i + 1));
                 arms[i].AddComponent<Animation>();
                 arms[i].AddComponent<Rigidbody>().isKinematic = true;
+                MenuCutscene.Arm(arms[i]);
             }
 
             LensFlare[] flares = new LensFlare[2];
