@@ -39,4 +39,19 @@ public class PauseTests
             Assert.NotEqual(at, GameObject.FindWithTag("Player").transform.position);
         }
     }
+
+    [Fact]
+    public void TheFirstGameHasNoPauseButton()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3", "click Button Play", "wait 7");
+            for (int i = 0; i < 100 && !GameHudCanvas.Instance.hudMoneyPause.isActiveAndEnabled; i++) run.Commands("wait 0.2");
+            run.Commands("frames 2");
+            Assert.True(GameHudCanvas.Instance.hudMoneyPause.isActiveAndEnabled);
+            Assert.False(GameHudCanvas.Instance.hudMoneyPause.buttonPause.gameObject.activeSelf);
+            Assert.Contains("no active button ButtonPause", run.Output("click ButtonPause"));
+            Assert.False(GameHudCanvas.Instance.popUpPause.gameObject.activeSelf);
+        }
+    }
 }
