@@ -316,6 +316,13 @@ namespace Host
             return obstacle;
         }
 
+        /// <summary>Where the robot aims to pass an obstacle it jumps: over its top.</summary>
+        static void PassPoint(Obstacle obstacle, Vector3 top)
+        {
+            obstacle.passPoint = GameScene.Child(obstacle.gameObject, "PassPoint").transform;
+            obstacle.passPoint.localPosition = top;
+        }
+
         static void Obs(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size) { Obs<Obstacle>(go, type, center, size); }
 
         /// <summary>A barrier over two lanes (this one and the next to the right): the body is the
@@ -335,6 +342,7 @@ namespace Host
                 GameObject part = GameScene.Child(go, "Part" + lane);
                 part.transform.localPosition = new Vector3(-2.5f * lane, 0f, 0f);
                 Obs(part, ActionTypes.OBSTACLES.JumpHigh, Vector3.zero, Vector3.zero);
+                PassPoint(part.GetComponent<Obstacle>(), new Vector3(0f, 1.5f, 0f));
             }
             return go;
         }
@@ -351,6 +359,7 @@ namespace Host
             Mine mine = Obs<Mine>(go, ActionTypes.OBSTACLES.JumpMedium, new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.5f));
             mine.onDestroyParticles = Get("ExplosionParticles");
             mine.damage = 10f;
+            PassPoint(mine, new Vector3(0f, 0.8f, 0f));
             mine.mine = GameScene.Make<MeshRenderer>(go, "MineBody").transform;
             mine.mine.gameObject.AddComponent<AudioSource>();
             mine.laser = GameScene.Make<MeshRenderer>(go, "Laser").gameObject;
