@@ -1,0 +1,68 @@
+// The zone-change modules and the flying zone's modules: a final module ends its zone with a
+// ChangeZoneTrigger that lays the new zone's first module at its end (the flying one 8 m lower,
+// where the robot flies down to), with no enter trigger of its own (the new zone's module asks for
+// the next); its take-off or landing is an obstacle that plays itself when the robot reaches it.
+using UnityEngine;
+
+namespace Host
+{
+    internal static class ZonePrefabs
+    {
+        const float Length = 40f;
+
+        /// <summary>A final module from its zone to newZone: floor, the change trigger near its start,
+        /// the new zone's attach point at its end (drop meters lower), and an auto-played obstacle (if any).</summary>
+        internal static GameObject Final(string name, ModulesManager.ZONE newZone, bool floor, float drop, ActionTypes.OBSTACLES? auto, float autoAt, string preset)
+        {
+            Module module = GamePrefabs.MakeModule(null, name, Length, newZone, floor, preset);
+            GameObject go = module.gameObject;
+            Object.DestroyImmediate(go.transform.Find("ModuleEnterTrigger").gameObject);
+
+            GameObject triggerObject = GameScene.Child(go, "ChangeZoneTrigger");
+            triggerObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            BoxCollider box = triggerObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, 2f, 3f);
+            box.size = new Vector3(10f, 4f, 2f);
+            ChangeZoneTrigger trigger = triggerObject.AddComponent<ChangeZoneTrigger>();
+            trigger.newZone = newZone;
+            trigger.gameDirection = Vector3.forward;
+            trigger._nextModulePosition = GameScene.Child(go, "NextModulePosition").transform;
+            trigger._nextModulePosition.localPosition = new Vector3(0f, -drop, Length);
+
+            if (auto == null) return go;
+            GameObject obstacleObject = GameScene.Child(go, auto.ToString());
+            obstacleObject.transform.localPosition = new Vector3(0f, 0f, autoAt);
+            obstacleObject.layer = LayerMask.NameToLayer("Obstacle");
+            BoxCollider area = obstacleObject.AddComponent<BoxCollider>();
+            area.isTrigger = true;
+            area.center = new Vector3(0f, 2f, 0f);
+            area.size = new Vector3(10f, 4f, 1f);
+            Obstacle obstacle = obstacleObject.AddComponent<Obstacle>();
+            obstacle.obstacleType = auto.Value;
+            obstacle.autoPlay = true;
+            obstacle.isDestroyable = false;
+            obstacle.passPoint = obstacleObject.transform;
+            return go;
+        }
+
+        /// <summary>A module of the flying zone: no floor, the robot flies through it.</summary>
+        internal static GameObject Flying(string name, string preset)
+        {
+            GameObject go = new GameObject(name);
+            FlyModule module = go.AddComponent<FlyModule>();
+            module.moduleId = name;
+            module.length = Length;
+            module.weight = 1f;
+            module.presets = new System.Collections.Generic.List<string> { preset };
+            module.presetsToAdd = new Preset[0];
+            BoxCollider enter = GameScene.Make<BoxCollider>(go, "ModuleEnterTrigger");
+            enter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+            enter.isTrigger = true;
+            enter.center = new Vector3(0f, 2f, 3f);
+            enter.size = new Vector3(10f, 4f, 2f);
+            enter.gameObject.AddComponent<ModuleEnterTrigger>();
+            return go;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// The zones of a run: the roofs lead through their final modules to the flying and helicopter
+// zones, and those back to the roofs.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ZoneTests
+{
+    static void P(string s) { System.IO.File.AppendAllText("/tmp/r4probe.txt", s + "\n"); }
+
+    /// <summary>Runs with the zone change due at the next module, to the zone's final module toward
+    /// the zone asked for, and until the director is in that zone (at most seconds).</summary>
+    internal static RunbotPlayer ToZone(Run run, ModulesManager.ZONE zone, float seconds = 20f)
+    {
+        RunbotPlayer robot = ObstacleTests.Running(run);
+        // A player past the first (passive) games, whose modules count toward a zone change.
+        Blackboard.Instance.saveData.goodPlayer = true;
+        GameDirector director = GameDirector.Instance;
+        // The director draws the next zone at random: leave it only the roofs and this one.
+        ModulesManager.Instance.availibleModulesByZone = ModulesManager.Instance.availibleModulesByZone
+            .Where(c => c.zone == ModulesManager.ZONE.ROOFS || c.zone == zone).ToArray();
+        // Unsteered, the robot would meet the roofs' obstacles on the way.
+        Blackboard.Instance.godMode = true;
+        director.specialModulesSeparationCounter = 10;
+        director.ForceZoneChange();
+        for (int i = 0; i < seconds * 10 && director.CurrentZone != zone; i++)
+        {
+            run.Commands("wait 0.1");
+            if (i % 10 == 0) P(i + " " + GameDirector.totalModulesToChangeZone + "/" + director.modulesToChangeZone.currentValue + " sep " + director.specialModulesSeparationCounter + " last " + director.lastModule + " robot " + robot.transform.position + " " + robot.currentState);
+        }
+        return robot;
+    }
+
+    [Fact]
+    public void TheRoofsLeadToTheFlyingZoneWhereTheRobotFlies()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ToZone(run, ModulesManager.ZONE.FLYING);
+            Assert.Equal(ModulesManager.ZONE.FLYING, GameDirector.Instance.CurrentZone);
+            run.Commands("wait 5");
+            P(run.Output("show"));
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Flying, robot.currentState);
+            Assert.True(Object.FindObjectsOfType<FlyModule>().Length > 0);
+            Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
+        }
+    }
+}
