@@ -6,8 +6,6 @@ using Xunit;
 
 public class ZoneTests
 {
-    static void P(string s) { System.IO.File.AppendAllText("/tmp/r4probe.txt", s + "\n"); }
-
     /// <summary>Runs with the zone change due at the next module, to the zone's final module toward
     /// the zone asked for, and until the director is in that zone (at most seconds).</summary>
     internal static RunbotPlayer ToZone(Run run, ModulesManager.ZONE zone, float seconds = 20f)
@@ -26,7 +24,6 @@ public class ZoneTests
         for (int i = 0; i < seconds * 10 && director.CurrentZone != zone; i++)
         {
             run.Commands("wait 0.1");
-            if (i % 10 == 0) P(i + " " + GameDirector.totalModulesToChangeZone + "/" + director.modulesToChangeZone.currentValue + " sep " + director.specialModulesSeparationCounter + " last " + director.lastModule + " robot " + robot.transform.position + " " + robot.currentState);
         }
         return robot;
     }
@@ -39,10 +36,35 @@ public class ZoneTests
             RunbotPlayer robot = ToZone(run, ModulesManager.ZONE.FLYING);
             Assert.Equal(ModulesManager.ZONE.FLYING, GameDirector.Instance.CurrentZone);
             run.Commands("wait 5");
-            P(run.Output("show"));
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Flying, robot.currentState);
             Assert.True(Object.FindObjectsOfType<FlyModule>().Length > 0);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
+
+            // Its final module lands the robot back on the roofs.
+            GameDirector.Instance.specialModulesSeparationCounter = 10;
+            GameDirector.Instance.ForceZoneChange();
+            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
+            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            run.Commands("wait 3");
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
+            Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
+        }
+    }
+
+    [Fact]
+    public void TheRoofsLeadToTheHelicopterZoneAndBack()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ToZone(run, ModulesManager.ZONE.HELICOPTER);
+            Assert.Equal(ModulesManager.ZONE.HELICOPTER, GameDirector.Instance.CurrentZone);
+            run.Commands("wait 3");
+            Assert.Contains(Object.FindObjectsOfType<Module>(), m => m.moduleId == "HelicopterA");
+            GameDirector.Instance.specialModulesSeparationCounter = 10;
+            GameDirector.Instance.ForceZoneChange();
+            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
+            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
         }
     }
 }
