@@ -126,6 +126,7 @@ namespace Host
             start.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 
             RunbotPlayer robot = Robot(gameMode);
+            ZonePrefabs.Clouds();
             GameHudCanvas hud = Hud(gameMode, robot);
             robot.hudPlayer = hud.hudGamePlay;
 

@@ -30,6 +30,13 @@ namespace Host
             trigger._nextModulePosition = GameScene.Child(go, "NextModulePosition").transform;
             trigger._nextModulePosition.localPosition = new Vector3(0f, -drop, Length);
 
+            // The clouds come in at the take-off and stream with the robot; they fade out at the landing.
+            if (newZone == ModulesManager.ZONE.FLYING)
+            {
+                CloudTriggerAt(go, 6f, true, false, false);
+                CloudTriggerAt(go, 14f, false, true, false);
+            }
+            if (auto == ActionTypes.OBSTACLES.Land) CloudTriggerAt(go, 8f, false, false, true);
             if (auto == null) return go;
             GameObject obstacleObject = GameScene.Child(go, auto.ToString());
             obstacleObject.transform.localPosition = new Vector3(0f, 0f, autoAt);
@@ -44,6 +51,38 @@ namespace Host
             obstacle.isDestroyable = false;
             obstacle.passPoint = obstacleObject.transform;
             return go;
+        }
+
+        /// <summary>The scene's cloud stream of the flying zone (found by its tag), from one blank cloud sprite.</summary>
+        internal static CloudInfiniteGenerator Clouds()
+        {
+            GameObject go = new GameObject("CloudsGenerator");
+            go.tag = "CloudsGenerator";
+            exSprite cloud = GameScene.Make<exSprite>(go, "CloudSprite", false);
+            CloudInfiniteGenerator clouds = go.AddComponent<CloudInfiniteGenerator>();
+            clouds.clouds = new[] { cloud };
+            clouds.cloudsNumber = 6;
+            clouds.maxDistance = 20f;
+            clouds.speed = 10f;
+            return clouds;
+        }
+
+        /// <summary>A trigger across the module at z that enables the clouds there, streams them
+        /// along with the robot, or fades them out.</summary>
+        internal static void CloudTriggerAt(GameObject module, float z, bool enable, bool attach, bool disable)
+        {
+            GameObject go = GameScene.Child(module, "CloudTrigger");
+            go.layer = LayerMask.NameToLayer("Ignore Raycast");
+            go.transform.localPosition = new Vector3(0f, 0f, z);
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0f, 0f, 0f);
+            box.size = new Vector3(10f, 20f, 1f);
+            CloudTrigger trigger = go.AddComponent<CloudTrigger>();
+            trigger.onlyEnable = enable;
+            trigger.attachToPlayer = attach;
+            trigger.onlyDisable = disable;
+            trigger.positionToEnable = go.transform;
         }
 
         /// <summary>A module of the flying zone: no floor, the robot flies through it.</summary>

@@ -38,6 +38,13 @@ public class ZoneTests
             run.Commands("wait 5");
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Flying, robot.currentState);
             Assert.True(Object.FindObjectsOfType<FlyModule>().Length > 0);
+            // Clouds stream up past the flying robot.
+            CloudInfiniteGenerator clouds = Object.FindObjectOfType<CloudInfiniteGenerator>();
+            Transform cloud = clouds.transform.GetChild(clouds.transform.childCount - 1);
+            Assert.True(cloud.gameObject.activeSelf);
+            float height = cloud.localPosition.y;
+            run.Commands("frames 3");
+            Assert.NotEqual(height, cloud.localPosition.y);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
 
             // Its final module lands the robot back on the roofs.
@@ -48,6 +55,7 @@ public class ZoneTests
             run.Commands("wait 3");
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
+            Assert.False(cloud.gameObject.activeSelf);
         }
     }
 
