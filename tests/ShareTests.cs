@@ -33,7 +33,7 @@ public class ShareTests
         {
             GameOverLeaderboardPanel panel = OpenSharePanel(run);
             Assert.StartsWith("I ran ", panel.postScores.postMessageSetInCode);
-            Assert.EndsWith(" meters in RunBot! Can you beat me?", panel.postScores.postMessageSetInCode);
+            Assert.EndsWith(" meters! Can you beat me?", panel.postScores.postMessageSetInCode);
             // The Everyplay manager turns itself off per device, so its share button is hidden.
             Assert.False(BravoEveryplayManager.Instance.enableEveryplay);
             Assert.False(panel.everyPlayButton.gameObject.activeSelf);
@@ -42,7 +42,7 @@ public class ShareTests
             string log = run.Output("click Button Post Scores", "frames 2");
             Assert.Contains("[Facebook stand-in] share dialog:", log);
             Assert.Contains(panel.postScores.postMessageSetInCode, log);
-            Assert.Contains("\"title\":\"RunBot\"", log);
+            Assert.Contains("\"title\":\"My best run\"", log);
             Assert.Equal(coins + 50, Blackboard.Instance.saveData.batteryCells);
             Assert.True(PlayerPrefs.HasKey(Host.SharePanel.RewardId));
             Assert.False(panel.reward.gameObject.activeSelf);
