@@ -9,21 +9,6 @@ namespace Host
 {
     internal static class GameOverUI
     {
-        static Text Label(GameObject parent, string name, string text)
-        {
-            Text label = GameScene.Make<Text>(parent, name);
-            label.text = text;
-            return label;
-        }
-
-        static Button UIButton(GameObject parent, string name, string label, UnityAction onClick)
-        {
-            Button button = GameScene.Make<Button>(parent, name);
-            Label(button.gameObject, "Text", label);
-            button.onClick.AddListener(onClick);
-            return button;
-        }
-
         /// <summary>
         /// A pop-up that PopUpController opens by playing its clip: the Animator on a holder object,
         /// the pop-up itself an inactive child that the clip shows and hides (PopUpClip).
@@ -52,11 +37,11 @@ namespace Host
             hud.saveMePopUp = SaveMe(canvas, hud);
 
             hud.store = PopUp(canvas, "Store");
-            Label(hud.store.gameObject, "Title", "STORE");
+            Scenes.MenuText(hud.store.gameObject, "Title", "STORE");
             // Closing the store starts the save-me countdown again where the robot waits.
             SaveMePopUp saveMe = hud.saveMePopUp.GetComponent<SaveMePopUp>();
             PopUpController store = hud.store;
-            UIButton(store.gameObject, "Button Close", "CLOSE", () =>
+            Scenes.MenuButton(store.gameObject, "Button Close", "CLOSE", () =>
             {
                 store.Close();
                 if (saveMe.gameObject.activeSelf) saveMe.changePause();
@@ -74,10 +59,10 @@ namespace Host
             SaveMePopUp saveMe = go.AddComponent<SaveMePopUp>();
             saveMe.time = 5f;
             saveMe.bar = GameScene.Make<Image>(go, "Bar");
-            Label(go, "Title", "YOU DIED!");
-            Button button = UIButton(go, "Button SaveMe", "SAVE ME!", saveMe.PressSaveMe);
+            Scenes.MenuText(go, "Title", "YOU DIED!");
+            Button button = Scenes.MenuButton(go, "Button SaveMe", "SAVE ME!", saveMe.PressSaveMe);
             GameScene.Child(button.gameObject, "video");
-            Label(button.gameObject, "WatchVideo", "Watch Video");
+            Scenes.MenuText(button.gameObject, "WatchVideo", "Watch Video");
             return go;
         }
 
@@ -86,16 +71,16 @@ namespace Host
         {
             PopUpController popUp = PopUp(canvas, name);
             GameObject go = popUp.gameObject;
-            Label(go, "Title", "WELL DONE!");
-            Label(go, "Passed", "You just passed");
+            Scenes.MenuText(go, "Title", "WELL DONE!");
+            Scenes.MenuText(go, "Passed", "You just passed");
             ScoresResumeCanvas resume = go.AddComponent<ScoresResumeCanvas>();
             resume.popUpOnePos = PopUp(go, "PopUpOnePos");
-            resume.currentDistanceValue = Label(go, "CurrentDistance", "");
+            resume.currentDistanceValue = Scenes.MenuText(go, "CurrentDistance", "");
             resume.friendPhoto = GameScene.Make<Image>(go, "Photo");
             resume.facebookChild = GameScene.Child(go, "Button Facebook Connect").transform;
             resume.coins = GameScene.Child(go, "Coins");
             GameObject gameOver = hud.gameOver;
-            resume.continueCanvas = UIButton(go, "Button Continue", "CONTINUE", () =>
+            resume.continueCanvas = Scenes.MenuButton(go, "Button Continue", "CONTINUE", () =>
             {
                 popUp.Close();
                 gameOver.SetActive(true);
@@ -112,8 +97,8 @@ namespace Host
             gameOver.Cards = PopUp(go, "Cards");
             gameOver.LevelUp = PopUp(go, "LevelUp");
             // The level up's RUN and HOME buttons (its other panels are not built yet).
-            UIButton(gameOver.LevelUp.gameObject, "Button Run", "RUN", hud.RestryGame);
-            UIButton(gameOver.LevelUp.gameObject, "Button Home", "HOME", hud.GoToMainMenuScene);
+            Scenes.MenuButton(gameOver.LevelUp.gameObject, "Button Run", "RUN", hud.RestryGame);
+            Scenes.MenuButton(gameOver.LevelUp.gameObject, "Button Home", "HOME", hud.GoToMainMenuScene);
             return go;
         }
     }

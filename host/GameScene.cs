@@ -282,13 +282,6 @@ namespace Host
             return go.AddComponent<BravoTextMesh>();
         }
 
-        static Text HudText(GameObject parent, string name, string text)
-        {
-            Text t = Make<Text>(parent, name);
-            t.text = text;
-            return t;
-        }
-
         static HudFillableElements Charges(GameObject parent, string name)
         {
             HudFillableElements charges = Make<HudFillableElements>(parent, name);
@@ -317,9 +310,9 @@ namespace Host
             play.disable = new Color(0.5f, 0.5f, 0.5f, 1f);
             play.fp = Child(hud.contain, "FP", false);
             play.avatars = new List<HUDPlayerGamePlay.AvatarImage> { new HUDPlayerGamePlay.AvatarImage("Default") };
-            play.currentDistance = HudText(play.gameObject, "CurrentDistance", "");
-            play.bestDistance = HudText(play.gameObject, "BestDistance", "");
-            play.currentLevel = HudText(play.gameObject, "CurrentLevel", "");
+            play.currentDistance = Scenes.MenuText(play.gameObject, "CurrentDistance", "");
+            play.bestDistance = Scenes.MenuText(play.gameObject, "BestDistance", "");
+            play.currentLevel = Scenes.MenuText(play.gameObject, "CurrentLevel", "");
             play.energyBar = Make<Image>(play.gameObject, "EnergyBar");
             play.experienceBar = Make<Image>(play.gameObject, "ExperienceBar");
             play.avatarImage = Make<Image>(play.gameObject, "Avatar");
@@ -330,25 +323,25 @@ namespace Host
             gameMode.hudGameplay = play;
 
             PanelPauseCanvas pause = Make<PanelPauseCanvas>(go, "PopUpPause", false);
-            pause.timerText = HudText(pause.gameObject, "Timer", "");
-            pause.moneyInfo = HudText(pause.gameObject, "MoneyInfo", "");
-            pause.metersInfo = HudText(pause.gameObject, "MetersInfo", "");
-            pause.bestMeters = HudText(pause.gameObject, "BestMeters", "");
+            pause.timerText = Scenes.MenuText(pause.gameObject, "Timer", "");
+            pause.moneyInfo = Scenes.MenuText(pause.gameObject, "MoneyInfo", "");
+            pause.metersInfo = Scenes.MenuText(pause.gameObject, "MetersInfo", "");
+            pause.bestMeters = Scenes.MenuText(pause.gameObject, "BestMeters", "");
             pause.background = Make<Image>(pause.gameObject, "Background");
             pause.buttonPause = Make<Image>(pause.gameObject, "ButtonPause");
-            pause.canvasNumber = HudText(pause.gameObject, "CanvasNumber", "");
+            pause.canvasNumber = Scenes.MenuText(pause.gameObject, "CanvasNumber", "");
             hud.popUpPause = pause;
 
             MoneyPauseGamePlay money = Make<MoneyPauseGamePlay>(hud.contain, "MoneyPauseGamePlay");
-            money.coinsText = HudText(money.gameObject, "Coins", "0");
-            money.cardText = HudText(money.gameObject, "Cards", "0");
+            money.coinsText = Scenes.MenuText(money.gameObject, "Coins", "0");
+            money.cardText = Scenes.MenuText(money.gameObject, "Cards", "0");
             money.cont3 = Child(money.gameObject, "Cards3");
             money.cont4 = Child(money.gameObject, "Cards4", false);
             money.popUpPause = pause;
-            money.timerText = HudText(money.gameObject, "Timer", "");
-            money.moneyInfo = HudText(money.gameObject, "MoneyInfo", "");
-            money.metersInfo = HudText(money.gameObject, "MetersInfo", "");
-            money.bestMeters = HudText(money.gameObject, "BestMeters", "");
+            money.timerText = Scenes.MenuText(money.gameObject, "Timer", "");
+            money.moneyInfo = Scenes.MenuText(money.gameObject, "MoneyInfo", "");
+            money.metersInfo = Scenes.MenuText(money.gameObject, "MetersInfo", "");
+            money.bestMeters = Scenes.MenuText(money.gameObject, "BestMeters", "");
             money.background = Make<Image>(money.gameObject, "Background");
             money.buttonPause = Make<Image>(money.gameObject, "ButtonPause");
             hud.hudMoneyPause = money;
@@ -370,7 +363,7 @@ namespace Host
             PauseUI.Build(hud);
             hud.RefillPopUp = Child(go, "RefillPopUp", false);
             GameObject coinsPanel = Child(go, "CoinsPanel");
-            hud.coins = HudText(coinsPanel, "Coins", "0");
+            hud.coins = Scenes.MenuText(coinsPanel, "Coins", "0");
 
             GameObject hudBase = Child(go, "HudBase");
             hud.lifeBar = Make<exSpriteBorder>(hudBase, "LifeBar");

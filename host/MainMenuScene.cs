@@ -17,24 +17,16 @@ namespace Host
             Player.RegisterScene(MainMenu, BuildMainMenu);
         }
 
-        static GameObject MenuObject(GameObject parent, string name, bool active = true)
+        internal static Text MenuText(GameObject parent, string name, string text)
         {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        static Text MenuText(GameObject parent, string name, string text)
-        {
-            Text label = MenuObject(parent, name).AddComponent<Text>();
+            Text label = GameScene.Child(parent, name).AddComponent<Text>();
             label.text = text;
             return label;
         }
 
-        static Button MenuButton(GameObject parent, string name, string label, UnityAction onClick)
+        internal static Button MenuButton(GameObject parent, string name, string label, UnityAction onClick)
         {
-            GameObject go = MenuObject(parent, name);
+            GameObject go = GameScene.Child(parent, name);
             Button button = go.AddComponent<Button>();
             MenuText(go, "Text", label);
             button.onClick.AddListener(onClick);
@@ -43,7 +35,7 @@ namespace Host
 
         static Toggle MenuToggle(GameObject parent, string name, string label, UnityAction<bool> onValueChanged)
         {
-            GameObject go = MenuObject(parent, name);
+            GameObject go = GameScene.Child(parent, name);
             Toggle toggle = go.AddComponent<Toggle>();
             MenuText(go, "Label", label);
             toggle.onValueChanged.AddListener(onValueChanged);
@@ -54,7 +46,7 @@ namespace Host
         static void MenuLives(GameObject go)
         {
             Lives lives = go.AddComponent<Lives>();
-            lives.bar = MenuObject(go, "Bar").AddComponent<Image>();
+            lives.bar = GameScene.Child(go, "Bar").AddComponent<Image>();
             lives.numLivesText = MenuText(go, "NumLives", "");
             lives.countdownText = MenuText(go, "Countdown", "");
         }
@@ -62,24 +54,24 @@ namespace Host
         static void BuildMainMenu()
         {
             // The hangar.
-            GameObject camera = MenuObject(null, "Main Camera");
+            GameObject camera = GameScene.Child(null, "Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             camera.AddComponent<Animation>();
 
-            GameObject robot = MenuObject(null, "Robot");
+            GameObject robot = GameScene.Child(null, "Robot");
             robot.tag = "Player";
             robot.AddComponent<Animator>();
-            MenuObject(robot, "Body").AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "RobotCyborgMenu" };
+            GameScene.Child(robot, "Body").AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "RobotCyborgMenu" };
 
-            RotateObject rotate = MenuObject(null, "RobotRotation").AddComponent<RotateObject>();
+            RotateObject rotate = GameScene.Child(null, "RobotRotation").AddComponent<RotateObject>();
             rotate.cameraViewer = camera.GetComponent<Camera>();
             rotate.objectsToRotate = new Transform[] { robot.transform };
 
             GameObject[] arms = new GameObject[2];
             for (int i = 0; i < arms.Length; i++)
             {
-                arms[i] = MenuObject(null, "MechanicalArm" + (i + 1));
+                arms[i] = GameScene.Child(null, "MechanicalArm" + (i + 1));
                 arms[i].AddComponent<Animation>();
                 arms[i].AddComponent<Rigidbody>().isKinematic = true;
                 MenuCutscene.Arm(arms[i]);
@@ -87,47 +79,47 @@ namespace Host
 
             LensFlare[] flares = new LensFlare[2];
             for (int i = 0; i < flares.Length; i++)
-                flares[i] = MenuObject(null, "Flare" + (i + 1)).AddComponent<LensFlare>();
+                flares[i] = GameScene.Child(null, "Flare" + (i + 1)).AddComponent<LensFlare>();
 
             // One music manager lives across scenes: the menu makes it only the first time.
             if (Object.FindObjectOfType<MusicManager>() == null)
-                MenuObject(null, "MusicManager").AddComponent<MusicManager>();
+                GameScene.Child(null, "MusicManager").AddComponent<MusicManager>();
 
             // The canvas.
-            GameObject canvas = MenuObject(null, "Canvas");
+            GameObject canvas = GameScene.Child(null, "Canvas");
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<AudioSource>();
             MainMenuCanvas menu = canvas.AddComponent<MainMenuCanvas>();
             menu.camera3D = camera;
-            menu.particleAtractor = MenuObject(null, "ParticleAtractor", false);
-            menu.robotGetEnergy = MenuObject(robot, "RobotGetEnergy", false);
-            menu.robotParticleCrounch = MenuObject(robot, "RobotParticleCrounch", false);
+            menu.particleAtractor = GameScene.Child(null, "ParticleAtractor", false);
+            menu.robotGetEnergy = GameScene.Child(robot, "RobotGetEnergy", false);
+            menu.robotParticleCrounch = GameScene.Child(robot, "RobotParticleCrounch", false);
             menu.arms = arms;
-            menu.particlesOnStart = new GameObject[] { MenuObject(null, "ParticlesOnStart", false) };
+            menu.particlesOnStart = new GameObject[] { GameScene.Child(null, "ParticlesOnStart", false) };
             menu.flares = flares;
-            menu.cellingLight = MenuObject(null, "Ceiling Light").AddComponent<Light>();
+            menu.cellingLight = GameScene.Child(null, "Ceiling Light").AddComponent<Light>();
             menu.powerItemsToAddFirstTime = 100;
 
-            GameObject content = MenuObject(canvas, "Content");
+            GameObject content = GameScene.Child(canvas, "Content");
             menu.enableObjects = content;
             MenuButton(content, "Button Play", "RUN", menu.PlayButton);
             menu.coins = MenuText(content, "Coins", "0");
-            MenuLives(MenuObject(content, "Lives"));
-            GameObject settings = MenuObject(content, "Settings");
+            MenuLives(GameScene.Child(content, "Lives"));
+            GameObject settings = GameScene.Child(content, "Settings");
             menu.musicToggle = MenuToggle(settings, "Toggle Music", "MUSIC", menu.Music);
             menu.soundToggle = MenuToggle(settings, "Toggle Sound", "SOUND", menu.Sound);
             Services.Menu(canvas, content, settings);
 
-            menu.downloadingPopUp = MenuObject(canvas, "DownloadingPopUp");
+            menu.downloadingPopUp = GameScene.Child(canvas, "DownloadingPopUp");
             MenuText(menu.downloadingPopUp, "Title", "Downloading");
             menu.downloadingText = MenuText(menu.downloadingPopUp, "Progress", "000");
 
-            GameObject refill = MenuObject(canvas, "RefillPopUp", false);
+            GameObject refill = GameScene.Child(canvas, "RefillPopUp", false);
             RefillPopUp refillPopUp = refill.AddComponent<RefillPopUp>();
             MenuText(refill, "Title", "OUT OF ENERGY!");
             MenuText(refill, "Or Wait", "- or wait -");
             refillPopUp.time = MenuText(refill, "Time", "");
-            refillPopUp.loadingVideoPupUp = MenuObject(canvas, "LoadingVideoPopUp", false);
+            refillPopUp.loadingVideoPupUp = GameScene.Child(canvas, "LoadingVideoPopUp", false);
             MenuButton(refill, "buttonGet", "GET!", () => refillPopUp.WatchVideoRefill(refill));
             MenuButton(refill, "Button Back", "BACK", () => refill.SetActive(false));
             menu.refillPopUp = refill;

@@ -11,7 +11,7 @@ namespace Host
         /// <summary>A localized label: a TextMesh whose text is the key BravoTextMesh translates in Awake.</summary>
         static BravoTextMesh MenuLabel(GameObject parent, string name, string key, bool active = true)
         {
-            GameObject go = MenuObject(parent, name, active);
+            GameObject go = GameScene.Child(parent, name, active);
             go.AddComponent<MeshRenderer>();
             go.AddComponent<TextMesh>().text = key;
             BravoTextMesh label = go.AddComponent<BravoTextMesh>();
@@ -22,7 +22,7 @@ namespace Host
 
         static SpriteBorderButton MenuSpriteButton(GameObject parent, string name)
         {
-            GameObject go = MenuObject(parent, name);
+            GameObject go = GameScene.Child(parent, name);
             go.AddComponent<MeshRenderer>();
             go.AddComponent<BoxCollider>();
             go.AddComponent<exSpriteBorder>();
@@ -33,22 +33,22 @@ namespace Host
         {
             // The robot's bones, which armor parts named "<Armor><Bone>" are attached to, and the
             // visual upgrades on them (ConfigureRobotParts shows those bought).
-            GameObject chest = MenuObject(robot, "Chest");
-            GameObject head = MenuObject(chest, "Head");
+            GameObject chest = GameScene.Child(robot, "Chest");
+            GameObject head = GameScene.Child(chest, "Head");
             ConfigureRobotParts parts = robot.AddComponent<ConfigureRobotParts>();
-            parts.upgradeChest = MenuObject(chest, "UpgradeChest");
-            parts.upgradeHead = MenuObject(head, "UpgradeHead");
-            parts.upgradeShoulderLeft = MenuObject(chest, "UpgradeShoulderLeft");
-            parts.upgradeShoulderRight = MenuObject(chest, "UpgradeShoulderRight");
-            parts.upgradeArmLeft = MenuObject(chest, "UpgradeArmLeft");
-            parts.upgradeArmRight = MenuObject(chest, "UpgradeArmRight");
-            parts.upgradeLegUpperLeft = MenuObject(robot, "UpgradeLegUpperLeft");
-            parts.upgradeLegUpperRight = MenuObject(robot, "UpgradeLegUpperRight");
-            parts.upgradeLegLowerLeft = MenuObject(robot, "UpgradeLegLowerLeft");
-            parts.upgradeLegLowerRight = MenuObject(robot, "UpgradeLegLowerRight");
+            parts.upgradeChest = GameScene.Child(chest, "UpgradeChest");
+            parts.upgradeHead = GameScene.Child(head, "UpgradeHead");
+            parts.upgradeShoulderLeft = GameScene.Child(chest, "UpgradeShoulderLeft");
+            parts.upgradeShoulderRight = GameScene.Child(chest, "UpgradeShoulderRight");
+            parts.upgradeArmLeft = GameScene.Child(chest, "UpgradeArmLeft");
+            parts.upgradeArmRight = GameScene.Child(chest, "UpgradeArmRight");
+            parts.upgradeLegUpperLeft = GameScene.Child(robot, "UpgradeLegUpperLeft");
+            parts.upgradeLegUpperRight = GameScene.Child(robot, "UpgradeLegUpperRight");
+            parts.upgradeLegLowerLeft = GameScene.Child(robot, "UpgradeLegLowerLeft");
+            parts.upgradeLegLowerRight = GameScene.Child(robot, "UpgradeLegLowerRight");
 
             // The inventory: the unlocked skins, left and right.
-            GameObject inventory = MenuObject(canvas, "InventoryPopUp", false);
+            GameObject inventory = GameScene.Child(canvas, "InventoryPopUp", false);
             InventoryCanvas inventoryCanvas = inventory.AddComponent<InventoryCanvas>();
             inventoryCanvas.number = MenuText(inventory, "NewSkins", "");
             inventoryCanvas.contSkin = MenuText(inventory, "SkinsCount", "");
@@ -58,24 +58,24 @@ namespace Host
             MenuButton(content, "Button Inventory", "INVENTORY", () => inventory.SetActive(true));
 
             // The upgrades badge: how many upgrades can be bought now (all categories).
-            GameObject badge = MenuObject(content, "UpgradesBadge");
+            GameObject badge = GameScene.Child(content, "UpgradesBadge");
             badge.AddComponent<MeshRenderer>();
-            GameObject quantity = MenuObject(badge, "Quantity");
+            GameObject quantity = GameScene.Child(badge, "Quantity");
             quantity.AddComponent<MeshRenderer>();
             quantity.AddComponent<TextMesh>();
             badge.AddComponent<UpgradesAvailableBadge>().category = RunbotSaveGame.SHOP_CATEGORIES.NONE;
 
             // The store: four battery packs with their prices.
-            GameObject store = MenuObject(canvas, "StorePopUp", false);
+            GameObject store = GameScene.Child(canvas, "StorePopUp", false);
             PurchaseController purchase = store.AddComponent<PurchaseController>();
             purchase.coinText = MenuText(store, "Coins", "");
-            purchase.coins = MenuObject(store, "CoinPacks");
-            purchase.cards = MenuObject(store, "CardPacks", false);
+            purchase.coins = GameScene.Child(store, "CoinPacks");
+            purchase.cards = GameScene.Child(store, "CardPacks", false);
             string[] amounts = { "200", "600", "2900", "5000" };
             Text[] prices = new Text[4];
             for (int i = 0; i < 4; i++)
             {
-                GameObject pack = MenuObject(purchase.coins, "Pack" + (i + 1));
+                GameObject pack = GameScene.Child(purchase.coins, "Pack" + (i + 1));
                 MenuText(pack, "Title", "Pack " + (i + 1) + "\n");
                 MenuText(pack, "Amount", amounts[i]);
                 prices[i] = MenuText(pack, "Price", "");
@@ -91,14 +91,14 @@ namespace Host
             MenuButton(content, "Button Store", "STORE", () => store.SetActive(true));
 
             // The difficulty toggle (a mesh button): hard or normal.
-            GameObject difficulty = MenuObject(content, "Toggle Difficulty");
+            GameObject difficulty = GameScene.Child(content, "Toggle Difficulty");
             difficulty.AddComponent<BoxCollider>();
             difficulty.AddComponent<MeshButton>();
             ToggleDifficultyButton toggle = difficulty.AddComponent<ToggleDifficultyButton>();
             toggle.enableColor = Color.white;
             toggle.disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-            toggle.option1Background = MenuObject(difficulty, "Hard").AddComponent<exSpriteBorder>();
-            toggle.option2Background = MenuObject(difficulty, "Normal").AddComponent<exSpriteBorder>();
+            toggle.option1Background = GameScene.Child(difficulty, "Hard").AddComponent<exSpriteBorder>();
+            toggle.option2Background = GameScene.Child(difficulty, "Normal").AddComponent<exSpriteBorder>();
             MenuLabel(toggle.option1Background.gameObject, "Label", "DIFFICULTY_HARD");
             MenuLabel(toggle.option2Background.gameObject, "Label", "DIFFICULTY_NORMAL");
 
@@ -109,29 +109,29 @@ namespace Host
             QualitySettingsDeactivateComponent bloomOff = camera.AddComponent<QualitySettingsDeactivateComponent>();
             bloomOff.deactivateOn = QualitySettingsConfigurator.Quality.Medium;
             bloomOff.componentsToDeactivate = new Behaviour[] { camera.GetComponent<MobileBloom>() };
-            MenuObject(null, "HangarDust").AddComponent<QualitySettingsDeactivateObject>().deactivateOn = QualitySettingsConfigurator.Quality.Medium;
-            MenuObject(null, "QualityCheck").AddComponent<FPSQualityAutoSetting>().minAcceptableFramerate = 30f;
+            GameScene.Child(null, "HangarDust").AddComponent<QualitySettingsDeactivateObject>().deactivateOn = QualitySettingsConfigurator.Quality.Medium;
+            GameScene.Child(null, "QualityCheck").AddComponent<FPSQualityAutoSetting>().minAcceptableFramerate = 30f;
 
             // The share button: its first use grants coins once.
-            GameObject share = MenuObject(content, "Button Share");
+            GameObject share = GameScene.Child(content, "Button Share");
             ChangeTextF shareText = share.AddComponent<ChangeTextF>();
             shareText.firsTime = MenuLabel(share, "FirstTime", "SHARE_FIRST_TIME").gameObject;
             shareText.otherTime = MenuLabel(share, "OtherTime", "SHARE").gameObject;
             share.AddComponent<Button>().onClick.AddListener(shareText.FirstTimeShare);
 
             // The info pop-ups of the upgrades shop.
-            GameObject recharge = MenuObject(canvas, "RechargeItemPopUp", false);
+            GameObject recharge = GameScene.Child(canvas, "RechargeItemPopUp", false);
             RechargeItemPopUp rechargePopUp = recharge.AddComponent<RechargeItemPopUp>();
             rechargePopUp.itemDescription = MenuLabel(recharge, "Description", "RECHARGE_KIT_DESCRIPTION");
             rechargePopUp.itemDescription.multiline = true;
-            rechargePopUp.reactiveArmor = MenuObject(recharge, "ReactiveArmor");
-            rechargePopUp.autoShoot = MenuObject(recharge, "AutoShoot");
-            rechargePopUp.jetpack = MenuObject(recharge, "Jetpack");
-            rechargePopUp.magneticField = MenuObject(recharge, "MagneticField");
-            rechargePopUp.autoShield = MenuObject(recharge, "AutoShield");
+            rechargePopUp.reactiveArmor = GameScene.Child(recharge, "ReactiveArmor");
+            rechargePopUp.autoShoot = GameScene.Child(recharge, "AutoShoot");
+            rechargePopUp.jetpack = GameScene.Child(recharge, "Jetpack");
+            rechargePopUp.magneticField = GameScene.Child(recharge, "MagneticField");
+            rechargePopUp.autoShield = GameScene.Child(recharge, "AutoShield");
             rechargePopUp.closeButton = MenuSpriteButton(recharge, "Button Close Recharge");
 
-            GameObject refillInfo = MenuObject(canvas, "RefillInfoPopUp", false);
+            GameObject refillInfo = GameScene.Child(canvas, "RefillInfoPopUp", false);
             RefillInfoPopUp refillInfoPopUp = refillInfo.AddComponent<RefillInfoPopUp>();
             refillInfoPopUp.title = MenuLabel(refillInfo, "Title", "REFILL_INFO_TITLE");
             refillInfoPopUp.description = MenuLabel(refillInfo, "Description", "REFILL_INFO_DESCRIPTION");

@@ -61,7 +61,7 @@ namespace Host
 
         static GameObject PanelWithText(GameObject parent, string name, string text, bool active)
         {
-            GameObject panel = MenuObject(parent, name, active);
+            GameObject panel = GameScene.Child(parent, name, active);
             MenuText(panel, "Text", text);
             return panel;
         }
@@ -69,23 +69,23 @@ namespace Host
         static void BuildPoseEditor()
         {
             // The robot and its joints.
-            GameObject cameraObject = MenuObject(null, "Main Camera");
+            GameObject cameraObject = GameScene.Child(null, "Main Camera");
             cameraObject.tag = "MainCamera";
             Camera mainCamera = cameraObject.AddComponent<Camera>();
             cameraObject.transform.position = new Vector3(0f, 1f, -10f);
             cameraObject.AddComponent<ScreenShotTaker>();
 
-            GameObject robot = MenuObject(null, "Robot");
+            GameObject robot = GameScene.Child(null, "Robot");
             robot.tag = "Player";
             robot.AddComponent<Animator>();
-            MenuObject(robot, "Body").AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "RobotCyborgMenu" };
+            GameScene.Child(robot, "Body").AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "RobotCyborgMenu" };
             robot.AddComponent<SkinPoseController>();
 
             Dictionary<string, GameObject> bones = new Dictionary<string, GameObject>();
             List<CC_Control> controls = new List<CC_Control>();
             foreach (var j in joints)
             {
-                GameObject bone = MenuObject(j.parent == null ? robot : bones[j.parent], j.name);
+                GameObject bone = GameScene.Child(j.parent == null ? robot : bones[j.parent], j.name);
                 bone.transform.localPosition = j.at;
                 bone.layer = JointLayer;
                 bone.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Joint", color = Color.red };
@@ -103,11 +103,11 @@ namespace Host
             poseControl.cc_Controls = controls;
 
             // The joystick, far from the robot, seen by its own camera in the lower right corner.
-            GameObject rig = MenuObject(null, "JoystickRig");
+            GameObject rig = GameScene.Child(null, "JoystickRig");
             rig.transform.position = new Vector3(100f, 0f, 0f);
-            GameObject pivot = MenuObject(rig, "Pivot");
-            GameObject auxPivot = MenuObject(pivot, "AuxPivotCC");
-            GameObject stick = MenuObject(rig, "Joystick");
+            GameObject pivot = GameScene.Child(rig, "Pivot");
+            GameObject auxPivot = GameScene.Child(pivot, "AuxPivotCC");
+            GameObject stick = GameScene.Child(rig, "Joystick");
             stick.layer = JoystickLayer;
             stick.AddComponent<MeshRenderer>();
             stick.AddComponent<SphereCollider>().radius = 1.2f;
@@ -115,7 +115,7 @@ namespace Host
             joystick.pivot = pivot.transform;
             joystick._auxPivotCC = auxPivot.transform;
 
-            GameObject controller = MenuObject(null, "JoystickCamera");
+            GameObject controller = GameScene.Child(null, "JoystickCamera");
             controller.transform.position = new Vector3(100f, 0f, -3f);
             Camera joystickCamera = controller.AddComponent<Camera>();
             joystickCamera.rect = new Rect(0.7f, 0f, 0.3f, 0.5f);
@@ -133,30 +133,30 @@ namespace Host
             joystickController.player = robot.transform;
 
             // One manager lives across scenes; a second copy destroys itself.
-            MenuObject(null, "FacebookManager").AddComponent<BravoFacebookManager>().facebookAppId = "local-app";
+            GameScene.Child(null, "FacebookManager").AddComponent<BravoFacebookManager>().facebookAppId = "local-app";
 
             // The tutorial's hints in the 3D view, gone after the first visit.
-            GameObject tutorial = MenuObject(null, "TutorialPoseEditor");
+            GameObject tutorial = GameScene.Child(null, "TutorialPoseEditor");
             tutorial.AddComponent<TutorialManagerPoseEditor>();
-            MenuObject(tutorial, "Hand");
+            GameScene.Child(tutorial, "Hand");
 
             // The canvas: enabled by JoystickController when there is no tutorial or it ends.
-            GameObject canvas = MenuObject(null, "Canvas");
+            GameObject canvas = GameScene.Child(null, "Canvas");
             canvas.AddComponent<Canvas>();
             CanvasPoseEditor canvasPoseEditor = canvas.AddComponent<CanvasPoseEditor>();
             canvasPoseEditor.enabled = false;
             joystickController.canvasPoseEditor = canvasPoseEditor;
 
-            canvasPoseEditor.blocker = MenuObject(canvas, "Blocker");
+            canvasPoseEditor.blocker = GameScene.Child(canvas, "Blocker");
             canvasPoseEditor.blocker.AddComponent<Image>();
 
-            GameObject photoPanel = MenuObject(canvas, "PhotoPanel", false);
-            GameObject background = MenuObject(canvas, "Background", false);
+            GameObject photoPanel = GameScene.Child(canvas, "PhotoPanel", false);
+            GameObject background = GameScene.Child(canvas, "Background", false);
             canvasPoseEditor.background = background;
             MenuButton(background, "Button Photo", "PHOTO", () => { poseStore.TakePhoto(); photoPanel.SetActive(true); });
             MenuButton(background, "Button Close", "CLOSE", canvasPoseEditor.OnCloseButtonPressed);
 
-            GameObject tuto = MenuObject(canvas, "Tuto", false);
+            GameObject tuto = GameScene.Child(canvas, "Tuto", false);
             ChangeStateInfoTuto tutoSteps = tuto.AddComponent<ChangeStateInfoTuto>();
             tutoSteps.tutos = new List<GameObject>
             {
@@ -173,11 +173,11 @@ namespace Host
             // The photo just taken, its flash, and the friend surpassed.
             OnTakePicture onTakePicture = photoPanel.AddComponent<OnTakePicture>();
             onTakePicture.poseStore = poseStore;
-            onTakePicture.imageRaw = MenuObject(photoPanel, "Photo").AddComponent<RawImage>();
-            onTakePicture.flash = MenuObject(photoPanel, "Flash").AddComponent<Image>();
+            onTakePicture.imageRaw = GameScene.Child(photoPanel, "Photo").AddComponent<RawImage>();
+            onTakePicture.flash = GameScene.Child(photoPanel, "Flash").AddComponent<Image>();
             onTakePicture.flash.color = new Color(1f, 1f, 1f, 0f);
             CameraPhoto cameraPhoto = photoPanel.AddComponent<CameraPhoto>();
-            cameraPhoto.photoUI = MenuObject(photoPanel, "Friend Picture").AddComponent<Image>();
+            cameraPhoto.photoUI = GameScene.Child(photoPanel, "Friend Picture").AddComponent<Image>();
             cameraPhoto.nameUI = MenuText(photoPanel, "Friend Name", "");
             MenuButton(photoPanel, "Button Share", "SHARE", poseStore.Share);
             MenuButton(photoPanel, "Button Repeat", "REPEAT", () => { poseStore.Repeat(); photoPanel.SetActive(false); });

@@ -29,55 +29,31 @@ namespace Host
             Object.DontDestroyOnLoad(go);
         }
 
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        static Text Label(GameObject parent, string name, string text)
-        {
-            Text label = Child(parent, name).AddComponent<Text>();
-            label.text = text;
-            return label;
-        }
-
-        static Button MenuButton(GameObject parent, string name, string text, UnityAction onClick)
-        {
-            GameObject go = Child(parent, name);
-            Button button = go.AddComponent<Button>();
-            Label(go, "Text", text);
-            button.onClick.AddListener(onClick);
-            return button;
-        }
-
         /// <summary>The menu's Facebook parts: content is the menu's main panel, settings the
         /// panel with the sound toggles.</summary>
         public static void Menu(GameObject canvas, GameObject content, GameObject settings)
         {
             // The panel that the first login's coins fly from: kept inactive in the menu.
-            ScoresResumeCanvas scorePanel = Child(canvas, "ScoresResume", false).AddComponent<ScoresResumeCanvas>();
+            ScoresResumeCanvas scorePanel = GameScene.Child(canvas, "ScoresResume", false).AddComponent<ScoresResumeCanvas>();
 
-            GameObject connect = Child(content, "Button Facebook Connect");
+            GameObject connect = GameScene.Child(content, "Button Facebook Connect");
             FacebookLoginButtonCanvas login = connect.AddComponent<FacebookLoginButtonCanvas>();
             login.parent = content;
-            login.extraCoins = Label(connect, "ExtraCoins", "+200").gameObject;
+            login.extraCoins = Scenes.MenuText(connect, "ExtraCoins", "+200").gameObject;
             login.scorePanel = scorePanel;
             Button connectButton = connect.AddComponent<Button>();
-            Label(connect, "Text", "CONNECT");
+            Scenes.MenuText(connect, "Text", "CONNECT");
             connectButton.onClick.AddListener(login.LoginButtonPressed);
             connectButton.onClick.AddListener(() => login.FacebookButton("menu"));
 
-            GameObject disconnect = Child(settings, "Button Facebook Disconect");
+            GameObject disconnect = GameScene.Child(settings, "Button Facebook Disconect");
             FacebookLogoutButtonCanvas logout = disconnect.AddComponent<FacebookLogoutButtonCanvas>();
             logout.butonLogin = login;
-            logout.label = Label(disconnect, "Text", "Connect");
+            logout.label = Scenes.MenuText(disconnect, "Text", "Connect");
             disconnect.AddComponent<Button>().onClick.AddListener(logout.FacebookButtonPressed);
 
             // The friends' leaderboard: it shows itself once the session has all its info.
-            GameObject board = Child(content, "FacebookScores");
+            GameObject board = GameScene.Child(content, "FacebookScores");
             FacebookScoresCanvas scores = board.AddComponent<FacebookScoresCanvas>();
             scores.animations = board.AddComponent<PopUpController>();
             scores.animations.anim = board.AddComponent<Animator>();
@@ -87,18 +63,18 @@ namespace Host
             scores.maxRows = 5;
             scores.Rows = new FacebookScoreRowCanvas[scores.maxRows];
             for (int i = 0; i < scores.Rows.Length; i++)
-                scores.Rows[i] = Row(Child(board, "Row" + (i + 1), false));
-            scores.fiendT = Row(Child(board, "NextFriend", false));
-            MenuButton(board, "Button Invite", "INVITE", scores.FacebookInvite);
-            MenuButton(board, "Button Request", "ASK FRIENDS", scores.TestInviteFacebook);
+                scores.Rows[i] = Row(GameScene.Child(board, "Row" + (i + 1), false));
+            scores.fiendT = Row(GameScene.Child(board, "NextFriend", false));
+            Scenes.MenuButton(board, "Button Invite", "INVITE", scores.FacebookInvite);
+            Scenes.MenuButton(board, "Button Request", "ASK FRIENDS", scores.TestInviteFacebook);
         }
 
         static FacebookScoreRowCanvas Row(GameObject go)
         {
             FacebookScoreRowCanvas row = go.AddComponent<FacebookScoreRowCanvas>();
-            row.facebookPicture = Child(go, "Picture").AddComponent<Image>();
-            row.leaderboardPosition = Label(go, "Position", "");
-            row.userScore = Label(go, "Score", "");
+            row.facebookPicture = GameScene.Child(go, "Picture").AddComponent<Image>();
+            row.leaderboardPosition = Scenes.MenuText(go, "Position", "");
+            row.userScore = Scenes.MenuText(go, "Score", "");
             return row;
         }
 
