@@ -4,17 +4,18 @@
 // by prefab reference, registered under "ModulePresets/<name>" where the modules load them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Headless;
 
 namespace Host
 {
-    public static class GamePrefabs
+    public static partial class GamePrefabs
     {
         const float ModuleLength = 40f;
         const string Path = "Game/";
 
-        static readonly string[] RoofsPresets = { "Roofs_Pasive_1", "Roofs_Pasive_2", "Roofs_1", "Roofs_2", "Roofs_3" };
+        static readonly string[] RoofsPresets = { "Roofs_Pasive_1", "Roofs_Pasive_2", "Roofs_1", "Roofs_2", "Roofs_3", "Roofs_4", "Roofs_5", "Roofs_6" };
 
         /// <summary>The power items of a preset: one each step (4 by default) along the module, at lane x.
         /// A preset with no more places than the director's most items (7) gets a battery at each.</summary>
@@ -46,11 +47,11 @@ namespace Host
             { "RoofsA", () => ModuleAsset("RoofsA", ModulesManager.ZONE.NONE, true, RoofsPresets) },
             { "RoofsB", () => ModuleAsset("RoofsB", ModulesManager.ZONE.NONE, true, RoofsPresets) },
             { "RoofsC", () => ModuleAsset("RoofsC", ModulesManager.ZONE.NONE, true, RoofsPresets) },
-            { "RoofsToFlying", () => ZonePrefabs.Final("RoofsToFlying", ModulesManager.ZONE.FLYING, true, 8f, ActionTypes.OBSTACLES.FlyDown, 10f, "Roofs_1") },
+            { "RoofsToFlying", () => FlightToggles(ZonePrefabs.Final("RoofsToFlying", ModulesManager.ZONE.FLYING, true, 8f, ActionTypes.OBSTACLES.FlyDown, 10f, "Roofs_1"), 12f, false) },
             { "RoofsToHelicopter", () => ZonePrefabs.Final("RoofsToHelicopter", ModulesManager.ZONE.HELICOPTER, true, 0f, null, 0f, "Roofs_1") },
-            { "FlyingA", () => ZonePrefabs.Flying("FlyingA", "Flying_1") },
-            { "FlyingToRoofs", () => ZonePrefabs.Final("FlyingToRoofs", ModulesManager.ZONE.ROOFS, true, 0f, ActionTypes.OBSTACLES.Land, 4f, "Flying_1") },
-            { "HelicopterA", () => ModuleAsset("HelicopterA", ModulesManager.ZONE.NONE, true, "Helicopter_1") },
+            { "FlyingA", () => ZonePrefabs.Flying("FlyingA", "Flying_1", "Flying_2") },
+            { "FlyingToRoofs", () => FlightToggles(ZonePrefabs.Final("FlyingToRoofs", ModulesManager.ZONE.ROOFS, true, 0f, ActionTypes.OBSTACLES.Land, 4f, "Flying_1"), 6f, true) },
+            { "HelicopterA", () => HelicopterModule(ModuleAsset("HelicopterA", ModulesManager.ZONE.NONE, true, "Helicopter_1")) },
             { "HelicopterToRoofs", () => ZonePrefabs.Final("HelicopterToRoofs", ModulesManager.ZONE.ROOFS, true, 0f, null, 0f, "Helicopter_1") },
             { "LandModule", () => ModuleAsset("LandModule", ModulesManager.ZONE.NONE, true, "Roofs_1") },
             // The first game's modules where the tutorial puts its secret boxes and its jetpack (by name).
@@ -98,6 +99,7 @@ namespace Host
             }
             foreach (KeyValuePair<string, Func<Preset>> preset in presets)
                 Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);
+            RegisterTrack();
         }
 
         static readonly string[] ObstacleNames = { "ObstacleJump", "ObstacleVault", "ObstacleSlide", "ObstacleDodge", "MultiObstacle", "Mine", "AirMine", "AirMineMovable", "TracklaserObstacle", "DestroyableWallSingle" };
@@ -189,7 +191,7 @@ namespace Host
                     finalModules = new[] { GetModule("HelicopterToRoofs") }, cornerModules = none, altitudeModules = none,
                 },
             };
-            manager.availibleObstacles = Array.ConvertAll(ObstacleNames, n => Get(n).GetComponent<AbstractTrackElement>());
+            manager.availibleObstacles = Array.ConvertAll(ObstacleNames.Concat(TrackObstacleNames).ToArray(), n => Get(n).GetComponent<AbstractTrackElement>());
             manager.fallKillTrigger = Get("FallKillTrigger");
             manager.powerItem = Get("PowerItem");
             manager.powerItemX3 = Get("PowerItemX3");

@@ -86,14 +86,14 @@ namespace Host
         }
 
         /// <summary>A module of the flying zone: no floor, the robot flies through it.</summary>
-        internal static GameObject Flying(string name, string preset)
+        internal static GameObject Flying(string name, params string[] presets)
         {
             GameObject go = new GameObject(name);
             FlyModule module = go.AddComponent<FlyModule>();
             module.moduleId = name;
             module.length = Length;
             module.weight = 1f;
-            module.presets = new System.Collections.Generic.List<string> { preset };
+            module.presets = new System.Collections.Generic.List<string>(presets);
             module.presetsToAdd = new Preset[0];
             BoxCollider enter = GameScene.Make<BoxCollider>(go, "ModuleEnterTrigger");
             enter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
