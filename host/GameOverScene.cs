@@ -50,6 +50,7 @@ namespace Host
             hud.gameOver = GameOver(canvas, hud);
             hud.preGameOver = ScoresResume(canvas, hud, "PreGameOver");
             hud.preGameOverOnline = ScoresResume(canvas, hud, "PreGameOverOnline");
+            GameOverRewards.MiniCards(canvas);
         }
 
         /// <summary>"YOU DIED!": the bar counts down; the button saves the robot for coins (or a video).</summary>
@@ -96,9 +97,8 @@ namespace Host
             gameOver.renderPanel = hud.renderPanel;
             gameOver.Cards = PopUp(go, "Cards");
             gameOver.LevelUp = PopUp(go, "LevelUp");
-            // The level up's RUN and HOME buttons (its other panels are not built yet).
-            Scenes.MenuButton(gameOver.LevelUp.gameObject, "Button Run", "RUN", hud.RestryGame);
-            Scenes.MenuButton(gameOver.LevelUp.gameObject, "Button Home", "HOME", hud.GoToMainMenuScene);
+            GameOverRewards.LevelUp(gameOver.LevelUp, hud);
+            GameOverRewards.Cards(gameOver.Cards, hud, gameOver.LevelUp);
             return go;
         }
     }

@@ -72,7 +72,7 @@ public class GameOverTests
             ObstacleTests.Running(run);
             int lives = Singleton<LivesManager>.Instance.livesAvailable;
             GameMode old = GameMode.Instance;
-            run.Commands("key Space", "wait 10", "click Button Continue", "wait 4", "click Button Run", "wait 3");
+            run.Commands("key Space", "wait 10", "click Button Continue", "wait 6", "click Button Run", "wait 3");
             Assert.Equal(lives - 1, Singleton<LivesManager>.Instance.livesAvailable);
             Assert.True(old == null);
             Assert.NotNull(GameMode.Instance);
@@ -86,7 +86,7 @@ public class GameOverTests
         using (Run run = new Run().Start())
         {
             ObstacleTests.Running(run);
-            run.Commands("key Space", "wait 10", "click Button Continue", "wait 4", "click Button Home", "wait 3");
+            run.Commands("key Space", "wait 10", "click Button Continue", "wait 6", "click Button Home", "wait 3");
             Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
     }

@@ -1,0 +1,54 @@
+// The end-of-run summary before the game over: the run's distance, or signed in, the gap from the
+// best record to the next friend ahead.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ScoresResumeTests
+{
+    static string Shown(Run run, string path)
+    {
+        return run.Output("show").Split('\n').First(l => l.Contains(path + ":")).Split(':').Last().Trim();
+    }
+
+    /// <summary>Meters with one decimal, cut rather than rounded.</summary>
+    static string Meters(float meters)
+    {
+        string text = meters.ToString();
+        return text.Contains(".") ? text.Substring(0, text.IndexOf(".") + 2) : text;
+    }
+
+    [Fact]
+    public void TheSummaryShowsTheRunsDistance()
+    {
+        ServicesTests.FreshStatics();
+        using (Run run = new Run().Start())
+        {
+            GameAnalyticsSDK.GameAnalytics.GGInt = null;
+            ObstacleTests.Running(run);
+            run.Commands("key Space", "wait 10");
+            Assert.Equal(Meters(GameMode.Instance.GetDistance()), Shown(run, "/PreGameOver/CurrentDistance"));
+        }
+    }
+
+    [Fact]
+    public void SignedInItShowsTheGapFromTheBestRecordToTheNextFriend()
+    {
+        ServicesTests.FreshStatics();
+        GameAnalyticsSDK.GameAnalytics.GGInt = null;
+        using (Run run = new Run())
+        {
+            Directory.CreateDirectory(run.Data);
+            File.WriteAllText(Path.Combine(run.Data, "scores.json"), "{\"data\":[{\"score\":5000,\"user\":{\"id\":\"f1\",\"name\":\"Ann\"}},"
+                + "{\"score\":2,\"user\":{\"id\":\"local-player\",\"name\":\"Player\"}}]}");
+            run.Start();
+            run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
+            ObstacleTests.Running(run);
+            run.Commands("key Space", "wait 10", "frames 30");
+            float best = Blackboard.Instance.saveData.bestRecord;
+            Assert.True(best > 0f);
+            Assert.Equal(Meters(5000 - best), Shown(run, "/PreGameOverOnline/CurrentDistance"));
+        }
+    }
+}
