@@ -5,8 +5,8 @@ using Xunit;
 
 public class AdRewardTests
 {
-    /// <summary>The level-up game over is not in the host's game scene: its double-coins video is
-    /// tried on the panel alone, at the end of a run.</summary>
+    /// <summary>The level up's Fyber double-coins handler (WatchVideoLevelUp11, which no button of
+    /// the scene calls) is tried on the panel alone, at the end of a run.</summary>
     [Fact]
     public void TheDoubleCoinsVideoPaysTheRunsCoinsAgain()
     {
