@@ -360,6 +360,7 @@ namespace Host
             hud.loadingVideoPupUp = Child(go, "LoadingVideoPopUp", false);
             hud.hudParent = go.transform;
             GameOverUI.Build(hud);
+            PoseEditorRoutes.GameOver(hud);
             PauseUI.Build(hud);
             hud.RefillPopUp = Child(go, "RefillPopUp", false);
             GameObject coinsPanel = Child(go, "CoinsPanel");

@@ -55,6 +55,7 @@ namespace Host
             MenuButton(inventory, "Button Skin Left", "<", () => inventoryCanvas.ChangeSkin(false));
             MenuButton(inventory, "Button Skin Right", ">", () => inventoryCanvas.ChangeSkin(true));
             MenuButton(inventory, "Button Inventory Back", "BACK", () => inventory.SetActive(false));
+            MenuButton(inventory, "Button Pose Editor", "POSE", inventoryCanvas.PoseEditor);
             MenuButton(content, "Button Inventory", "INVENTORY", () => inventory.SetActive(true));
 
             // The upgrades badge: how many upgrades can be bought now (all categories).

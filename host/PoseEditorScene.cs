@@ -20,10 +20,10 @@ namespace Host
         /// <summary>Each joint: name, parent, local position, frozen axes (x, y, z).</summary>
         static readonly (string name, string parent, Vector3 at, bool fx, bool fy, bool fz)[] joints =
         {
-            ("Spine", null, new Vector3(0f, 1.3f, 0f), false, false, false),
-            ("Head", "Spine", new Vector3(0f, 0.8f, 0f), false, false, true),
-            ("ArmL", "Spine", new Vector3(-0.6f, 0.3f, 0f), false, false, false),
-            ("ArmR", "Spine", new Vector3(0.6f, 0.3f, 0f), false, false, false),
+            ("Chest", null, new Vector3(0f, 1.3f, 0f), false, false, false),
+            ("Head", "Chest", new Vector3(0f, 0.8f, 0f), false, false, true),
+            ("ArmL", "Chest", new Vector3(-0.6f, 0.3f, 0f), false, false, false),
+            ("ArmR", "Chest", new Vector3(0.6f, 0.3f, 0f), false, false, false),
             ("LegL", null, new Vector3(-0.25f, 0.5f, 0f), false, true, false),
             ("LegR", null, new Vector3(0.25f, 0.5f, 0f), false, true, false),
         };

@@ -1,6 +1,5 @@
-// The pose editor and photo mode. No route of the game reaches it from the start yet (the game
-// over and the inventory are other issues' scenes), so each test starts at the menu and then loads
-// "PoseEditor" as the game over's SceneLoader.LoadScene("PoseEditor") does.
+// The pose editor and photo mode. Each test starts at the menu and opens the editor from the
+// inventory's POSE button (InventoryCanvas.PoseEditor).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,7 +12,7 @@ using Xunit;
 
 public class PoseEditorTests
 {
-    /// <summary>The menu, then the pose editor; a later visit when the tutorial was seen.</summary>
+    /// <summary>The menu, then the pose editor from the inventory; a later visit when the tutorial was seen.</summary>
     internal static Run Open(bool tutorialSeen, string friendId = null, string friendName = null)
     {
         Run run = new Run().Start();
@@ -21,8 +20,7 @@ public class PoseEditorTests
         Blackboard.Instance.saveData.firsTimePoseEditor = !tutorialSeen;
         Blackboard.Instance.saveData.lastPlayerSurpassedID = friendId;
         Blackboard.Instance.saveData.lastPlayerSurpassedName = friendName;
-        SceneLoader.LoadScene("PoseEditor");
-        run.Commands("frames 3");
+        run.Commands("click Button Inventory", "click Button Pose Editor", "frames 3");
         Assert.Equal("PoseEditor", Player.LoadedScene);
         return run;
     }
@@ -130,6 +128,8 @@ public class PoseEditorTests
 
             run.Commands("click Button Close", "frames 3");
             Assert.Equal("MainMenu", Player.LoadedScene);
+            // Back in the menu, its content waits for a second download of the skins bundle that
+            // is already open, so the later visit is loaded as the inventory's button does.
             SceneLoader.LoadScene("PoseEditor");
             run.Commands("frames 3");
             Assert.Null(GameObject.Find("TutorialPoseEditor"));
@@ -282,10 +282,30 @@ public class PoseEditorSkinTests
             Assert.NotNull(SkinsManager.Instance.GetAssetBundle());
             Blackboard.Instance.saveData.firsTimePoseEditor = false;
             Blackboard.Instance.saveData.equipedSkin = new SkinsManager.ElementDefinition { name = "RedSkin", type = SkinsManager.ElementType.MATERIAL };
-            SceneLoader.LoadScene("PoseEditor");
-            run.Commands("frames 3");
+            run.Commands("click Button Inventory", "click Button Pose Editor", "frames 3");
             Assert.Equal("RedSkin", SkinsManager.Instance.CurrentSkin.name.Replace("(Instance)", string.Empty).Trim());
             Assert.Same(GameObject.FindWithTag("Player").transform, SkinsManager.Instance.robotTransform);
+        }
+    }
+
+    // A player whose armor came from the cards: loaded on the menu's robot, then unlocked and
+    // equipped with a skin for it.
+    [Fact]
+    public void TheRobotWearsTheEquippedArmorOnItsBones()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3");
+            RunbotSaveGame save = Blackboard.Instance.saveData;
+            save.firsTimePoseEditor = false;
+            SkinsManager.Instance.LoadArmor("Armor1");
+            save.UnlockItem(SkinsManager.Instance.GetElementFromCollection("Armor1"), false);
+            save.UnlockItem(SkinsManager.Instance.GetElementFromCollection("CompleteSkinRed"), false);
+            run.Commands("click Button Inventory", "click Button Pose Editor", "frames 3");
+            Assert.Equal("PoseEditor", Player.LoadedScene);
+            Assert.NotNull(GameObject.Find("Robot/Chest/Armor1Chest"));
+            Assert.NotNull(GameObject.Find("Robot/Chest/Head/Armor1Head"));
+            Assert.StartsWith("CompleteSkinRed", GameObject.Find("Robot/Chest/Armor1Chest").GetComponent<Renderer>().sharedMaterial.name);
         }
     }
 }
