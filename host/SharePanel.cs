@@ -1,7 +1,8 @@
 // The game over's share panel of the sprite HUD (GameOverLeaderboardPanel): the post-score
 // button, which is also the button of the one-time share reward, the Everyplay button and the
-// login text. The uGUI game over that the host's game scene shows has no such panel, so it is
-// built on demand (tests) under the given parent.
+// login text. Only GameOverHud's panel carousel opens it, and nothing in the game opens
+// GameOverHud (the uGUI game over took its place), so it is built on demand (tests) under the
+// given parent.
 using UnityEngine;
 
 namespace Host
