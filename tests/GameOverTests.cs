@@ -88,6 +88,7 @@ public class GameOverTests
             ObstacleTests.Running(run);
             run.Commands("key Space", "wait 10", "click Button Continue", "wait 6", "click Button Home", "wait 3");
             Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Contains("Button Play/Text", run.Output("show"));
         }
     }
 

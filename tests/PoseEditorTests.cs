@@ -128,10 +128,7 @@ public class PoseEditorTests
 
             run.Commands("click Button Close", "frames 3");
             Assert.Equal("MainMenu", Player.LoadedScene);
-            // Back in the menu, its content waits for a second download of the skins bundle that
-            // is already open, so the later visit is loaded as the inventory's button does.
-            SceneLoader.LoadScene("PoseEditor");
-            run.Commands("frames 3");
+            run.Commands("wait 1", "click Button Inventory", "click Button Pose Editor", "frames 3");
             Assert.Null(GameObject.Find("TutorialPoseEditor"));
             Assert.False(PoseEditorTests.Shown("Canvas/Tuto"));
             Assert.True(PoseEditorTests.Shown("Canvas/Background"));

@@ -44,6 +44,11 @@ namespace UnityEngine
             return bundle;
         }
 
+        internal static bool IsOpen(string path)
+        {
+            return loaded.TryGetValue(Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar), out AssetBundle open) && open != null;
+        }
+
         internal static void Reset()
         {
             foreach (AssetBundle b in loaded.Values.ToArray()) if (b != null) b.Unload(false);

@@ -15,7 +15,7 @@ namespace UnityEngine
         readonly string urlValue;
         readonly string path;
         readonly byte[] data = new byte[0];
-        readonly string errorValue;
+        string errorValue;
         readonly int frame = Time.frameCount;
         bool bundleLoaded;
         AssetBundle bundle;
@@ -39,8 +39,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A bundle request; nothing is cached headless, the version is not checked.</summary>
-        public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+        /// <summary>A bundle request; nothing is cached headless, the version is not checked. As in Unity, a bundle that is open already gives an error.</summary>
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            WWW www = new WWW(url);
+            if (www.errorValue == null && AssetBundle.IsOpen(www.path))
+                www.errorValue = "Cannot load cached AssetBundle. A file of the same name is already loaded from another AssetBundle.";
+            return www;
+        }
 
         /// <summary>The file path the URL names, or null for a URL of another scheme.</summary>
         static string LocalPath(string url)
