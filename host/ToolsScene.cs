@@ -153,7 +153,7 @@ namespace Host
                     manager.fxMode = FXMODE.ONENABLE;
                     break;
                 case "AimReticle":
-                    go.AddComponent<BillBoardPulse>();
+                    GameScene.Make<MeshRenderer>(go, "Pulse").gameObject.AddComponent<BillBoardPulse>();
                     GameScene.Make<MeshRenderer>(go, "Ring").gameObject.AddComponent<Billboard>();
                     break;
                 case "PowerItem":
@@ -182,6 +182,8 @@ namespace Host
             }
             if (go.GetComponent<Module>() != null)
             {
+                // The roof it is built of, in the game's lightmapped module shader, which the effect swaps.
+                GameScene.Make<MeshRenderer>(go, "Roof").sharedMaterial = new Material(Shader.Find("Mobile/Unlit (Supports Lightmap)"));
                 ModuleAppearEffect appear = go.AddComponent<ModuleAppearEffect>();
                 appear.materialShaderOnAppear = new Material(Shader.Find("Bravo/Appear"));
                 appear.materialShaderOnAppearReflective = appear.materialShaderOnAppear;

@@ -337,9 +337,9 @@ namespace Prime31
 #pragma warning restore 0067
         public static event Action<string, int> purchaseFailedEvent;
 
-        internal static void RaiseInventory()
+        internal static void RaiseInventory(List<GoogleSkuInfo> skus)
         {
-            if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+            if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(new List<GooglePurchase>(), skus);
         }
 
         internal static void RaisePurchaseFailed(string error, int response)
@@ -357,17 +357,39 @@ namespace Prime31
         public string currencyCode;
     }
 
-    /// <summary>The cross-platform billing calls. The store lists no products and every purchase is
+    /// <summary>The cross-platform billing calls. The store's product data is products.json in the
+    /// data folder (a list of {productId, title, price, priceAmountMicros, priceCurrencyCode,
+    /// description}, as the store's console lists them; none without it); every purchase is
     /// cancelled: nothing is ever paid for.</summary>
     public static class IAP
     {
+        static string ProductsPath { get { return Path.Combine(Application.persistentDataPath, "products.json"); } }
+
+        /// <summary>The listed products among those asked for.</summary>
+        static List<GoogleSkuInfo> Listed(string[] skus)
+        {
+            if (!File.Exists(ProductsPath)) return new List<GoogleSkuInfo>();
+            try
+            {
+                List<GoogleSkuInfo> all = JsonConvert.DeserializeObject<List<GoogleSkuInfo>>(File.ReadAllText(ProductsPath)) ?? new List<GoogleSkuInfo>();
+                return all.Where(p => p != null && skus != null && skus.Contains(p.productId)).ToList();
+            }
+            catch (JsonException e)
+            {
+                Debug.LogError("[Billing stand-in] products.json unreadable: " + e.Message);
+                return new List<GoogleSkuInfo>();
+            }
+        }
+
         public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
         {
-            Debug.Log("[Billing stand-in] product data asked for: " + string.Join(", ", androidSkus ?? new string[0]) + " (no products)");
+            List<GoogleSkuInfo> skus = Listed(androidSkus);
+            Debug.Log("[Billing stand-in] product data asked for: " + string.Join(", ", androidSkus ?? new string[0]) + " (" + skus.Count + " listed)");
+            List<IAPProduct> products = skus.Select(p => new IAPProduct { productId = p.productId, title = p.title, price = p.price, description = p.description, currencyCode = p.priceCurrencyCode }).ToList();
             P31Runner.Post(() =>
             {
-                GoogleIABManager.RaiseInventory();
-                if (completionHandler != null) completionHandler(new List<IAPProduct>());
+                GoogleIABManager.RaiseInventory(skus);
+                if (completionHandler != null) completionHandler(products);
             });
         }
 
