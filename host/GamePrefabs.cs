@@ -47,7 +47,7 @@ namespace Host
             { "RoofsB", () => ModuleAsset("RoofsB", ModulesManager.ZONE.NONE, true, RoofsPresets) },
             { "RoofsC", () => ModuleAsset("RoofsC", ModulesManager.ZONE.NONE, true, RoofsPresets) },
             { "RoofsToFlying", () => ZonePrefabs.Final("RoofsToFlying", ModulesManager.ZONE.FLYING, true, 8f, ActionTypes.OBSTACLES.FlyDown, 10f, "Roofs_1") },
-            { "RoofsToHelicopter", () => ZonePrefabs.Final("RoofsToHelicopter", ModulesManager.ZONE.HELICOPTER, true, 0f, null, 0f, "Roofs_1") },
+            { "RoofsToHelicopter", () => EnemyPrefabs.HelicopterSpawn(ZonePrefabs.Final("RoofsToHelicopter", ModulesManager.ZONE.HELICOPTER, true, 0f, null, 0f, "Roofs_1"), 30f) },
             { "FlyingA", () => ZonePrefabs.Flying("FlyingA", "Flying_1") },
             { "FlyingToRoofs", () => ZonePrefabs.Final("FlyingToRoofs", ModulesManager.ZONE.ROOFS, true, 0f, ActionTypes.OBSTACLES.Land, 4f, "Flying_1") },
             { "HelicopterA", () => ModuleAsset("HelicopterA", ModulesManager.ZONE.NONE, true, "Helicopter_1") },

@@ -15,6 +15,7 @@ namespace Host
             Player.RegisterScene("Game", BuildGame);
             Player.RegisterScene("GameNight", BuildGameNight);
             GamePrefabs.Register();
+            EnemyPrefabs.Register();
             Cutscenes.RegisterPrefabs();
             TutorialModules.Register();
         }
@@ -271,6 +272,7 @@ namespace Host
                 magneticField = Make<ParticleSystem>(go, "MagneticField", false).gameObject,
                 highJumpParticles = new[] { Make<ParticleSystem>(go, "JumpLeftFoot"), Make<ParticleSystem>(go, "JumpRightFoot") },
             };
+            EnemyPrefabs.Arm(player);
             return player;
         }
 

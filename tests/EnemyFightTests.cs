@@ -1,0 +1,77 @@
+// The fight with the enemies: the aim trigger locks on a drone and an auto-missile or a tap kills
+// it (mission KILL_DRONE); the helicopter boss comes in its zone and attacks.
+using UnityEngine;
+using Xunit;
+
+public class EnemyFightTests
+{
+    /// <summary>A running game whose difficulty spawns a drone now.</summary>
+    static FlyingEnemy Drone(Run run, RunbotPlayer robot, int missiles)
+    {
+        Blackboard.Instance.saveData.goodPlayer = true;
+        robot.robotSpecs.currentAutoShootCharges = missiles;
+        GameMode.Instance.ChangeDifficulty(GameDirector.Instance.difficultyToSpawnEnemies);
+        GameDirector.Instance.accumulatedProbabilityToSpawnEnemy = GameDirector.Instance.probabilityToSpawnEnemy;
+        FlyingEnemy drone = null;
+        for (int i = 0; i < 60 && drone == null; i++) { run.Commands("wait 0.1"); drone = Object.FindObjectOfType<FlyingEnemy>(); }
+        Assert.NotNull(drone);
+        return drone;
+    }
+
+    static float Kills() { return BravoMissionManager.Instance.Get("KILL_DRONE").GetCurrentQuantity(); }
+
+    [Fact]
+    public void TheAimLocksOnADroneAndAnAutoMissileKillsIt()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ObstacleTests.Running(run);
+            float kills = Kills();
+            FlyingEnemy drone = Drone(run, robot, 5);
+            run.Commands("wait 0.5");
+            Assert.NotNull(Object.FindObjectOfType<AimReticle>());
+            // The missile leaves 2 s after the lock and flies to the drone.
+            for (int i = 0; i < 40 && drone.gameObject.activeSelf; i++) run.Commands("wait 0.1");
+            Assert.False(drone.gameObject.activeSelf);
+            Assert.Null(Object.FindObjectOfType<AimReticle>());
+            Assert.Equal(kills + 1, Kills());
+        }
+    }
+
+    [Fact]
+    public void WithNoMissilesLeftATapShootsTheAimedDrone()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ObstacleTests.Running(run);
+            float kills = Kills();
+            FlyingEnemy drone = Drone(run, robot, 0);
+            run.Commands("wait 0.5");
+            float life = drone.GetLifeModule().GetLife();
+            run.Commands("tap 640 200");
+            Assert.True(drone.GetLifeModule().GetLife() < life);
+            for (int i = 0; i < 10 && drone.gameObject.activeSelf; i++) run.Commands("tap 640 200", "wait 0.2");
+            Assert.False(drone.gameObject.activeSelf);
+            Assert.Equal(kills + 1, Kills());
+        }
+    }
+
+    [Fact]
+    public void TheHelicopterComesInItsZoneAndAttacks()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ZoneTests.ToZone(run, ModulesManager.ZONE.HELICOPTER);
+            Helicopter helicopter = null;
+            for (int i = 0; i < 100 && helicopter == null; i++) { run.Commands("wait 0.1"); helicopter = Object.FindObjectOfType<Helicopter>(); }
+            Assert.NotNull(helicopter);
+            Assert.Equal(ModulesManager.ZONE.HELICOPTER, GameDirector.Instance.CurrentZone);
+            // It flies ahead, turns to the robot and attacks with its cannons' lasers.
+            string log = run.Output("wait 8");
+            Assert.Contains("ATTACKING STATE", log);
+            Assert.True(helicopter.transform.position.x > robot.transform.position.x + 10f);
+            // The aim locked on it as it flew ahead, and the auto-missile hit it.
+            Assert.True(helicopter.GetLifeModule().GetLife() < helicopter.GetLifeModule().maxLife);
+        }
+    }
+}
