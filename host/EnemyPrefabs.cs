@@ -47,6 +47,9 @@ namespace Host
 
             GameObject aim = GameScene.Child(go, "AimTrigger");
             aim.layer = LayerMask.NameToLayer("AutoShoot");
+            // The project's collision matrix: the aim volume meets the enemies (on its own layer) and
+            // the obstacles' mines, not the props on the Default layer, which any trigger would break.
+            Physics.IgnoreLayerCollision(aim.layer, 0);
             BoxCollider box = aim.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.center = new Vector3(0f, 3f, 12f);
@@ -92,6 +95,7 @@ namespace Host
         {
             GameObject go = new GameObject("Helicopter");
             go.tag = "Enemy";
+            go.layer = LayerMask.NameToLayer("AutoShoot");
             BoxCollider body = go.AddComponent<BoxCollider>();
             body.size = new Vector3(3f, 2f, 5f);
             go.AddComponent<MeshRenderer>();

@@ -485,6 +485,7 @@ namespace Host
         {
             GameObject go = new GameObject("FlyingEnemy");
             go.tag = "Enemy";
+            go.layer = LayerMask.NameToLayer("AutoShoot");
             go.AddComponent<SphereCollider>().radius = 1f;
             go.AddComponent<MeshRenderer>();
             FlyingEnemy enemy = go.AddComponent<FlyingEnemy>();
@@ -492,7 +493,7 @@ namespace Host
             enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
             enemy.isTargeteable = true;
             enemy.isAutoShootable = true;
-            enemy.movementSpeed = new MinMax { min = 3f, max = 6f };
+            enemy.movementSpeed = new MinMax { min = 3f, max = 6f, currentValue = 3f };
             enemy.maxEnemies = 2;
             enemy.difficultyColors = new Gradient();
             WeaponAbstract weapon = GameScene.Make<WeaponAbstract>(go, "Weapon");

@@ -102,6 +102,7 @@ public class FlyingEnemy : EnemyAbstract {
 			
 			if (IsNearTarget(targetPosition, relativePosition)) {
 				weapon.Load();
+				state = FlyingEnemyStates.SHOOTING;
 			}
 
 		} else if (state == FlyingEnemyStates.SHOOTING) {

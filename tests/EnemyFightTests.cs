@@ -1,5 +1,5 @@
-// The fight with the enemies: the aim trigger locks on a drone and an auto-missile or a tap kills
-// it (mission KILL_DRONE); the helicopter boss comes in its zone and attacks.
+// The fight with the enemies: a drone's laser hurts the robot; the aim trigger locks on a drone and
+// an auto-missile or a tap kills it (mission KILL_DRONE); the helicopter boss comes in its zone and attacks.
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +19,26 @@ public class EnemyFightTests
     }
 
     static float Kills() { return BravoMissionManager.Instance.Get("KILL_DRONE").GetCurrentQuantity(); }
+
+    [Fact]
+    public void ADronesLaserCostsTheRobotEnergy()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ObstacleTests.Running(run);
+            robot.robotSpecs.currentAutoShieldCharges = 0;
+            LifeModule life = robot.GetComponent<LifeModule>();
+            Drone(run, robot, 0);
+            // With the track's obstacles gone, only the drone's laser can hurt the robot.
+            for (int i = 0; i < 80 && life.GetLife() == life.maxLife; i++)
+            {
+                foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
+                    element.gameObject.SetActive(false);
+                run.Commands("wait 0.1");
+            }
+            Assert.True(life.GetLife() < life.maxLife);
+        }
+    }
 
     [Fact]
     public void TheAimLocksOnADroneAndAnAutoMissileKillsIt()

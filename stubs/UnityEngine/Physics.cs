@@ -201,6 +201,21 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
+        /// <summary>The layer collision matrix: pairs of layers whose colliders never meet.</summary>
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            (int, int) pair = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+        }
+
+        static bool Ignored(Collider a, Collider b)
+        {
+            int x = a.gameObject.layer, y = b.gameObject.layer;
+            return ignoredLayers.Contains(x < y ? (x, y) : (y, x));
+        }
+
         sealed class Contact
         {
             public Collider a, b;
@@ -258,6 +273,7 @@ namespace UnityEngine
                     if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
                     if (ra == null && rb == null) continue;
                     if (ra != null && ReferenceEquals(ra, rb)) continue;
+                    if (Ignored(a, b)) continue;
                     if (!Overlap(boxes[i], boxes[j])) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
