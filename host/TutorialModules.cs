@@ -96,6 +96,7 @@ namespace Host
                 ModulesManager.TutorialEntry entry = new ModulesManager.TutorialEntry { module = GamePrefabs.Get(name).GetComponent<Module>() };
                 if (name == "TutorialCards") entry.preset = Resources.Load<Preset>("ModulePresets/Roofs_Pasive_1");
                 if (name == "TutorialJetpack") entry.preset = Resources.Load<Preset>("ModulePresets/Roofs_Pasive_Jetpack");
+                else if (entry.preset == null && name.StartsWith("Tutorial")) entry.preset = Resources.Load<Preset>("ModulePresets/Tutorial_Lesson");
                 entries.Add(entry);
             }
             return entries.ToArray();
