@@ -10,7 +10,6 @@ public class AdRewardTests
     [Fact]
     public void TheDoubleCoinsVideoPaysTheRunsCoinsAgain()
     {
-        ServicesTests.FreshStatics();
         GameAnalytics.Recorded.Clear();
         using (Run run = new Run().Start())
         {

@@ -11,7 +11,6 @@ public class FriendPassTests
     [Fact]
     public void PassingAFriendsMarkIsSavedAsTheLastFriendSurpassed()
     {
-        ServicesTests.FreshStatics();
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
         using (Run run = new Run())
         {

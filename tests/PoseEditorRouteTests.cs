@@ -20,7 +20,6 @@ public class PoseEditorRouteTests
     [Fact]
     public void SignedInWithAFriendSurpassedNextOpensThePoseEditor()
     {
-        ServicesTests.FreshStatics();
         Run run = new Run();
         Directory.CreateDirectory(run.Data);
         File.WriteAllText(Path.Combine(run.Data, "scores.json"), Friends);
@@ -35,7 +34,6 @@ public class PoseEditorRouteTests
     [Fact]
     public void WithoutASessionNextGoesToTheMenu()
     {
-        ServicesTests.FreshStatics();
         using (Run run = new Run().Start())
         {
             RunThenNext(run, false);

@@ -1,6 +1,7 @@
 // Starts the game as the host does, on a new data folder, and captures what it logs.
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,8 +19,23 @@ public sealed class Run : IDisposable
 
     public Run Start()
     {
+        FreshStatics();
         Host.Program.Start(Data, 1, false);
         return this;
+    }
+
+    /// <summary>What a new process starts with: the Facebook manager's session state empty and
+    /// no listeners on the plug-ins' static events.</summary>
+    static void FreshStatics()
+    {
+        foreach (string name in new[] { "IsLogged", "UserId", "UserName", "HasAccesToken", "AllInfoReady" })
+        {
+            PropertyInfo p = typeof(BravoFacebookManager).GetProperty(name, BindingFlags.Public | BindingFlags.Static);
+            p.SetValue(null, p.PropertyType == typeof(bool) ? (object)false : null);
+        }
+        foreach (Type type in new[] { typeof(Prime31.FacebookManager), typeof(FyberPlugin.FyberCallback) })
+            foreach (FieldInfo f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
     }
 
     /// <summary>What the host printed for these commands.</summary>

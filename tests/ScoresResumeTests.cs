@@ -22,7 +22,6 @@ public class ScoresResumeTests
     [Fact]
     public void TheSummaryShowsTheRunsDistance()
     {
-        ServicesTests.FreshStatics();
         using (Run run = new Run().Start())
         {
             GameAnalyticsSDK.GameAnalytics.GGInt = null;
@@ -35,7 +34,6 @@ public class ScoresResumeTests
     [Fact]
     public void SignedInItShowsTheGapFromTheBestRecordToTheNextFriend()
     {
-        ServicesTests.FreshStatics();
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
         using (Run run = new Run())
         {

@@ -8,23 +8,8 @@ using Xunit;
 
 public class ServicesTests
 {
-    /// <summary>What a new process starts with: the Facebook manager's session state empty and
-    /// no listeners on the plug-ins' static events.</summary>
-    internal static void FreshStatics()
-    {
-        foreach (string name in new[] { "IsLogged", "UserId", "UserName", "HasAccesToken", "AllInfoReady" })
-        {
-            PropertyInfo p = typeof(BravoFacebookManager).GetProperty(name, BindingFlags.Public | BindingFlags.Static);
-            p.SetValue(null, p.PropertyType == typeof(bool) ? (object)false : null);
-        }
-        foreach (Type type in new[] { typeof(Prime31.FacebookManager), typeof(FyberPlugin.FyberCallback) })
-            foreach (FieldInfo f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-    }
-
     static Run NewRun(string scores = null)
     {
-        FreshStatics();
         GameAnalytics.Recorded.Clear();
         LocalNotification.Recorded.Clear();
         LocalNotification.Pending.Clear();
@@ -88,7 +73,6 @@ public class ServicesTests
     /// <summary>Starts again on the same data folder, as a new process would.</summary>
     static Run NewRunOn(string data)
     {
-        FreshStatics();
         Host.Program.Start(data, 1, false);
         return null;
     }

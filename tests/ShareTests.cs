@@ -7,7 +7,6 @@ public class ShareTests
 {
     static Run SignedInRun()
     {
-        ServicesTests.FreshStatics();
         GameAnalytics.Recorded.Clear();
         Run run = new Run().Start();
         run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
@@ -60,7 +59,6 @@ public class ShareTests
     [Fact]
     public void WithoutASessionThePostButtonHidesItself()
     {
-        ServicesTests.FreshStatics();
         using (Run run = new Run().Start())
         {
             run.Commands("wait 3");
