@@ -57,6 +57,8 @@ namespace Host
             wall.AddComponent<MeshRenderer>();
             wall.AddComponent<Animation>();
             GameObject mineObject = GameScene.Child(parent, name + "Mine");
+            // On the mines' layer, which the robot's aim volume meets: a mine locked on is shot by a tap.
+            mineObject.layer = LayerMask.NameToLayer("Obstacle");
             mineObject.transform.localPosition = new Vector3(x, 1.5f, -0.3f);
             mineObject.AddComponent<SphereCollider>().radius = 0.3f;
             DestroyableWallMine mine = mineObject.AddComponent<DestroyableWallMine>();

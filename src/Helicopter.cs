@@ -68,7 +68,7 @@ public class Helicopter : EnemyAbstract {
 	
 		if (fsm.GetCurrentState() != dyingState) {
 			fsm.ChangeState(dyingState);
-		}
+		} else base.Kill(_whoHasDie);
 	}
 
 	private Vector3 GetShootPoint(Transform _shotPoint) {
@@ -416,7 +416,7 @@ public class Helicopter : EnemyAbstract {
 			owner.myTransform.Rotate(new Vector3(0f, 0f, 15f * Time.deltaTime * sign), Space.Self);
 			timeCounter -= Time.deltaTime;
 			if (timeCounter <= 0f) {
-				Exit();
+				owner.fsm.ChangeState(null);
 			}
 		}
 		

@@ -94,4 +94,39 @@ public class EnemyFightTests
             Assert.True(helicopter.GetLifeModule().GetLife() < helicopter.GetLifeModule().maxLife);
         }
     }
+
+    /// <summary>The helicopter once it has come in its zone.</summary>
+    static Helicopter Boss(Run run)
+    {
+        Helicopter helicopter = null;
+        for (int i = 0; i < 100 && helicopter == null; i++) { run.Commands("wait 0.1"); helicopter = Object.FindObjectOfType<Helicopter>(); }
+        Assert.NotNull(helicopter);
+        return helicopter;
+    }
+
+    [Fact]
+    public void TheHelicoptersLasersCostTheRobotEnergy()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ZoneTests.ToZone(run, ModulesManager.ZONE.HELICOPTER);
+            robot.robotSpecs.currentAutoShieldCharges = 0;
+            LifeModule life = robot.GetComponent<LifeModule>();
+            Helicopter helicopter = Boss(run);
+            run.Commands("wait 6");
+            float before = life.GetLife();
+            // With the track's obstacles and drones gone, only the helicopter's lasers can hurt the robot.
+            for (int i = 0; i < 100 && life.GetLife() >= before; i++)
+            {
+                foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
+                    element.gameObject.SetActive(false);
+                foreach (FlyingEnemy drone in Object.FindObjectsOfType<FlyingEnemy>())
+                    drone.gameObject.SetActive(false);
+                before = Mathf.Max(before, life.GetLife());
+                run.Commands("wait 0.1");
+            }
+            Assert.True(life.GetLife() < before);
+            Assert.True(helicopter.gameObject.activeSelf);
+        }
+    }
 }

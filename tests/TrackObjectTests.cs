@@ -31,10 +31,11 @@ public class TrackObjectTests
             run.Commands("frames 2");
             DestroyableWallMine[] mines = { wall.mine1, wall.mine2, wall.mine3 };
             GameObject[] walls = { wall.wall1, wall.wall2, wall.wall3 };
-            DestroyableWallMine armed = mines.First(m => m.GetComponent<Collider>().enabled);
-            // The robot's laser takes the mine's life (headless, its ray stops at the walls' action triggers).
-            armed.GetLifeModule().LossLife(armed.GetLifeModule().GetLife(), robot.gameObject);
-            run.Commands("frames 2");
+            // The aim locks on each armed mine; the last one locked is the one the robot's laser shoots.
+            Assert.Equal(mines.Count(m => m.GetComponent<Collider>().enabled), Object.FindObjectsOfType<AimReticle>().Length);
+            DestroyableWallMine armed = mines.Last(m => m.GetComponent<Collider>().enabled);
+            Vector3 at = Camera.main.WorldToScreenPoint(armed.transform.position);
+            for (int i = 0; i < 5 && armed.gameObject.activeSelf; i++) run.Commands("tap " + at.x + " " + at.y, "wait 0.2");
             for (int i = 0; i < 3; i++) Assert.Equal(mines[i] != armed, walls[i].activeSelf);
         }
     }
