@@ -129,4 +129,23 @@ public class EnemyFightTests
             Assert.True(helicopter.gameObject.activeSelf);
         }
     }
+
+    [Fact]
+    public void TheHelicoptersDeathForcesTheZoneChangeOnceAndItGoes()
+    {
+        using (Run run = new Run().Start())
+        {
+            ZoneTests.ToZone(run, ModulesManager.ZONE.HELICOPTER);
+            Helicopter helicopter = Boss(run);
+            run.Commands("wait 2");
+            helicopter.GetLifeModule().LossLife(helicopter.GetLifeModule().maxLife, helicopter.gameObject);
+            run.Commands("wait 2");
+            // It spun down and is gone; the forced change then comes with the modules laid ahead, once.
+            Assert.False(helicopter.gameObject.activeSelf);
+            for (int i = 0; i < 250 && GameDirector.Instance.CurrentZone == ModulesManager.ZONE.HELICOPTER; i++) run.Commands("wait 0.1");
+            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            run.Commands("wait 2");
+            Assert.True(GameDirector.totalModulesToChangeZone < (int)GameDirector.Instance.modulesToChangeZone.currentValue - 1);
+        }
+    }
 }
