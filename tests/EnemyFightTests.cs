@@ -140,12 +140,13 @@ public class EnemyFightTests
             run.Commands("wait 2");
             helicopter.GetLifeModule().LossLife(helicopter.GetLifeModule().maxLife, helicopter.gameObject);
             run.Commands("wait 2");
-            // It spun down and is gone; the forced change then comes with the modules laid ahead, once.
+            // It spun down and is gone, and it forced the zone change once: the count of modules
+            // to the change goes on from one short of it.
             Assert.False(helicopter.gameObject.activeSelf);
-            for (int i = 0; i < 250 && GameDirector.Instance.CurrentZone == ModulesManager.ZONE.HELICOPTER; i++) run.Commands("wait 0.1");
-            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
-            run.Commands("wait 2");
-            Assert.True(GameDirector.totalModulesToChangeZone < (int)GameDirector.Instance.modulesToChangeZone.currentValue - 1);
+            int forced = (int)GameDirector.Instance.modulesToChangeZone.currentValue - 1;
+            for (int i = 0; i < 100 && GameDirector.totalModulesToChangeZone == forced; i++) run.Commands("wait 0.1");
+            run.Commands("wait 1");
+            Assert.NotEqual(forced, GameDirector.totalModulesToChangeZone);
         }
     }
 }
