@@ -450,21 +450,7 @@ namespace Host
             GameObject go = new GameObject("DestroyableWallSingle");
             DestroyableWallSingle wall = go.AddComponent<DestroyableWallSingle>();
             wall.triggerDistance = -10f;
-            GameObject body = GameScene.Child(go, "Wall");
-            Obs(body, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f));
-            body.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            body.AddComponent<MeshRenderer>();
-            body.AddComponent<Animation>();
-            wall.wall1 = body;
-            GameObject mineObject = GameScene.Child(go, "WallMine");
-            mineObject.transform.localPosition = new Vector3(0f, 1.5f, -0.3f);
-            mineObject.AddComponent<SphereCollider>().radius = 0.3f;
-            DestroyableWallMine mine = mineObject.AddComponent<DestroyableWallMine>();
-            mine.lightFlare = GameScene.Make<MeshRenderer>(mineObject, "LightFlare").gameObject;
-            mine.enemyLifeRange = new MinMax { min = 10f, max = 30f };
-            mine.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            mine.isTargeteable = true;
-            wall.mine1 = mine;
+            wall.mine1 = WallWithMine(go, "Wall", 0f, out wall.wall1);
             wall.surpriseTrigger = SurpriseTriggerOf(go, wall);
             return go;
         }
