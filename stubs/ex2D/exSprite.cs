@@ -2,40 +2,9 @@
 // atlas element (atlas and index) or the texture of its material.
 using UnityEngine;
 
-public class exSprite : exSpriteBase
+public class exSprite : exAtlasSpriteBase
 {
-    [SerializeField] Color colorValue = Color.white;
-    [SerializeField] float widthValue = 100f;
-    [SerializeField] float heightValue = 100f;
-    [SerializeField] exAtlas atlasValue;
-    [SerializeField] int indexValue = -1;
-
     public string textureGUID;
-
-    public Color color
-    {
-        get { return colorValue; }
-        set { colorValue = value; }
-    }
-
-    public float width
-    {
-        get { return widthValue; }
-        set { widthValue = value; UpdateBounds(); }
-    }
-
-    public float height
-    {
-        get { return heightValue; }
-        set { heightValue = value; UpdateBounds(); }
-    }
-
-    public exAtlas atlas { get { return atlasValue; } }
-
-    public int index { get { return indexValue; } }
-
-    /// <summary>True when the sprite shows an element of its atlas (an atlas and an index inside it).</summary>
-    public bool useAtlas { get { return atlasValue != null && atlasValue.ElementAt(indexValue) != null; } }
 
     /// <summary>
     /// Shows element index of the atlas. With resize, the sprite takes the element's size times its
@@ -53,6 +22,4 @@ public class exSprite : exSpriteBase
         }
         UpdateBounds();
     }
-
-    internal override Vector2 BoxSize() { return new Vector2(widthValue, heightValue); }
 }

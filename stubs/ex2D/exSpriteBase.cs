@@ -77,6 +77,44 @@ public abstract class exSpriteBase : MonoBehaviour
     }
 }
 
+/// <summary>A box of width x height with a tint color that can show an element of an atlas (atlas
+/// and index): what the sprite and the border sprite share.</summary>
+public abstract class exAtlasSpriteBase : exSpriteBase
+{
+    [SerializeField] Color colorValue = Color.white;
+    [SerializeField] protected float widthValue = 100f;
+    [SerializeField] protected float heightValue = 100f;
+    [SerializeField] protected exAtlas atlasValue;
+    [SerializeField] protected int indexValue = -1;
+
+    public Color color
+    {
+        get { return colorValue; }
+        set { colorValue = value; }
+    }
+
+    public float width
+    {
+        get { return widthValue; }
+        set { widthValue = value; UpdateBounds(); }
+    }
+
+    public float height
+    {
+        get { return heightValue; }
+        set { heightValue = value; UpdateBounds(); }
+    }
+
+    public exAtlas atlas { get { return atlasValue; } }
+
+    public int index { get { return indexValue; } }
+
+    /// <summary>True when the sprite shows an element of its atlas (an atlas and an index inside it).</summary>
+    public bool useAtlas { get { return atlasValue != null && atlasValue.ElementAt(indexValue) != null; } }
+
+    internal override Vector2 BoxSize() { return new Vector2(widthValue, heightValue); }
+}
+
 namespace ex2D
 {
     /// <summary>The box geometry shared by the sprites.</summary>
