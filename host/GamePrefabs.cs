@@ -228,13 +228,19 @@ namespace Host
                 ground.center = new Vector3(0f, -0.5f, length * 0.5f);
                 ground.size = new Vector3(10f, 1f, length);
             }
+            EnterTrigger(go);
+            return module;
+        }
+
+        /// <summary>The trigger at a module's start that tells the director the robot entered it.</summary>
+        internal static void EnterTrigger(GameObject go)
+        {
             BoxCollider enter = GameScene.Make<BoxCollider>(go, "ModuleEnterTrigger");
             enter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
             enter.isTrigger = true;
             enter.center = new Vector3(0f, 2f, 3f);
             enter.size = new Vector3(10f, 4f, 2f);
             enter.gameObject.AddComponent<ModuleEnterTrigger>();
-            return module;
         }
 
         static GameObject FallKillTrigger()

@@ -95,12 +95,7 @@ namespace Host
             module.weight = 1f;
             module.presets = new System.Collections.Generic.List<string>(presets);
             module.presetsToAdd = new Preset[0];
-            BoxCollider enter = GameScene.Make<BoxCollider>(go, "ModuleEnterTrigger");
-            enter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            enter.isTrigger = true;
-            enter.center = new Vector3(0f, 2f, 3f);
-            enter.size = new Vector3(10f, 4f, 2f);
-            enter.gameObject.AddComponent<ModuleEnterTrigger>();
+            GamePrefabs.EnterTrigger(go);
             return go;
         }
     }
