@@ -47,9 +47,6 @@ namespace Host
 
             GameObject aim = GameScene.Child(go, "AimTrigger");
             aim.layer = LayerMask.NameToLayer("AutoShoot");
-            // The project's collision matrix: the aim volume meets the enemies (on its own layer) and
-            // the obstacles' mines, not the props on the Default layer, which any trigger would break.
-            Physics.IgnoreLayerCollision(aim.layer, 0);
             BoxCollider box = aim.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.center = new Vector3(0f, 3f, 12f);

@@ -33,6 +33,9 @@ namespace Host
         public static void Start(string data, int seed, bool development)
         {
             Player.Reset(data, seed, development);
+            // The project's collision matrix: the robot's aim volume meets the enemies (on its own
+            // layer) and the obstacles' mines, not the props on the Default layer, which any trigger would break.
+            UnityEngine.Physics.IgnoreLayerCollision(UnityEngine.LayerMask.NameToLayer("AutoShoot"), 0);
             Scenes.Register();
             Prefabs.Register();
             Player.LoadSceneNow(Scenes.Splash);
