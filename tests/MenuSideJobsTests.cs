@@ -89,6 +89,7 @@ public class MenuSideJobsTests
             run.Start().Commands("wait 3");
             Assert.Equal("CompleteSkinRed", Blackboard.Instance.saveData.equipedSkin.name);
             Assert.StartsWith("CompleteSkinRed", GameObject.Find("Robot/Body").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name);
+            Assert.Contains("Canvas/InventoryPopUp/SkinsCount: 3/30", run.Output("click Button Inventory", "wait 1", "show"));
         }
         finally { run.Dispose(); }
     }

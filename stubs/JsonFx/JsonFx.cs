@@ -1,5 +1,5 @@
 // Stand-in for the JsonFx plug-in: JsonWriter and JsonReader hand on to Newtonsoft.Json, with
-// JsonFx's rules: public fields and public read-write properties, less those marked [JsonIgnore];
+// JsonFx's rules: public read-write properties, then public fields, less those marked [JsonIgnore];
 // enums by name; a fresh object for every value read.
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ namespace JsonFx.Json
             IEnumerable<MemberInfo> fields = objectType.GetFields(flags).Where(f => !f.IsInitOnly);
             IEnumerable<MemberInfo> properties = objectType.GetProperties(flags)
                 .Where(p => p.GetGetMethod() != null && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0);
-            return fields.Concat(properties).Where(m => !m.IsDefined(typeof(JsonIgnoreAttribute), true)).ToList();
+            return properties.Concat(fields).Where(m => !m.IsDefined(typeof(JsonIgnoreAttribute), true)).ToList();
         }
 
         protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
