@@ -87,7 +87,7 @@ namespace Host
             purchase.Prices2 = prices[1];
             purchase.Prices3 = prices[2];
             purchase.Prices4 = prices[3];
-            purchase.buttonChange = MenuButton(store, "Button Change", "Coins", purchase.Selector).GetComponentInChildren<Text>();
+            purchase.buttonChange = MenuButton(store, "Button Change", "Coins", purchase.Selector).GetComponentInChildren<Text>(true);
             MenuButton(store, "Button Store Back", "BACK", () => store.SetActive(false));
             MenuButton(content, "Button Store", "STORE", () => store.SetActive(true));
 
