@@ -16,7 +16,7 @@ namespace Host
         {
             string line;
             while (!Player.QuitRequested && (line = input.ReadLine()) != null)
-                Execute(line);
+                try { Execute(line); } catch (Exception e) { Debug.LogException(e); }
         }
 
         public static void Execute(string line)
