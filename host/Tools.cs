@@ -46,7 +46,7 @@ namespace Host
                 string state;
                 if (c is Transform) continue;
                 else if (c is Camera camera) state = string.Format(CultureInfo.InvariantCulture, "rect ({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", camera.rect.x, camera.rect.y, camera.rect.width, camera.rect.height);
-                else if (c is Renderer renderer) state = "enabled " + renderer.enabled + (renderer.sharedMaterial != null ? ", color " + C(renderer.sharedMaterial.color) + ", shader " + renderer.sharedMaterial.shader.name : "");
+                else if (c is Renderer renderer) state = "enabled " + renderer.enabled + (renderer.sharedMaterial != null ? ", color " + C(renderer.sharedMaterial.color) + ", shader " + renderer.sharedMaterial.shader?.name : "");
                 else if (c is ParticleSystem ps) state = "playing " + ps.isPlaying + ", emission " + ps.enableEmission + ", particles " + ps.particleCount;
                 else if (c is MeshFilter filter) state = filter.sharedMesh != null ? "mesh size " + V(filter.sharedMesh.bounds.size) : "no mesh";
                 else if (c is Behaviour b) state = "enabled " + b.enabled;
