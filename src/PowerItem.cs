@@ -54,10 +54,16 @@ public class PowerItem : AbstractItem
 		Subscribe();
 	}
 
+	// A hidden battery stays subscribed: RunbotPlayer raises onMagneticBateriesPickupConfig without
+	// checking for listeners.
 	void OnDisable()
 	{
-		Unsubscribe();
 		attracted = false;
+	}
+
+	void OnDestroy()
+	{
+		Unsubscribe();
 	}
 
 	private void Subscribe()
