@@ -34,8 +34,10 @@ namespace Host
         {
             Player.Reset(data, seed, development);
             // The project's collision matrix: the robot's aim volume meets the enemies (on its own
-            // layer) and the obstacles' mines, not the props on the Default layer, which any trigger would break.
+            // layer) and the obstacles' mines, not the props on the Default layer, which any trigger would break,
+            // nor the ChangeColor triggers, which only the robot's body meets.
             UnityEngine.Physics.IgnoreLayerCollision(UnityEngine.LayerMask.NameToLayer("AutoShoot"), 0);
+            UnityEngine.Physics.IgnoreLayerCollision(UnityEngine.LayerMask.NameToLayer("AutoShoot"), UnityEngine.LayerMask.NameToLayer("ChangeColor"));
             Scenes.Register();
             Prefabs.Register();
             Player.LoadSceneNow(Scenes.Splash);

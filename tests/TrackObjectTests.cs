@@ -213,6 +213,7 @@ public class TrackObjectTests
             run.Commands("wait 2");
             Assert.False(robot.shadow.activeSelf);
             Assert.False(robot.energyLoss);
+            Assert.DoesNotContain("wrong the layer", run.Log);
             GameDirector.Instance.specialModulesSeparationCounter = 10;
             GameDirector.Instance.ForceZoneChange();
             for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
