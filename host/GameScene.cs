@@ -157,7 +157,14 @@ namespace Host
         static GameObject FriendMark(GameObject parent)
         {
             FacebookFriendMark mark = Make<FacebookFriendMark>(parent, "FacebookFriendMark");
-            mark.photo = Make<MeshRenderer>(mark.gameObject, "Photo");
+            // A trigger across the track that the robot passes (the photo spins on a pivot of its own,
+            // the trigger stays across), and the source its sound plays from.
+            BoxCollider box = mark.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(10f, 10f, 1f);
+            mark.gameObject.AddComponent<AudioSource>();
+            mark.sound = new AudioClip();
+            mark.photo = Make<MeshRenderer>(Child(mark.gameObject, "Pivot"), "Photo");
             mark.explodeParticles = Make<ParticleSystem>(mark.gameObject, "Explode");
             mark.lineRenderer = Make<LineRenderer>(mark.gameObject, "Line");
             return mark.gameObject;
@@ -181,6 +188,9 @@ namespace Host
         /// <summary>The robot: the player's scripts, its body parts found by name, and its effects.</summary>
         static RunbotPlayer Robot(GameMode gameMode)
         {
+            // Made before the robot, so that the shield's Start (which sets its material) runs before
+            // RunbotPlayer.Start turns on the ExtraArmor card's shield.
+            ShieldAnimation shield = Make<ShieldAnimation>(null, "Shield");
             GameObject go = new GameObject("Runbot");
             go.tag = "Player";
             go.layer = LayerMask.NameToLayer("Player");
@@ -226,7 +236,8 @@ namespace Host
             player.mediumPowerColor = Color.yellow;
             player.minPowerColor = Color.red;
             player.robotRenderer = mesh.GetComponent<SkinnedMeshRenderer>();
-            player.shield = Make<ShieldAnimation>(go, "Shield");
+            shield.transform.SetParent(go.transform, false);
+            player.shield = shield;
             player.shield.gameObject.AddComponent<MeshRenderer>();
             player.shield.color = new Color(0f, 1f, 1f, 1f);
             player.aimReticle = GamePrefabs.Get("AimReticle");
