@@ -311,7 +311,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>To the scripts on the collider's object and, if the collider is a child's, on its rigidbody's object.</summary>
+        /// <summary>To the scripts on the collider's object and, if the collider is a child's, on its rigidbody's object;
+        /// disabled scripts too, as Unity sends trigger and collision messages to them.</summary>
         static void Notify(Collider self, string message, object arg)
         {
             if (self.destroyed || self.gameObject == null) return;
@@ -324,7 +325,7 @@ namespace UnityEngine
         static void Send(GameObject go, string message, object arg)
         {
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.enabled && go.activeInHierarchy)
+                if (c is MonoBehaviour mb && !mb.destroyed && go.activeInHierarchy)
                     Messages.Send(mb, message, arg);
         }
 
