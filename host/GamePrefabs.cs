@@ -54,6 +54,11 @@ namespace Host
             { "HelicopterA", () => HelicopterModule(ModuleAsset("HelicopterA", ModulesManager.ZONE.NONE, true, "Helicopter_1")) },
             { "HelicopterToRoofs", () => ZonePrefabs.Final("HelicopterToRoofs", ModulesManager.ZONE.ROOFS, true, 0f, null, 0f, "Helicopter_1") },
             { "LandModule", () => ModuleAsset("LandModule", ModulesManager.ZONE.NONE, true, "Roofs_1") },
+            { "RoofsGap", GapModule },
+            { "RoofsAltitude", AltitudeModule },
+            { "RoofsCornerLeft", () => Corner("RoofsCornerLeft", Module.CORNER_TYPE.Left, ActionTypes.OBSTACLES.ChangeDirectionLeft) },
+            { "RoofsCornerRight", () => Corner("RoofsCornerRight", Module.CORNER_TYPE.Right, ActionTypes.OBSTACLES.ChangeDirectionRight) },
+            { "RoofsCornerT", () => Corner("RoofsCornerT", Module.CORNER_TYPE.Both, ActionTypes.OBSTACLES.ChangeDirectionBoth) },
             // The first game's modules where the tutorial puts its secret boxes and its jetpack (by name).
             { "TutorialCards", () => ModuleAsset("TutorialCards", ModulesManager.ZONE.NONE, true, "Roofs_Pasive_1") },
             { "TutorialJetpack", () => ModuleAsset("TutorialJetpack", ModulesManager.ZONE.NONE, true, "Roofs_Pasive_Jetpack") },
@@ -175,8 +180,9 @@ namespace Host
                 new ModulesManager.ZoneModulesCollection
                 {
                     zone = ModulesManager.ZONE.ROOFS, modulesToChangeZone = new MinMax { min = 15, max = 25 }, spawnEnemies = true,
-                    normalModules = new[] { GetModule("RoofsA"), GetModule("RoofsB"), GetModule("RoofsC") }, rareModules = none, startModules = none,
-                    finalModules = new[] { GetModule("RoofsToFlying"), GetModule("RoofsToHelicopter") }, cornerModules = none, altitudeModules = none,
+                    normalModules = new[] { GetModule("RoofsA"), GetModule("RoofsB"), GetModule("RoofsC"), GetModule("RoofsGap") }, rareModules = none, startModules = none,
+                    finalModules = new[] { GetModule("RoofsToFlying"), GetModule("RoofsToHelicopter") },
+                    cornerModules = new[] { GetModule("RoofsCornerLeft"), GetModule("RoofsCornerRight"), GetModule("RoofsCornerT") }, altitudeModules = new[] { GetModule("RoofsAltitude") },
                 },
                 new ModulesManager.ZoneModulesCollection
                 {
@@ -213,8 +219,13 @@ namespace Host
         /// on, and the trigger at its start that asks the director for the next module.</summary>
         public static Module MakeModule(GameObject parent, string name, float length, ModulesManager.ZONE transition, bool floor, params string[] presets)
         {
+            return MakeModule<Module>(parent, name, length, transition, floor, presets);
+        }
+
+        static TM MakeModule<TM>(GameObject parent, string name, float length, ModulesManager.ZONE transition, bool floor, params string[] presets) where TM : Module
+        {
             GameObject go = GameScene.Child(parent, name);
-            Module module = go.AddComponent<Module>();
+            TM module = go.AddComponent<TM>();
             module.moduleId = name;
             module.length = length;
             module.weight = 1f;

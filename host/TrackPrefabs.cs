@@ -3,7 +3,7 @@
 // the car that drives onto the lane along a spline, the semicircle that swings in (flying), the laser
 // gates (ObstacleRay); the presets that place them; and the objects that modules hold themselves:
 // breakable props, path blockers and a super trigger (helicopter zone), the shadow and energy
-// toggles at the take-off and the landing of the flying zone.
+// toggles at the take-off and the landing of the flying zone; the roofs' corners, climb and gap.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +20,7 @@ namespace Host
             { "Roofs_4", () => MakePreset("Roofs_4", false, Row(2.5f, 8f, 36f), O("DestroyableWall", 12f, 0), O("SurpriseWallMulti", 30f, 0)) },
             { "Roofs_5", () => MakePreset("Roofs_5", false, Row(0f, 4f, 36f, 8f), O("SurpriseAirBox", 10f, 0), O("SurpriseMovableWall", 24f, 1), O("SurpriseTrackCar", 36f, -1)) },
             { "Roofs_6", () => MakePreset("Roofs_6", false, Row(0f, 4f, 36f, 8f), O("LaserGateHigh", 12f, -1), O("LaserGateLow", 28f, 1)) },
+            { "Roofs_Gap", () => MakePreset("Roofs_Gap", false, Row(2.5f, 4f, 28f)) },
             { "Flying_2", () => MakePreset("Flying_2", false, Row(0f, 5f, 35f), O("SurpriseAirSemiCircle", 20f, 0, 3f)) },
         };
 
@@ -260,6 +261,63 @@ namespace Host
             box.center = new Vector3(0f, 2f, 0f);
             box.size = new Vector3(10f, 4f, 1f);
             return go;
+        }
+
+        /// <summary>An obstacle across the module at z, taken by its swipe in the reach meters before z (up to 1 m short).</summary>
+        static TO Across<TO>(GameObject module, string name, float z, float reach, ActionTypes.OBSTACLES type) where TO : Obstacle
+        {
+            BoxCollider box = TriggerAcross(module, name, z, "Obstacle").GetComponent<BoxCollider>();
+            box.center = new Vector3(0f, 2f, -1f - reach / 2f);
+            box.size = new Vector3(10f, 4f, reach);
+            TO obstacle = box.gameObject.AddComponent<TO>();
+            obstacle.obstacleType = type;
+            return obstacle;
+        }
+
+        /// <summary>A corner: the roof ends 5 m past the turn point, where a swipe to the side it opens to
+        /// turns the robot onto the next module; straight on is the drop over the module's fall trigger.</summary>
+        static GameObject Corner(string name, Module.CORNER_TYPE type, ActionTypes.OBSTACLES turn)
+        {
+            Module module = MakeModule(null, name, 20f, ModulesManager.ZONE.NONE, true);
+            module.cornerType = type;
+            module.hasFallTrigger = true;
+            CornerObstacle corner = Across<CornerObstacle>(module.gameObject, "CornerObstacle", 15f, 9f, turn);
+            corner.turnPointLeft = corner.turnPointRight = corner.transform;
+            corner.nextModuleLeftPosition = GameScene.Child(corner.gameObject, "NextModuleLeft").transform;
+            corner.nextModuleLeftPosition.localPosition = new Vector3(-5f, 0f, 0f);
+            corner.nextModuleRightPosition = GameScene.Child(corner.gameObject, "NextModuleRight").transform;
+            corner.nextModuleRightPosition.localPosition = new Vector3(5f, 0f, 0f);
+            return module.gameObject;
+        }
+
+        /// <summary>A climb to a roof 2 m higher: a swipe up before its wall jumps the robot up (the
+        /// module's force); a robot that runs into the wall dies.</summary>
+        static GameObject AltitudeModule()
+        {
+            AltitudeChangeModule module = MakeModule<AltitudeChangeModule>(null, "RoofsAltitude", ModuleLength, ModulesManager.ZONE.NONE, true);
+            module.forceForJump = new Vector3(0f, 12f, 0f);
+            module.nextModulePosition = GameScene.Child(module.gameObject, "NextModulePosition").transform;
+            module.nextModulePosition.localPosition = new Vector3(0f, 2f, ModuleLength);
+            AltitudeJumpObstacle jump = Across<AltitudeJumpObstacle>(module.gameObject, "AltitudeJump", ModuleLength, 7f, ActionTypes.OBSTACLES.JumpChangeZone);
+            jump.isDestroyable = false;
+            BoxCollider wall = jump.gameObject.AddComponent<BoxCollider>();
+            wall.center = new Vector3(0f, 1f, -0.25f);
+            wall.size = new Vector3(10f, 2f, 0.5f);
+            return module.gameObject;
+        }
+
+        /// <summary>A roof with batteries and an 8 m gap at its end, over the module's fall trigger: a swipe
+        /// up before the edge jumps to the far side (its pass point); a robot that runs on falls. Not in the first games.</summary>
+        static GameObject GapModule()
+        {
+            Module module = MakeModule(null, "RoofsGap", ModuleLength, ModulesManager.ZONE.NONE, true, "Roofs_Gap");
+            module.hasFallTrigger = true;
+            module.minimumDifficulty = 1;
+            BoxCollider floor = module.transform.Find("Floor").GetComponent<BoxCollider>();
+            floor.center = new Vector3(0f, -0.5f, 16f);
+            floor.size = new Vector3(10f, 1f, 32f);
+            PassPoint(Across<Obstacle>(module.gameObject, "GapEdge", 32f, 6f, ActionTypes.OBSTACLES.JumpHigh), new Vector3(0f, 0f, 8f));
+            return module.gameObject;
         }
 
         /// <summary>At the take-off the robot's shadow and its energy drain go off; at the landing, on.</summary>

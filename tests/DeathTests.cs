@@ -49,6 +49,30 @@ public class DeathTests
     }
 
     [Fact]
+    public void FallingIntoAGapKillsTheRobotAndTheSaveMeShows()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ObstacleTests.Running(run);
+            // Past the first (passive) games, with only roofs with a gap to come and no obstacle on the way.
+            Blackboard.Instance.saveData.goodPlayer = true;
+            ModulesManager.Instance.GetAllModulesFromZone(ModulesManager.ZONE.ROOFS).normalModules = new[] { Host.GamePrefabs.Get("RoofsGap").GetComponent<Module>() };
+            for (int i = 0; i < 300 && robot.currentState != RunbotPlayer.CHARACTER_STATES.Dead; i++)
+            {
+                foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
+                    element.gameObject.SetActive(false);
+                run.Commands("wait 0.1");
+            }
+
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Dead, robot.currentState);
+            // Caught by the gap's fall trigger (4 m below the roofs), not by the drop's time-out.
+            Assert.InRange(robot.transform.position.y, -5f, -2f);
+            run.Commands("wait 4");
+            Assert.True(Shown("SaveMePopUp"));
+        }
+    }
+
+    [Fact]
     public void TooFewCoinsOpenTheStore()
     {
         using (Run run = new Run().Start())

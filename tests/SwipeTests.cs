@@ -93,6 +93,37 @@ public class SwipeTests
     }
 
     [Fact]
+    public void ASwipeAtTheTracksCornerTurnsTheRunOntoTheModuleBeyond()
+    {
+        using (Run run = new Run().Start())
+        {
+            Transform robot = Running(run);
+            // Past the first (passive) games, which have no corners; a corner due at the next module.
+            Blackboard.Instance.saveData.goodPlayer = true;
+            Blackboard.Instance.godMode = true;
+            GameDirector.Instance.totalModulesToChangeDirection = 99;
+            GameDirector.Instance.specialModulesSeparationCounter = 99;
+            CornerObstacle corner = null;
+            for (int i = 0; i < 600 && (corner == null || Vector3.Dot(corner.transform.position - robot.position, robot.forward) > 7f); i++)
+            {
+                run.Commands("frames 3");
+                corner = Object.FindObjectOfType<CornerObstacle>();
+            }
+            Assert.NotNull(corner);
+            Module module = corner.GetComponentInParent<Module>();
+            bool right = module.cornerType == Module.CORNER_TYPE.Right;
+            Vector3 side = right ? Vector3.Cross(Vector3.up, robot.forward) : Vector3.Cross(robot.forward, Vector3.up);
+            run.Commands("swipe " + (right ? "right" : "left"), "wait 2");
+
+            Assert.True(Vector3.Angle(side, robot.forward) < 5f);
+            Assert.True(Vector3.Angle(side, ModulesManager.Instance.GameDirection) < 1f);
+            Assert.True(Vector3.Dot(robot.position - corner.transform.position, side) > 10f);
+            Assert.NotSame(module, GameDirector.Instance.currentModule);
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.GetComponent<RunbotPlayer>().currentState);
+        }
+    }
+
+    [Fact]
     public void TheTutorialGameTakesOnlyTheSwipeItAsksFor()
     {
         using (Run run = new Run().Start())
