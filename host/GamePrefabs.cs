@@ -278,6 +278,7 @@ namespace Host
         {
             GameObject go = Pickup(name);
             PowerItem item = go.AddComponent<PowerItem>();
+            go.AddComponent<Poolable>().poolSize = 20;
             item.powerQuantity = quantity;
             item.bravoCoin = bravoCoin;
             item.pickupParticle = Get("PickupParticles");

@@ -87,6 +87,8 @@ namespace Host
             GameObject cameraObject = MainCamera();
             gameMode.blur = cameraObject.GetComponent<BlurEffect>();
 
+            // Before the track, whose pooled batteries find the robot when they wake, as in a scene.
+            RunbotPlayer robot = Robot(gameMode);
             GameObject directorObject = new GameObject("GameDirector");
             ModulesManager modules = GamePrefabs.Track(directorObject);
             GameDirector director = directorObject.AddComponent<GameDirector>();
@@ -126,7 +128,6 @@ namespace Host
             Module start = GamePrefabs.MakeModule(null, "StartModule", 40f, ModulesManager.ZONE.NONE, true, "Roofs_Pasive_1", "Roofs_1");
             start.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 
-            RunbotPlayer robot = Robot(gameMode);
             ZonePrefabs.Clouds();
             GameHudCanvas hud = Hud(gameMode, robot);
             robot.hudPlayer = hud.hudGamePlay;
