@@ -211,6 +211,16 @@ public class ServicesTests
     }
 
     [Fact]
+    public void TheLeaderboardsInviteButtonOpensTheInviteDialog()
+    {
+        using (Run run = NewRun())
+        {
+            string log = run.Output("wait 3", "click Button Facebook Connect", "wait 1", "click Button Invite", "frames 2");
+            Assert.Contains("[Facebook stand-in] app invite dialog:", log);
+        }
+    }
+
+    [Fact]
     public void SigningInSendsItsDesignEvents()
     {
         using (Run run = NewRun())
