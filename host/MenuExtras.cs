@@ -1,6 +1,6 @@
 // The main menu's side jobs: the robot's bones (where armor parts go) and visual upgrades, the
 // inventory of skins, the upgrades badge, the store, the difficulty toggle, the quality-bound
-// objects, the share button and the recharge-kit and refill info pop-ups.
+// objects and the share button.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,15 +18,6 @@ namespace Host
             label.localizable = true;
             label.dimensions = new Vector2(4f, 1f);
             return label;
-        }
-
-        static SpriteBorderButton MenuSpriteButton(GameObject parent, string name)
-        {
-            GameObject go = GameScene.Child(parent, name);
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<exSpriteBorder>();
-            return go.AddComponent<SpriteBorderButton>();
         }
 
         static void MenuExtras(GameObject canvas, GameObject content, GameObject robot, GameObject camera)
@@ -119,25 +110,6 @@ namespace Host
             shareText.firsTime = MenuLabel(share, "FirstTime", "SHARE_FIRST_TIME").gameObject;
             shareText.otherTime = MenuLabel(share, "OtherTime", "SHARE").gameObject;
             share.AddComponent<Button>().onClick.AddListener(shareText.FirstTimeShare);
-
-            // The info pop-ups of the upgrades shop.
-            GameObject recharge = GameScene.Child(canvas, "RechargeItemPopUp", false);
-            RechargeItemPopUp rechargePopUp = recharge.AddComponent<RechargeItemPopUp>();
-            rechargePopUp.itemDescription = MenuLabel(recharge, "Description", "RECHARGE_KIT_DESCRIPTION");
-            rechargePopUp.itemDescription.multiline = true;
-            rechargePopUp.reactiveArmor = GameScene.Child(recharge, "ReactiveArmor");
-            rechargePopUp.autoShoot = GameScene.Child(recharge, "AutoShoot");
-            rechargePopUp.jetpack = GameScene.Child(recharge, "Jetpack");
-            rechargePopUp.magneticField = GameScene.Child(recharge, "MagneticField");
-            rechargePopUp.autoShield = GameScene.Child(recharge, "AutoShield");
-            rechargePopUp.closeButton = MenuSpriteButton(recharge, "Button Close Recharge");
-
-            GameObject refillInfo = GameScene.Child(canvas, "RefillInfoPopUp", false);
-            RefillInfoPopUp refillInfoPopUp = refillInfo.AddComponent<RefillInfoPopUp>();
-            refillInfoPopUp.title = MenuLabel(refillInfo, "Title", "REFILL_INFO_TITLE");
-            refillInfoPopUp.description = MenuLabel(refillInfo, "Description", "REFILL_INFO_DESCRIPTION");
-            refillInfoPopUp.description.multiline = true;
-            refillInfoPopUp.closeButton = MenuSpriteButton(refillInfo, "Button Close Refill Info");
         }
     }
 }

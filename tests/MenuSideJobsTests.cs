@@ -159,27 +159,6 @@ public class MenuSideJobsTests
     }
 
     [Fact]
-    public void TheRechargeKitAndRefillInfoPopUpsShowTheirTexts()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 3");
-            GameObject.Find("Canvas").transform.Find("RechargeItemPopUp").GetComponent<RechargeItemPopUp>().Initialize(RunbotSaveGame.ROBOT_UPGRADES.SystemsJetpack);
-            LocalizationManager texts = LocalizationManager.getInstance();
-            GameObject.Find("Canvas").transform.Find("RefillInfoPopUp").GetComponent<RefillInfoPopUp>().SetInfo(texts.GetText("REFILL_INFO_TITLE"), texts.GetText("REFILL_INFO_DESCRIPTION"));
-            string shown = run.Output("frames 1", "show");
-            Assert.Contains("Canvas/RechargeItemPopUp/Description: Your Jetpack has run out of charges", shown);
-            Assert.True(GameObject.Find("Canvas/RechargeItemPopUp/Jetpack").activeSelf);
-            Assert.Null(GameObject.Find("Canvas/RechargeItemPopUp/AutoShield"));
-            Assert.Contains("Canvas/RefillInfoPopUp/Title: ENERGY REFILL", shown);
-            Assert.Contains("Canvas/RefillInfoPopUp/Description: One energy point", shown);
-
-            run.Commands("click Button Close Recharge");
-            Assert.Null(GameObject.Find("Canvas/RechargeItemPopUp"));
-        }
-    }
-
-    [Fact]
     public void TheStoreShowsItsPricesAndAPackBoughtEndsUnpaid()
     {
         using (Run run = new Run().Start())
