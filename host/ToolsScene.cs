@@ -1,8 +1,8 @@
 // The debug and demo tools' scenes, built only when asked (`load DebugTools`): the on-screen
 // console, the level reset, the scene changers, the effect demos, the Bezier test followers; the
 // scenes they load ("SampleTest" and "Ciudad_Azoteas", the game's rooftops with the trailer
-// script, and "TestPoseEditor"); and the effects and camera helpers that the game's scenes and
-// prefabs carry (Effects).
+// script; "TestPoseEditor" is the pose editor's scene); and the effects and camera helpers that
+// the game's scenes and prefabs carry (Effects).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -18,7 +18,6 @@ namespace Host
             Player.RegisterScene(DebugTools, BuildDebugTools);
             Player.RegisterScene("SampleTest", GameScene.Build);
             Player.RegisterScene("Ciudad_Azoteas", BuildTrailer);
-            Player.RegisterScene("TestPoseEditor", BuildTestPoseEditor);
             Player.SceneBuilt += Effects.DressScene;
         }
 
@@ -115,15 +114,6 @@ namespace Host
             demo.logoBravo = Tool<GUITexture>(demo.gameObject, "LogoBravo");
             demo.logo.gameObject.SetActive(false);
             demo.logoBravo.gameObject.SetActive(false);
-        }
-
-        /// <summary>The pose editor test: dragging the mouse turns the sphere.</summary>
-        static void BuildTestPoseEditor()
-        {
-            Tool<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
-            TestRot2 rot = Tool<TestRot2>(null, "Rotator");
-            rot.sphere = Tool<MeshRenderer>(null, "Sphere").transform;
-            Tool<UIButtonTest>(null, "UIButtonTest");
         }
     }
 
