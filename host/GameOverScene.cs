@@ -41,11 +41,7 @@ namespace Host
             // Closing the store starts the save-me countdown again where the robot waits.
             SaveMePopUp saveMe = hud.saveMePopUp.GetComponent<SaveMePopUp>();
             PopUpController store = hud.store;
-            Scenes.MenuButton(store.gameObject, "Button Close", "CLOSE", () =>
-            {
-                store.Close();
-                if (saveMe.gameObject.activeSelf) saveMe.changePause();
-            });
+            Scenes.MenuButton(store.gameObject, "Button Close", "CLOSE", store.Close).onClick.AddListener(saveMe.changePause);
 
             hud.gameOver = GameOver(canvas, hud);
             hud.preGameOver = ScoresResume(canvas, hud, "PreGameOver");
