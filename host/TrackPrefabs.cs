@@ -31,8 +31,8 @@ namespace Host
             { "SurpriseAirBox", SurpriseAirBoxAsset },
             { "SurpriseTrackCar", SurpriseTrackCarAsset },
             { "SurpriseAirSemiCircle", SurpriseAirSemiCircleAsset },
-            { "LaserGateHigh", () => LaserGate("LaserGateHigh", 1, 0) },
-            { "LaserGateLow", () => LaserGate("LaserGateLow", 1, 1) },
+            { "LaserGateHigh", () => LaserGate("LaserGateHigh", false) },
+            { "LaserGateLow", () => LaserGate("LaserGateLow", true) },
             { "BreakableProp", BreakableProp },
         };
 
@@ -204,12 +204,13 @@ namespace Host
             return go;
         }
 
-        /// <summary>A laser gate: its rays (top, bottom) as ObstacleRay turns them on; a ray burns the
-        /// robot that does not pass it the way the gate's type asks, and stays.</summary>
-        static GameObject LaserGate(string name, int top, int bottom)
+        /// <summary>A laser gate: its top ray, and its bottom one if asked, which makes it a gate to
+        /// dodge rather than slide under; a ray burns the robot that does not pass it the way the
+        /// gate's type asks, and stays.</summary>
+        static GameObject LaserGate(string name, bool bottom)
         {
             GameObject go = new GameObject(name);
-            Obstacle gate = Obs<Obstacle>(go, ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 1.25f, 0f), new Vector3(2f, 2.5f, 0.3f));
+            Obstacle gate = Obs<Obstacle>(go, bottom ? ActionTypes.OBSTACLES.Dodge : ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 1.25f, 0f), new Vector3(2f, 2.5f, 0.3f));
             gate.destroyWithShield = true;
             gate.rayParticles = Get("WeaponHit");
             gate.passPoint = GameScene.Child(go, "PassPoint").transform;
@@ -218,10 +219,7 @@ namespace Host
             rays.topRay.transform.localPosition = new Vector3(0f, 2f, 0f);
             rays.bottomRay = GameScene.Make<LineRenderer>(rays.gameObject, "BottomRay").gameObject;
             rays.bottomRay.transform.localPosition = new Vector3(0f, 0.5f, 0f);
-            // Set as the editor saved the gate (assets get no Awake): a first Toggle with the lower
-            // ray off finds the gate's obstacle, the second sets the rays asked for.
-            rays.Toggle(top, 0);
-            rays.Toggle(top, bottom);
+            rays.bottomRay.SetActive(bottom);
             return go;
         }
 
