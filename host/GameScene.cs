@@ -203,7 +203,6 @@ namespace Host
             weapon.shootDamage = 10f;
             weapon.coolDownTime = 0.3f;
             weapon.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
-            weapon.bullet = GamePrefabs.Get("LaserBullet").GetComponent<BulletAbstract>();
 
             GameObject mesh = Child(go, "Robot2Mesh");
             mesh.AddComponent<SkinnedMeshRenderer>();
@@ -231,7 +230,6 @@ namespace Host
             player.shield.color = new Color(0f, 1f, 1f, 1f);
             player.aimReticle = GamePrefabs.Get("AimReticle");
             player.shadow = Make<MeshRenderer>(go, "Shadow").gameObject;
-            player.autoShootWeapon = weapon;
             player.hudTutorialFly = Child(go, "HudTutorialFly", false);
             Make<Animator>(player.hudTutorialFly, "FlyTutorialAnimation");
             player.canvasNumber = Make<Text>(go, "CanvasNumber").gameObject;
@@ -336,14 +334,10 @@ namespace Host
 
             MoneyPauseGamePlay money = Make<MoneyPauseGamePlay>(hud.contain, "MoneyPauseGamePlay");
             money.coinsText = Scenes.MenuText(money.gameObject, "Coins", "0");
-            money.cardText = Scenes.MenuText(money.gameObject, "Cards", "0");
             money.cont3 = Child(money.gameObject, "Cards3");
             money.cont4 = Child(money.gameObject, "Cards4", false);
             money.popUpPause = pause;
             money.timerText = Scenes.MenuText(money.gameObject, "Timer", "");
-            money.moneyInfo = Scenes.MenuText(money.gameObject, "MoneyInfo", "");
-            money.metersInfo = Scenes.MenuText(money.gameObject, "MetersInfo", "");
-            money.bestMeters = Scenes.MenuText(money.gameObject, "BestMeters", "");
             money.background = Make<Image>(money.gameObject, "Background");
             money.buttonPause = Make<Image>(money.gameObject, "ButtonPause");
             hud.hudMoneyPause = money;
