@@ -13,13 +13,9 @@ public class CardTests
     static GameOverCards CardsOpen(Run run, int coins)
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
-        RunbotPlayer robot = ObstacleTests.Running(run);
+        RunbotPlayer robot = run.Running();
         Blackboard.Instance.saveData.batteryCells = coins;
-        foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-            element.gameObject.SetActive(false);
-        GameObject box = ObstacleTests.Ahead(robot, "SecretBox", 10f);
-        box.transform.position += Vector3.up;
-        ObstacleTests.RunTo(run, robot, box, -5f);
+        PickupTests.PickUp(run, robot, "SecretBox");
         Assert.Equal(1, GameMode.Instance.GetBoxPicked());
         run.Commands("key Space", "wait 10", "click Button Continue", "wait 2");
         return Object.FindObjectOfType<GameOverCards>();

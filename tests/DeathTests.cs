@@ -9,9 +9,8 @@ public class DeathTests
     static RunbotPlayer Dead(Run run, int coins, Dictionary<string, float> extra = null)
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
-        run.Commands("wait 3");
-        Blackboard.Instance.saveData.showTutorialsaved = false;
-        Blackboard.Instance.saveData.extraPowerUp = extra ?? new Dictionary<string, float>();
+        run.PastTheTutorial();
+        if (extra != null) Blackboard.Instance.saveData.extraPowerUp = extra;
         Blackboard.Instance.saveData.batteryCells = coins;
         run.Commands("click Button Play", "wait 12");
         RunbotPlayer robot = GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();

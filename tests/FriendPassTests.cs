@@ -20,8 +20,7 @@ public class FriendPassTests
             run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
             Assert.True(string.IsNullOrEmpty(Blackboard.Instance.saveData.lastPlayerSurpassedName));
 
-            Blackboard.Instance.saveData.showTutorialsaved = false;
-            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
+            run.PastTheTutorial();
             Blackboard.Instance.saveData.batteryCells = 0;
             string log = run.Output("click Button Play", "wait 12");
             Assert.True(GameMode.Instance.GetDistance() > 8f, "distance " + GameMode.Instance.GetDistance());

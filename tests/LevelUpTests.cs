@@ -12,7 +12,7 @@ public class LevelUpTests
     internal static GameOverLevelUpCanvas LevelUpOpen(Run run, int coins, float meters)
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
-        ObstacleTests.Running(run);
+        run.Running();
         RunbotSaveGame save = Blackboard.Instance.saveData;
         save.batteryCells = coins;
         save.totalDistanceRun = meters;

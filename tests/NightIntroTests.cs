@@ -1,6 +1,5 @@
 // "GameNight" (a Night Mode power-up at Play) plays its own intro: instanceIntroNight makes its
 // props and binds the timeline to their control point, which the intro moves along its path.
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +10,8 @@ public class NightIntroTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3");
-            Blackboard.Instance.saveData.showTutorialsaved = false;
-            Blackboard.Instance.saveData.extraPowerUp = new Dictionary<string, float> { { "NightMode", 1f } };
+            run.PastTheTutorial();
+            Blackboard.Instance.saveData.extraPowerUp["NightMode"] = 1f;
             run.Commands("click Button Play");
             for (int i = 0; i < 600 && (GameMode.Instance == null || !GameMode.Instance.sequence1.IsPlaying); i++) run.Commands("frames 2");
 

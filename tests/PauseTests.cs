@@ -10,11 +10,9 @@ public class PauseTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3");
-            Blackboard.Instance.saveData.showTutorialsaved = false;
+            run.PastTheTutorial();
             Blackboard.Instance.saveData.firstTimeGamePlay = false;
             Blackboard.Instance.saveData.bestRecord = 5000f;
-            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
             run.Commands("click Button Play", "wait 12");
             Assert.Equal(GameMode.GAME_STATE.RUNNING, GameMode.Instance.gameState);
 

@@ -8,10 +8,9 @@ public class PickupTests
 {
     /// <summary>A copy of the pick-up prefab in the robot's lane, meters ahead at hand height,
     /// the track's own pick-ups and obstacles put away; runs until it is 5 m behind.</summary>
-    static GameObject PickUp(Run run, RunbotPlayer robot, string prefab)
+    internal static GameObject PickUp(Run run, RunbotPlayer robot, string prefab)
     {
-        foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-            element.gameObject.SetActive(false);
+        Run.ClearTrack();
         foreach (PowerItem item in Object.FindObjectsOfType<PowerItem>())
             item.gameObject.SetActive(false);
         GameObject go = ObstacleTests.Ahead(robot, prefab, 10f);
@@ -30,7 +29,7 @@ public class PickupTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             RunbotSaveGame save = Blackboard.Instance.saveData;
             float total = save.totalBatteriesPicked;
             int run0 = GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Relative);
@@ -49,7 +48,7 @@ public class PickupTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             RunbotSaveGame save = Blackboard.Instance.saveData;
             float total = save.totalBravocoinsPicked;
 
@@ -64,7 +63,7 @@ public class PickupTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             int boxes = GameMode.Instance.GetBoxPicked();
             PickUp(run, robot, "SecretBox");
             Assert.Equal(boxes + 1, GameMode.Instance.GetBoxPicked());
@@ -76,7 +75,7 @@ public class PickupTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             PickUp(run, robot, "PowerUpArmor");
             Assert.Equal(1, robot.robotSpecs.currentAutoArmorCharges);
             Assert.True(robot.hudPlayer.Armor.gameObject.activeSelf);
@@ -90,13 +89,10 @@ public class PickupTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float before = GameMode.Instance.GetCurrentScoreMultiplier();
-            // The first one of a run sets the multiplier up; then each raises it by 5 over 20 picks.
-            PickUp(run, robot, "PowerUpMultiplier");
-            PickUp(run, robot, "PowerUpMultiplier");
-            Assert.Equal(before, GameMode.Instance.GetCurrentScoreMultiplier());
-            for (int i = 0; i < 3; i++) GameMode.Instance.UpdateInGameMuliplierXp();
+            // Each one raises it by 5 over 20 picks, in whole steps: the first step by the fifth.
+            for (int i = 0; i < 5; i++) PickUp(run, robot, "PowerUpMultiplier");
             Assert.Equal(before + 1f, GameMode.Instance.GetCurrentScoreMultiplier());
         }
     }
@@ -106,7 +102,7 @@ public class PickupTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float floor = robot.transform.position.y;
             PickUp(run, robot, "PowerUpJetpack");
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Flying, robot.currentState);

@@ -13,7 +13,7 @@ public class PoseEditorRouteTests
     {
         run.Commands("wait 3");
         if (signIn) run.Commands("click Button Facebook Connect", "wait 1");
-        ObstacleTests.Running(run);
+        run.Running();
         run.Commands("key Space", "wait 10", "click Button Continue", "wait 4", "click Button Next", "frames 3");
     }
 

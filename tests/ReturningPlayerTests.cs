@@ -1,6 +1,5 @@
 // A returning player (a saved game from an earlier start): the tutorial, once over, stays over,
 // and a tap skips the long intro to the short one; a new player's tap does not.
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -9,15 +8,10 @@ public class ReturningPlayerTests
     /// <summary>A first start whose tutorial is over, then a second start on the same data.</summary>
     static Run Returning()
     {
-        Run run = new Run().Start();
-        run.Commands("wait 3");
-        Blackboard.Instance.saveData.showTutorialsaved = false;
+        Run run = new Run().Start().PastTheTutorial();
         Blackboard.Instance.saveData.firstTimeGamePlay = false;
-        Blackboard.Instance.saveData.extraPowerUp = new Dictionary<string, float>();
         run.Commands("quit");
-        Host.Program.Start(run.Data, 1, false);
-        run.Commands("wait 3");
-        return run;
+        return run.Start().Commands("wait 3");
     }
 
     static void UntilIntro(Run run)

@@ -1,7 +1,9 @@
 // Starts the game as the host does, on a new data folder, and captures what it logs.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +38,30 @@ public sealed class Run : IDisposable
         foreach (Type type in new[] { typeof(Prime31.FacebookManager), typeof(FyberPlugin.FyberCallback) })
             foreach (FieldInfo f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+    }
+
+    /// <summary>The menu of a game past the tutorial (a new save would start in it, its lessons
+    /// stopping the robot until their swipe), without the power-ups the tutorial game makes.</summary>
+    public Run PastTheTutorial()
+    {
+        Commands("wait 3");
+        Blackboard.Instance.saveData.showTutorialsaved = false;
+        Blackboard.Instance.saveData.extraPowerUp = new Dictionary<string, float>();
+        return this;
+    }
+
+    /// <summary>A game past the tutorial, running after the intro.</summary>
+    public RunbotPlayer Running()
+    {
+        PastTheTutorial().Commands("click Button Play", "wait 12");
+        return GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();
+    }
+
+    /// <summary>The track's own obstacles and pick-ups put away, so that only those a test places are met.</summary>
+    public static void ClearTrack()
+    {
+        foreach (AbstractTrackElement element in UnityEngine.Object.FindObjectsOfType<AbstractTrackElement>())
+            element.gameObject.SetActive(false);
     }
 
     /// <summary>What the host printed for these commands.</summary>

@@ -27,7 +27,7 @@ public class StoreAndEffectTests
     {
         using (Run run = new Run().Start())
         {
-            ObstacleTests.Running(run);
+            run.Running();
             Material roof = null;
             for (int i = 0; i < 40 && roof == null; i++)
             {
