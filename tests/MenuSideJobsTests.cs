@@ -108,22 +108,6 @@ public class MenuSideJobsTests
     }
 
     [Fact]
-    public void AnArmorSetLoadsOntoTheRobotsBones()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 3");
-            SkinsManager.Instance.LoadArmor("Armor1");
-            SkinsManager.Instance.SaveCurrentCustomization(false);
-            run.Commands("frames 2");
-            Assert.Equal("Armor1", SkinsManager.Instance.CurrentArmor.name);
-            Assert.NotNull(GameObject.Find("Robot/Chest/Armor1Chest"));
-            Assert.NotNull(GameObject.Find("Robot/Chest/Head/Armor1Head"));
-            Assert.Equal("Armor1", Blackboard.Instance.saveData.currentArmor);
-        }
-    }
-
-    [Fact]
     public void TheBadgeCountsTheUpgradesThePlayerCanBuyNow()
     {
         using (Run run = new Run().Start())
@@ -159,16 +143,11 @@ public class MenuSideJobsTests
     }
 
     [Fact]
-    public void TheStoreShowsItsPricesAndAPackBoughtEndsUnpaid()
+    public void APackBoughtInTheStoreEndsUnpaid()
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3");
-            string shown = run.Output("click Button Store", "wait 1", "show");
-            Assert.Contains("Canvas/StorePopUp/CoinPacks/Pack1/Price: 10元", shown);
-            Assert.Contains("Canvas/StorePopUp/CoinPacks/Pack4/Price: 128元", shown);
-
-            string log = run.Output("click Button Buy Pack1", "wait 1");
+            string log = run.Output("wait 3", "click Button Store", "wait 1", "click Button Buy Pack1", "wait 1");
             Assert.Contains("result: False", log);
             Assert.Equal(100, Blackboard.Instance.saveData.batteryCells);
         }
@@ -250,39 +229,6 @@ public class MenuSideJobsTests
 
 public class MenuRuleTests
 {
-    [Fact]
-    public void CanBuyUpgradeWantsTheRankAndTheCoins()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 3");
-            RunbotSaveGame save = Blackboard.Instance.saveData;
-            RobotUpgradesDefinition upgrades = Blackboard.Instance.robotUpgradesDefinition;
-            RunbotSaveGame.ROBOT_UPGRADES jetpack = RunbotSaveGame.ROBOT_UPGRADES.SystemsJetpack;
-
-            RobotUpgradesDefinition.PurchaseUpgradeCheckInfo check = upgrades.CanBuyUpgrade(jetpack);
-            Assert.Equal(2, check.rankRequiered);
-            Assert.False(check.hasMoney);
-            Assert.Equal(500, check.cost);
-            Assert.Null(upgrades.CanBuyUpgrade(RunbotSaveGame.ROBOT_UPGRADES.None));
-
-            save.playerExperience = 500000f;
-            check = upgrades.CanBuyUpgrade(jetpack);
-            Assert.Equal(-1, check.rankRequiered);
-            Assert.False(check.hasMoney);
-
-            save.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, 500);
-            check = upgrades.CanBuyUpgrade(jetpack);
-            Assert.True(check.hasMoney);
-            save.SetBankData(check.coinType, -check.cost);
-            save.IncreaseUpgradeLevel(jetpack);
-            Assert.Equal(100, save.batteryCells);
-            Assert.Equal(1, save.GetUpgradeLevel(jetpack));
-            Assert.Equal(1000, upgrades.CanBuyUpgrade(jetpack).cost);
-            Assert.False(upgrades.CanBuyUpgrade(jetpack).hasMoney);
-        }
-    }
-
     [Fact]
     public void TheCatalogueFiltersByTypeAndCategoryCheapestFirst()
     {

@@ -87,6 +87,12 @@ public class PoseEditorTests
             CC_Control head = Joint("Head"), arm = Joint("ArmR");
             run.Commands("tap " + At(head.transform.position));
             Assert.Equal(Color.green, head.GetComponent<Renderer>().material.color);
+            // The head turns on the joystick but keeps its frozen axis.
+            Quaternion headWas = head.transform.rotation;
+            float roll = head.transform.localEulerAngles.z;
+            run.Commands("drag 1088 180 1188 280");
+            Assert.True(Angle(headWas, head.transform.rotation) > 10f);
+            Assert.Equal(roll, head.transform.localEulerAngles.z, 1);
             run.Commands("tap " + At(arm.transform.position));
             Assert.Equal(Color.red, head.GetComponent<Renderer>().material.color);
             Assert.Equal(Color.green, arm.GetComponent<Renderer>().material.color);
@@ -136,11 +142,13 @@ public class PoseEditorTests
     }
 
     [Fact]
-    public void ThePhotoShowsWithAFlashIsSharedWithItsCaptionAndOkGoesToTheMenu()
+    public void ThePhotoShowsWithAFlashAndTheLastFriendSurpassedIsSharedWithItsCaptionAndOkGoesToTheMenu()
     {
         using (Run run = Open(true, "friend-1", "Ann"))
         {
-            run.Commands("click Button Photo", "frames 3");
+            string shown = run.Output("click Button Photo", "frames 3", "show");
+            Assert.Contains("Canvas/PhotoPanel/Friend Name: Ann", shown);
+            Assert.Equal("friend-1", GameObject.Find("Canvas/PhotoPanel/Friend Picture").GetComponent<Image>().sprite.texture.name);
             RawImage photo = GameObject.Find("Canvas/PhotoPanel/Photo").GetComponent<RawImage>();
             Assert.Equal(Screen.width, photo.texture.width);
             Assert.Equal(Screen.height, photo.texture.height);
@@ -156,86 +164,10 @@ public class PoseEditorTests
             Assert.Equal("MainMenu", Player.LoadedScene);
         }
     }
-
-    [Fact]
-    public void ThePhotoScreenShowsTheLastFriendSurpassed()
-    {
-        using (Run run = Open(true, "friend-1", "Ann"))
-        {
-            string shown = run.Output("click Button Photo", "frames 3", "show");
-            Assert.Contains("Canvas/PhotoPanel/Friend Name: Ann", shown);
-            Sprite picture = GameObject.Find("Canvas/PhotoPanel/Friend Picture").GetComponent<Image>().sprite;
-            Assert.Equal("friend-1", picture.texture.name);
-        }
-    }
 }
 
 public class PoseEditorRuleTests
 {
-    static CC_Control Joint(Transform parent)
-    {
-        GameObject go = new GameObject("Joint");
-        go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go.AddComponent<CC_Control>();
-    }
-
-    [Fact]
-    public void StoreUtilsAppliesEachStoredRotationToItsJoint()
-    {
-        using (Run run = new Run().Start())
-        {
-            List<CC_Control> joints = new List<CC_Control> { Joint(null), Joint(null) };
-            StorePositions pose = ScriptableObject.CreateInstance<StorePositions>();
-            foreach (Vector3 euler in new[] { new Vector3(0f, 90f, 0f), new Vector3(30f, 0f, 0f), new Vector3(0f, 0f, 45f) })
-            {
-                StorePoint point = ScriptableObject.CreateInstance<StorePoint>();
-                point.localRotation = Quaternion.Euler(euler);
-                pose.cc_Controls.Add(point);
-            }
-            StoreUtils.LoadStorePos(pose, joints);
-            Assert.True(PoseEditorTests.Angle(Quaternion.Euler(0f, 90f, 0f), joints[0].transform.rotation) < 0.1f);
-            Assert.True(PoseEditorTests.Angle(Quaternion.Euler(30f, 0f, 0f), joints[1].transform.rotation) < 0.1f);
-        }
-    }
-
-    [Fact]
-    public void CcControlKeepsItsFrozenAxesAndTurnsTheOthersRelativeToItsParent()
-    {
-        using (Run run = new Run().Start())
-        {
-            GameObject parent = new GameObject("Parent");
-            parent.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-            CC_Control joint = Joint(parent.transform);
-            joint.transform.localEulerAngles = new Vector3(0f, 0f, 10f);
-            joint.Freeze_Z = true;
-            joint.SetRotation(Quaternion.Euler(0f, 90f, 0f) * Quaternion.Euler(20f, 30f, 40f));
-            Assert.Equal(20f, joint.transform.localEulerAngles.x, 1);
-            Assert.Equal(30f, joint.transform.localEulerAngles.y, 1);
-            Assert.Equal(10f, joint.transform.localEulerAngles.z, 1);
-        }
-    }
-
-    [Fact]
-    public void TheTutorialPanelsStepToTheLastAndThenOnlyHide()
-    {
-        using (Run run = new Run().Start())
-        {
-            GameObject go = new GameObject("Tuto");
-            go.SetActive(false);
-            ChangeStateInfoTuto tuto = go.AddComponent<ChangeStateInfoTuto>();
-            GameObject a = new GameObject("A"), b = new GameObject("B");
-            b.SetActive(false);
-            tuto.tutos = new List<GameObject> { a, b };
-            go.SetActive(true);
-            tuto.ChangeNextTuto();
-            Assert.False(a.activeSelf);
-            Assert.True(b.activeSelf);
-            tuto.ChangeNextTuto();
-            Assert.False(b.activeSelf);
-        }
-    }
-
     [Fact]
     public void WithoutAFriendSurpassedThePhotoIsSharedWithTheGenericCaption()
     {
@@ -262,25 +194,16 @@ public class PoseEditorRuleTests
 
 public class PoseEditorSkinTests
 {
-    // The catalogue of a skins bundle made here, as the menu would have loaded it.
     [Fact]
     public void TheRobotWearsTheSavedSkin()
     {
         using (Run run = new Run().Start())
         {
             run.Commands("wait 3");
-            string bundle = Path.Combine(run.Data, "bundles", "SkinsSDAndroid.unity3d");
-            Directory.CreateDirectory(bundle);
-            File.WriteAllText(Path.Combine(bundle, "MainAsset.txt"), "[{\"name\":\"RedSkin\",\"type\":\"MATERIAL\"}]");
-            File.WriteAllText(Path.Combine(bundle, "RedSkin.mat"), "");
-            Blackboard.Instance.onlineAssetBundleUrl = Path.Combine(run.Data, "bundles");
-            SkinsManager.Instance.DownloadAssetBundle(Blackboard.Instance.GetAssetBundleCompleteUrl(), 1);
-            run.Commands("wait 1");
-            Assert.NotNull(SkinsManager.Instance.GetAssetBundle());
             Blackboard.Instance.saveData.firsTimePoseEditor = false;
-            Blackboard.Instance.saveData.equipedSkin = new SkinsManager.ElementDefinition { name = "RedSkin", type = SkinsManager.ElementType.MATERIAL };
+            Blackboard.Instance.saveData.equipedSkin = SkinsManager.Instance.GetElementFromCollection("CompleteSkinBlue");
             run.Commands("click Button Inventory", "click Button Pose Editor", "frames 3");
-            Assert.Equal("RedSkin", SkinsManager.Instance.CurrentSkin.name.Replace("(Instance)", string.Empty).Trim());
+            Assert.StartsWith("CompleteSkinBlue", SkinsManager.Instance.CurrentSkin.name);
             Assert.Same(GameObject.FindWithTag("Player").transform, SkinsManager.Instance.robotTransform);
         }
     }

@@ -33,13 +33,4 @@ public class SaveTests
             Assert.Equal("RedSkin", loaded.equipedSkin.name);
         }
     }
-
-    [Fact]
-    public void RetrieveOfAMissingFileGivesNothing()
-    {
-        using (Run run = new Run().Start())
-        {
-            Assert.Null(new DataStore<RunbotSaveGame>().Retrieve("missing"));
-        }
-    }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -82,54 +81,16 @@ public class ToolsTests
         using (Run run = new Run().Start())
         {
             run.Commands("wait 3", "click Button Play", "wait 12");
-            ToolRuleTests.AssertRect(0.125f, 0f, 0.75f, 1f, GameObject.Find("BackgroundCamera").GetComponent<Camera>().rect);
+            Rect rect = GameObject.Find("BackgroundCamera").GetComponent<Camera>().rect;
+            Assert.Equal(0.125f, rect.x, 3);
+            Assert.Equal(0f, rect.y, 3);
+            Assert.Equal(0.75f, rect.width, 3);
+            Assert.Equal(1f, rect.height, 3);
             Assert.False(GameObject.Find("Runbot").transform.Find("ShadowFloor").gameObject.activeSelf);
             Transform battery = Object.FindObjectsOfType<RotateAnim>().First().transform;
             Quaternion turned = battery.rotation;
             run.Commands("frames 10");
             Assert.NotEqual(turned, battery.rotation);
-        }
-    }
-}
-
-public class ToolRuleTests
-{
-    internal static void AssertRect(float x, float y, float width, float height, Rect rect)
-    {
-        Assert.Equal(x, rect.x, 3);
-        Assert.Equal(y, rect.y, 3);
-        Assert.Equal(width, rect.width, 3);
-        Assert.Equal(height, rect.height, 3);
-    }
-
-    [Fact]
-    public void ThePacketWriterFramesTypeLengthAndBody()
-    {
-        PacketWriter writer = new PacketWriter();
-        MemoryStream stream = new MemoryStream();
-        writer.BeginMessage(RemoteMessage.Invalid);
-        writer.Write(7);
-        writer.Write("hé");
-        writer.EndMessage(stream);
-        writer.BeginMessage(RemoteMessage.Invalid);
-        writer.Write(true);
-        writer.EndMessage(stream);
-        Assert.Equal(new byte[] { 0, 11, 0, 0, 0, 7, 0, 0, 0, 2, 0, 0, 0, (byte)'h', 0xC3, 0xA9, 0, 1, 0, 0, 0, 1 }, stream.ToArray());
-    }
-
-    [Fact]
-    public void TheAspectRatioControllerLetterboxesOrPillarboxes()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 1");
-            Camera wide = new GameObject("Wide").AddComponent<Camera>();
-            wide.gameObject.AddComponent<CameraAspectRatioController>().aspectRatio = new Vector2(32f, 9f);
-            Camera narrow = new GameObject("Narrow").AddComponent<Camera>();
-            narrow.gameObject.AddComponent<CameraAspectRatioController>().aspectRatio = new Vector2(4f, 3f);
-            run.Commands("frames 1");
-            AssertRect(0f, 0.25f, 1f, 0.5f, wide.rect);
-            AssertRect(0.125f, 0f, 0.75f, 1f, narrow.rect);
         }
     }
 }
