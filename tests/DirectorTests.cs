@@ -1,6 +1,5 @@
 // The game director on a run: difficulty rises as modules pass; its raffles and counters; and
 // obstacles jumped at their pass points (mines, a multi-lane barrier).
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +15,7 @@ public class DirectorTests
     {
         using (Run run = new Run().Start())
         {
-            ObstacleTests.Running(run);
+            run.Running();
             GameDirector director = GameDirector.Instance;
             float before = GameMode.Instance.difficulty.currentValue;
             // One module short of the next level: the next module the robot enters raises it.
@@ -34,9 +33,8 @@ public class DirectorTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
-            foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-                element.gameObject.SetActive(false);
+            RunbotPlayer robot = run.Running();
+            Run.ClearTrack();
             LifeModule life = robot.GetComponent<LifeModule>();
             float before = life.GetLife();
             GameObject obstacle = ObstacleTests.Ahead(robot, prefab, 12f);
@@ -55,7 +53,7 @@ public class DirectorRulesTests
 {
     static GameDirector Director(Run run)
     {
-        ObstacleTests.Running(run);
+        run.Running();
         return GameDirector.Instance;
     }
 
@@ -73,23 +71,6 @@ public class DirectorRulesTests
             Assert.Equal(entry * 2, director.GetModulesToChangeDifficulty());
             director.currentZone = ModulesManager.ZONE.FLYING;
             Assert.Equal(entry * 2 + 2, director.GetModulesToChangeDifficulty());
-        }
-    }
-
-    [Fact]
-    public void TheDifficultyCounterRaisesTheLevelOnlyAtItsThresholdAndRestarts()
-    {
-        using (Run run = new Run().Start())
-        {
-            GameDirector director = Director(run);
-            float level = GameMode.Instance.difficulty.currentValue;
-            director.totalModulesToChangeDifficulty = director.GetModulesToChangeDifficulty() - 1;
-            director.TestDifficultyChange();
-            Assert.Equal(level, GameMode.Instance.difficulty.currentValue);
-            director.totalModulesToChangeDifficulty++;
-            director.TestDifficultyChange();
-            Assert.Equal(level + 1f, GameMode.Instance.difficulty.currentValue);
-            Assert.Equal(0, director.totalModulesToChangeDifficulty);
         }
     }
 

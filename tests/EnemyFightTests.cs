@@ -1,5 +1,6 @@
-// The fight with the enemies: a drone's laser hurts the robot; the aim trigger locks on a drone and
-// an auto-missile or a tap kills it (mission KILL_DRONE); the helicopter boss comes in its zone and attacks.
+// The fight with the enemies: drones come once the difficulty is high enough; a drone's laser hurts
+// the robot unless an auto-shield charge takes it; the aim trigger locks on a drone and an
+// auto-missile or a tap kills it (mission KILL_DRONE); the helicopter boss comes in its zone and attacks.
 using UnityEngine;
 using Xunit;
 
@@ -25,18 +26,30 @@ public class EnemyFightTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             robot.robotSpecs.currentAutoShieldCharges = 0;
             LifeModule life = robot.GetComponent<LifeModule>();
             Drone(run, robot, 0);
             // With the track's obstacles gone, only the drone's laser can hurt the robot.
-            for (int i = 0; i < 80 && life.GetLife() == life.maxLife; i++)
-            {
-                foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-                    element.gameObject.SetActive(false);
-                run.Commands("wait 0.1");
-            }
+            for (int i = 0; i < 80 && life.GetLife() == life.maxLife; i++) { Run.ClearTrack(); run.Commands("wait 0.1"); }
             Assert.True(life.GetLife() < life.maxLife);
+        }
+    }
+
+    [Fact]
+    public void AnAutoShieldChargeTakesADronesShot()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            robot.robotSpecs.currentAutoShieldCharges = 1;
+            LifeModule life = robot.GetComponent<LifeModule>();
+            Drone(run, robot, 0);
+            // With the track's obstacles gone, only the drone's laser can use the charge.
+            for (int i = 0; i < 80 && robot.robotSpecs.currentAutoShieldCharges == 1; i++) { Run.ClearTrack(); run.Commands("wait 0.1"); }
+            run.Commands("wait 1");
+            Assert.True(robot.robotSpecs.currentAutoShieldCharges < 1);
+            Assert.Equal(life.maxLife, life.GetLife());
         }
     }
 
@@ -45,7 +58,7 @@ public class EnemyFightTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float kills = Kills();
             FlyingEnemy drone = Drone(run, robot, 5);
             run.Commands("wait 0.5");
@@ -63,7 +76,7 @@ public class EnemyFightTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float kills = Kills();
             FlyingEnemy drone = Drone(run, robot, 0);
             run.Commands("wait 0.5");
@@ -118,8 +131,7 @@ public class EnemyFightTests
             // With the track's obstacles and drones gone, only the helicopter's lasers can hurt the robot.
             for (int i = 0; i < 100 && life.GetLife() >= before; i++)
             {
-                foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-                    element.gameObject.SetActive(false);
+                Run.ClearTrack();
                 foreach (FlyingEnemy drone in Object.FindObjectsOfType<FlyingEnemy>())
                     drone.gameObject.SetActive(false);
                 before = Mathf.Max(before, life.GetLife());

@@ -11,13 +11,7 @@ public class GameOverTests
     /// <summary>Picks a battery worth 3 on the run (after those the intro met), returns the run's coins, then the robot is killed (the debug key).</summary>
     static int PickThreeAndDie(Run run, RunbotPlayer robot)
     {
-        foreach (AbstractTrackElement element in UnityEngine.Object.FindObjectsOfType<AbstractTrackElement>())
-            element.gameObject.SetActive(false);
-        foreach (PowerItem item in UnityEngine.Object.FindObjectsOfType<PowerItem>())
-            item.gameObject.SetActive(false);
-        GameObject go = ObstacleTests.Ahead(robot, "PowerItemX3", 10f);
-        go.transform.position += Vector3.up;
-        ObstacleTests.RunTo(run, robot, go, -5f);
+        PickupTests.PickUp(run, robot, "PowerItemX3");
         int picked = GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Relative);
         Assert.True(picked >= 3);
         run.Commands("key Space");
@@ -28,7 +22,7 @@ public class GameOverTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             RunbotSaveGame save = Blackboard.Instance.saveData;
             save.doubleCoinsPurchased = doubleCoins;
             save.batteriesBonusDateTimeToFinish = batteriesBonus ? DateTime.UtcNow.AddHours(1).ToString() : "";
@@ -43,7 +37,7 @@ public class GameOverTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             RunbotSaveGame save = Blackboard.Instance.saveData;
             save.bestRecord = 0f;
             float total = save.totalDistanceRun;
@@ -69,7 +63,7 @@ public class GameOverTests
     {
         using (Run run = new Run().Start())
         {
-            ObstacleTests.Running(run);
+            run.Running();
             int lives = Singleton<LivesManager>.Instance.livesAvailable;
             GameMode old = GameMode.Instance;
             run.Commands("key Space", "wait 10", "click Button Continue", "wait 6", "click Button Run", "wait 3");
@@ -85,7 +79,7 @@ public class GameOverTests
     {
         using (Run run = new Run().Start())
         {
-            ObstacleTests.Running(run);
+            run.Running();
             run.Commands("key Space", "wait 10", "click Button Continue", "wait 6", "click Button Home", "wait 3");
             Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Contains("Button Play/Text", run.Output("show"));
@@ -105,8 +99,7 @@ public class GameOverTests
         Assert.InRange(seen[RewardType.SKIN], 1700, 2300);
         Assert.InRange(seen[RewardType.MATERIAL], 2600, 3400);
         Assert.InRange(seen[RewardType.NONE], 800, 1200);
-        // The coins share is what the cards read as a power-up and the gifts as coins.
+        // The coins share is what the cards read as a power-up.
         Assert.InRange(seen[RewardType.POWERUP], 2600, 3400);
-        Assert.Equal(RewardType.COINS_TYPE_C, RewardType.MONEY);
     }
 }

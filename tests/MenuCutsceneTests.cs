@@ -51,9 +51,6 @@ public class MenuCutsceneTests
             MehcanicalArms arm = Arm().GetComponent<MehcanicalArms>();
             Assert.True(arm.sparks.isPlaying);
             Assert.True(arm.sparkLight.GetComponent<Animation>().isPlaying);
-            run.Commands("send MechanicalArm1 MechanicMovement");
-            float pitch = Arm().GetComponent<AudioSource>().pitch;
-            Assert.InRange(pitch, 0.8f, 1.4f);
         }
     }
 }

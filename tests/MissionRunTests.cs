@@ -10,9 +10,7 @@ public class MissionRunTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3");
-            Blackboard.Instance.saveData.showTutorialsaved = false;
-            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
+            run.PastTheTutorial();
             BravoMissionManager manager = BravoMissionManager.Instance;
             manager.SavedData.assignedMissions = new[] { "GET_BATTERIES_IN_A_PLAY", "GET_BATTERIES", "KILL_DRONE" };
             manager.Get("GET_BATTERIES_IN_A_PLAY").enabled = true;
@@ -41,8 +39,7 @@ public class MissionRunTests
             BravoMissionManager.Instance.IncreaseValue("GET_BATTERIES", 42f);
             run.Commands("quit");
 
-            Host.Program.Start(run.Data, 1, false);
-            run.Commands("wait 3");
+            run.Start().Commands("wait 3");
             BravoMissionManager manager = BravoMissionManager.Instance;
             Assert.Equal(42f, manager.SavedData.missions["GET_BATTERIES"].currentValue);
             Assert.Equal(42f, manager.Get("GET_BATTERIES").GetCurrentQuantity());
@@ -69,6 +66,7 @@ public class MissionRunTests
             mission.ApplyReward();
             Assert.Equal(coins + 100, Blackboard.Instance.saveData.batteryCells);
             Assert.True(manager.IncreaseValue("GET_BATTERIES", 10f));
+            Assert.False(manager.IncreaseValue("NO_SUCH_MISSION", 5f));
         }
     }
 }

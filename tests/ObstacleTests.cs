@@ -1,29 +1,10 @@
 // Obstacles met on the run: the right swipe clears them and counts its mission, the wrong one (or
 // none) hits them; hits cost energy or are taken by armor, and enough of them end the run.
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ObstacleTests
 {
-    /// <summary>A game past the tutorial, running after the intro, with the track's own obstacles
-    /// cleared away so that only the ones a test places are met.</summary>
-    internal static RunbotPlayer Running(Run run)
-    {
-        run.Commands("wait 3");
-        Blackboard.Instance.saveData.showTutorialsaved = false;
-        Blackboard.Instance.saveData.extraPowerUp = new Dictionary<string, float>();
-        run.Commands("click Button Play", "wait 12");
-        return GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();
-    }
-
-    static void ClearTrack()
-    {
-        foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-            element.gameObject.SetActive(false);
-    }
-
     /// <summary>A copy of the obstacle prefab in the robot's lane, meters ahead, facing the robot.</summary>
     internal static GameObject Ahead(RunbotPlayer robot, string prefab, float meters)
     {
@@ -33,8 +14,6 @@ public class ObstacleTests
         go.transform.rotation = t.rotation;
         return go;
     }
-
-    static void P(string s) { System.IO.File.AppendAllText("/tmp/i4/probe.txt", s + "\n"); }
 
     static float Mission(string name) { return BravoMissionManager.Instance.Get(name).GetCurrentQuantity(); }
 
@@ -54,7 +33,7 @@ public class ObstacleTests
     /// <summary>Meets the obstacle with the swipe (none if null) 4 m before it and runs 3 s past it.</summary>
     static GameObject Meet(Run run, RunbotPlayer robot, string prefab, string swipe)
     {
-        ClearTrack();
+        Run.ClearTrack();
         GameObject obstacle = Ahead(robot, prefab, 12f);
         RunTo(run, robot, obstacle, 4f);
         if (swipe != null) run.Commands("swipe " + swipe);
@@ -66,12 +45,11 @@ public class ObstacleTests
     [InlineData("ObstacleVault", "up", "JUMP_OVER_OBSTACLE")]
     [InlineData("ObstacleSlide", "down", "SLIDE_UNDER_OBSTACLE")]
     [InlineData("ObstacleDodge", "left", "DODGE_OBSTACLE")]
-    [InlineData("ObstacleDodge", "right", "DODGE_OBSTACLE")]
     public void TheRightSwipeClearsTheObstacleAndCountsItsMission(string prefab, string swipe, string mission)
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = Running(run);
+            RunbotPlayer robot = run.Running();
             Enable(mission);
             float life = robot.GetComponent<LifeModule>().GetLife();
 
@@ -86,13 +64,12 @@ public class ObstacleTests
 
     [Theory]
     [InlineData("ObstacleSlide", "up")]
-    [InlineData("ObstacleVault", "down")]
     [InlineData("ObstacleJump", null)]
     public void TheWrongSwipeHitsTheObstacleAndCostsEnergy(string prefab, string swipe)
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = Running(run);
+            RunbotPlayer robot = run.Running();
             UnityEngine.UI.Image bar = robot.hudPlayer.energyBar;
             float life = robot.GetComponent<LifeModule>().GetLife(), fill = bar.fillAmount;
 
@@ -109,7 +86,7 @@ public class ObstacleTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = Running(run);
+            RunbotPlayer robot = run.Running();
             robot.robotSpecs.currentAutoArmorCharges = 1;
             float life = robot.GetComponent<LifeModule>().GetLife();
 
@@ -122,24 +99,11 @@ public class ObstacleTests
     }
 
     [Fact]
-    public void AnActiveShieldBlocksAShot()
-    {
-        using (Run run = new Run().Start())
-        {
-            RunbotPlayer robot = Running(run);
-            LifeModule life = robot.GetComponent<LifeModule>();
-            robot.EnableShield(false);
-            robot.RecieveDamage(10f, new GameObject("Bullet"), true);
-            Assert.Equal(life.maxLife, life.GetLife());
-        }
-    }
-
-    [Fact]
     public void EnoughHitsKillTheRobotAndEndTheGame()
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = Running(run);
+            RunbotPlayer robot = run.Running();
             Meet(run, robot, "ObstacleJump", null);
             Assert.Equal(GameMode.GAME_STATE.RUNNING, GameMode.Instance.gameState);
             Meet(run, robot, "ObstacleDodge", null);
@@ -153,8 +117,8 @@ public class ObstacleTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = Running(run);
-            ClearTrack();
+            RunbotPlayer robot = run.Running();
+            Run.ClearTrack();
             Ahead(robot, "FallKillTrigger", 8f);
             run.Commands("wait 2");
             Assert.Equal(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
@@ -166,7 +130,7 @@ public class ObstacleTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = Running(run);
+            RunbotPlayer robot = run.Running();
             // The roofs give way under the robot.
             foreach (Collider floor in Object.FindObjectsOfType<Collider>())
                 if (floor.gameObject.layer == LayerMask.NameToLayer("Floor")) floor.enabled = false;

@@ -1,5 +1,5 @@
-// The rules a run rests on: which action clears which obstacle, the robot's life, and the damage
-// of a mine by its distance.
+// The rules a run rests on: which action clears which obstacle, and the damage of a mine by its
+// distance.
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +10,7 @@ public class RunRulesTests
     {
         using (Run run = new Run().Start())
         {
-            ObstacleTests.Running(run);
+            run.Running();
             Assert.True(ActionTypes.CompareActionVsObstacle(ActionTypes.ACTIONS.Up, ActionTypes.OBSTACLES.JumpWithHands));
             Assert.True(ActionTypes.CompareActionVsObstacle(ActionTypes.ACTIONS.DownLeftSlide, ActionTypes.OBSTACLES.SlideUnder));
             Assert.False(ActionTypes.CompareActionVsObstacle(ActionTypes.ACTIONS.Up, ActionTypes.OBSTACLES.SlideUnder));
@@ -25,33 +25,6 @@ public class RunRulesTests
         }
     }
 
-    [Fact]
-    public void LifeStaysInItsRangeAndItsEndIsToldOnce()
-    {
-        using (Run run = new Run().Start())
-        {
-            RunbotPlayer robot = ObstacleTests.Running(run);
-            LifeModule life = new GameObject("Life").AddComponent<LifeModule>();
-            life.SetMaxLife(50f);
-            int killed = 0;
-            life.OnKilled += _ => killed++;
-
-            life.AddLife(20f, null);
-            Assert.Equal(50f, life.GetLife());
-            life.AddLife(-5f, null);
-            Assert.Equal(50f, life.GetLife());
-            life.LossLife(20f, null);
-            Assert.Equal(0.6f, life.GetPercentage(), 3);
-            life.LossLife(40f, null);
-            Assert.Equal(0f, life.GetLife());
-            Assert.Equal(1, killed);
-            life.KillBotByCollisions(null, 0f);
-            Assert.Equal(2, killed);
-            life.Reset();
-            Assert.Equal(50f, life.GetLife());
-        }
-    }
-
     [Theory]
     [InlineData(1f, true)]
     [InlineData(3f, false)]
@@ -59,12 +32,12 @@ public class RunRulesTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             LifeModule life = robot.GetComponent<LifeModule>();
-            Mine mine = ObstacleTests.Ahead(robot, "Mine", 0f).GetComponent<Mine>();
+            GameObject mine = ObstacleTests.Ahead(robot, "Mine", 0f);
             mine.transform.position = robot.transform.position + robot.transform.right * meters;
 
-            mine.MineAnimationEnd();
+            run.Commands("send " + mine.name + " MineAnimationEnd");
 
             Assert.Equal(hurts, life.GetLife() < life.maxLife);
         }

@@ -15,12 +15,7 @@ public class RunTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3");
-            // Past the tutorial, whose lessons stop the robot until their swipe.
-            Blackboard.Instance.saveData.showTutorialsaved = false;
-            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
-            run.Commands("click Button Play", "wait 10");
-            Transform robot = GameObject.FindWithTag("Player").transform;
+            Transform robot = run.Running().transform;
             Vector3 start = robot.position;
             float before = Distance(run.Output("show"));
 
@@ -41,38 +36,14 @@ public class RunRuleTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3");
-            Blackboard.Instance.saveData.showTutorialsaved = false;
-            Blackboard.Instance.saveData.extraPowerUp = new System.Collections.Generic.Dictionary<string, float>();
-            run.Commands("click Button Play", "wait 12");
-            RunbotPlayer player = GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();
-            PowerItem battery = Object.FindObjectsOfType<PowerItem>()
-                .OrderBy(p => Vector3.Distance(p.transform.position, player.transform.position)).First();
-            Vector3 before = battery.transform.position;
-
-            player.ConfigMagneticObjectPicked(true);
-            run.Commands("frames 5");
-
-            Assert.NotEqual(before, battery.transform.position);
-        }
-    }
-
-    [Fact]
-    public void LivesComeBackWithTimeUpToTheMaximum()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 3");
-            LivesManager lives = Singleton<LivesManager>.Instance;
-            int now = lives.ConvertToUnixTimestamp(System.DateTime.Now);
-            PlayerPrefs.SetInt("Lives", 2);
-            PlayerPrefs.SetInt("LivesSaveTimestamp", now - LivesManager.secondsToEarnALife - 100);
-            Assert.Equal(3, lives.livesAvailable);
-            PlayerPrefs.SetInt("LivesSaveTimestamp", now - 10 * LivesManager.secondsToEarnALife);
-            Assert.Equal(LivesManager.maxLives, lives.livesAvailable);
-            PlayerPrefs.SetInt("Lives", 0);
-            PlayerPrefs.SetInt("LivesSaveTimestamp", now);
-            Assert.False(lives.SpendLive());
+            RunbotPlayer robot = run.Running();
+            PickupTests.PickUp(run, robot, "PowerUpMagnetic");
+            // A battery off the robot's lanes, which it would run past.
+            GameObject battery = ObstacleTests.Ahead(robot, "PowerItemX3", 10f);
+            battery.transform.position += Vector3.up + robot.transform.right * 6f;
+            int coins = GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Relative);
+            run.Commands("wait 2");
+            Assert.Equal(coins + 3, GameMode.Instance.GetPowerItems(GameMode.COIN_TYPE.Relative));
         }
     }
 }

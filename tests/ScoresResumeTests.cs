@@ -1,5 +1,5 @@
-// The end-of-run summary before the game over: the run's distance, or signed in, the gap from the
-// best record to the next friend ahead.
+// The end-of-run summary before the game over, signed in: the gap from the best record to the next
+// friend ahead (DeathTests has the run's distance shown when signed out).
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -20,18 +20,6 @@ public class ScoresResumeTests
     }
 
     [Fact]
-    public void TheSummaryShowsTheRunsDistance()
-    {
-        using (Run run = new Run().Start())
-        {
-            GameAnalyticsSDK.GameAnalytics.GGInt = null;
-            ObstacleTests.Running(run);
-            run.Commands("key Space", "wait 10");
-            Assert.Equal(Meters(GameMode.Instance.GetDistance()), Shown(run, "/PreGameOver/CurrentDistance"));
-        }
-    }
-
-    [Fact]
     public void SignedInItShowsTheGapFromTheBestRecordToTheNextFriend()
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
@@ -42,7 +30,7 @@ public class ScoresResumeTests
                 + "{\"score\":2,\"user\":{\"id\":\"local-player\",\"name\":\"Player\"}}]}");
             run.Start();
             run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
-            ObstacleTests.Running(run);
+            run.Running();
             run.Commands("key Space", "wait 10", "frames 30");
             float best = Blackboard.Instance.saveData.bestRecord;
             Assert.True(best > 0f);

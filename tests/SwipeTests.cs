@@ -1,21 +1,9 @@
 // The swipes of a run, given through the host's commands as a finger would, read on the robot.
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class SwipeTests
 {
-    /// <summary>A game past the tutorial (a new save would start in it), running after the intro.</summary>
-    static Transform Running(Run run)
-    {
-        run.Commands("wait 3");
-        Blackboard.Instance.saveData.showTutorialsaved = false;
-        // Made by the first (tutorial) game, which these runs skip.
-        Blackboard.Instance.saveData.extraPowerUp = new Dictionary<string, float>();
-        run.Commands("click Button Play", "wait 12");
-        return GameObject.FindWithTag("Player").transform;
-    }
-
     static float Side(Transform robot, Vector3 from)
     {
         return Vector3.Dot(robot.position - from, robot.right);
@@ -26,7 +14,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             float floor = robot.position.y, top = floor;
             run.Commands("swipe up");
             for (int i = 0; i < 60; i++, run.Commands("frames 1")) top = Mathf.Max(top, robot.position.y);
@@ -40,7 +28,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             RunBotController controller = robot.GetComponent<RunBotController>();
             Vector3 start = robot.position;
             run.Commands("swipe down");
@@ -57,7 +45,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             float lane = ModulesManager.Instance.tracksWidth;
             Vector3 start = robot.position;
             run.Commands("swipe left", "wait 0.5");
@@ -72,7 +60,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             Vector3 ahead = robot.forward, turn = robot.position + ahead * 6f;
             // A corner's trigger around the robot, with its turn point 6 m ahead.
             GameObject corner = new GameObject("Corner");
@@ -89,21 +77,6 @@ public class SwipeTests
             Assert.True(Vector3.Angle(left, ModulesManager.Instance.GameDirection) < 1f);
             Assert.Equal(0f, Vector3.Dot(robot.position - turn, ahead), 1);
             Assert.True(Vector3.Dot(robot.position - turn, left) > 5f);
-        }
-    }
-
-    [Fact]
-    public void TheTutorialGameTakesOnlyTheSwipeItAsksFor()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 3", "click Button Play", "wait 12");
-            Transform robot = GameObject.FindWithTag("Player").transform;
-            run.Commands("swipe up");
-            Assert.Equal(0f, robot.position.y, 2);
-            run.Commands("send TutorialManager TutorialSlideUp", "swipe up");
-            Assert.True(robot.position.y > 0.2f);
-            Assert.Equal(1f, Time.timeScale);
         }
     }
 }

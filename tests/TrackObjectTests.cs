@@ -9,12 +9,11 @@ public class TrackObjectTests
     /// on and set up as the module sets up what it places; the track's own obstacles are cleared away.</summary>
     static GameObject Place(RunbotPlayer robot, string prefab, float meters)
     {
-        foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-            element.gameObject.SetActive(false);
+        Run.ClearTrack();
         GameObject go = ObstacleTests.Ahead(robot, prefab, meters);
         go.transform.SetParent(GameDirector.Instance.currentModule.transform, true);
-        AbstractTrackElement element2 = go.GetComponent<AbstractTrackElement>();
-        if (element2 != null) element2.Initialize();
+        AbstractTrackElement element = go.GetComponent<AbstractTrackElement>();
+        if (element != null) element.Initialize();
         return go;
     }
 
@@ -25,7 +24,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             DestroyableWall wall = Place(robot, "DestroyableWall", 25f).GetComponent<DestroyableWall>();
             ObstacleTests.RunTo(run, robot, wall.gameObject, 11f);
             run.Commands("frames 2");
@@ -45,7 +44,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             BreakableObject prop = Place(robot, "BreakableProp", 10f).GetComponent<BreakableObject>();
             Assert.True(prop.normalObject.activeSelf);
             run.Commands("wait 2");
@@ -60,7 +59,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float life = Life(robot);
             SurpriseAirBox airBox = Place(robot, "SurpriseAirBox", 20f).GetComponent<SurpriseAirBox>();
             Obstacle box = airBox.box.GetComponent<Obstacle>();
@@ -81,7 +80,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             SurpriseMovableWall movable = Place(robot, "SurpriseMovableWall", 30f).GetComponent<SurpriseMovableWall>();
             Assert.Equal(Color.green, movable.flares[0].color);
             ObstacleTests.RunTo(run, robot, movable.gameObject, 13f);
@@ -96,7 +95,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float life = Life(robot);
             SurpriseWallMultiObstacle walls = Place(robot, "SurpriseWallMulti", 25f).GetComponent<SurpriseWallMultiObstacle>();
             ObstacleTests.RunTo(run, robot, walls.gameObject, 13f);
@@ -115,7 +114,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             SurpriseTrackCar trackCar = Place(robot, "SurpriseTrackCar", 30f).GetComponent<SurpriseTrackCar>();
             Vector3 start = trackCar.car.transform.localPosition;
             ObstacleTests.RunTo(run, robot, trackCar.gameObject, 15f);
@@ -132,7 +131,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             SurpriseObstacleAirSemiCircle semi = Place(robot, "SurpriseAirSemiCircle", 30f).GetComponent<SurpriseObstacleAirSemiCircle>();
             Assert.Equal(3f, semi.semiCircleObject.localPosition.x, 2);
             ObstacleTests.RunTo(run, robot, semi.gameObject, 13f);
@@ -148,7 +147,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             float life = Life(robot);
             GameObject go = Place(robot, gate, 12f);
             ObstacleTests.RunTo(run, robot, go, 4f);
@@ -162,8 +161,7 @@ public class TrackObjectTests
     /// <summary>The helicopter zone's module, built as the track lays it, with the robot at its start.</summary>
     static Module HelicopterModule(Run run, RunbotPlayer robot)
     {
-        foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-            element.gameObject.SetActive(false);
+        Run.ClearTrack();
         GameObject go = ObstacleTests.Ahead(robot, "HelicopterA", 2f);
         return go.GetComponent<Module>();
     }
@@ -173,7 +171,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             RunBotController controller = robot.GetComponent<RunBotController>();
             Module module = HelicopterModule(run, robot);
             ObstacleTests.RunTo(run, robot, module.transform.Find("PathBlocker").gameObject, -1f);
@@ -190,7 +188,7 @@ public class TrackObjectTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             Blackboard.Instance.godMode = true;
             Module module = HelicopterModule(run, robot);
             BreakableObject billboard = module.transform.Find("Billboard").GetComponent<BreakableObject>();
@@ -201,24 +199,6 @@ public class TrackObjectTests
             Assert.True(module.transform.Find("Smoke").GetComponent<ParticleSystem>().isPlaying);
             run.Commands("wait 0.6");
             Assert.False(billboard.normalObject.activeSelf);
-        }
-    }
-
-    [Fact]
-    public void TheTakeOffTurnsShadowAndEnergyDrainOffAndTheLandingOn()
-    {
-        using (Run run = new Run().Start())
-        {
-            RunbotPlayer robot = ZoneTests.ToZone(run, ModulesManager.ZONE.FLYING);
-            run.Commands("wait 2");
-            Assert.False(robot.shadow.activeSelf);
-            Assert.False(robot.energyLoss);
-            GameDirector.Instance.specialModulesSeparationCounter = 10;
-            GameDirector.Instance.ForceZoneChange();
-            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
-            run.Commands("wait 3");
-            Assert.True(robot.shadow.activeSelf);
-            Assert.True(robot.energyLoss);
         }
     }
 }

@@ -10,7 +10,7 @@ public class ZoneTests
     /// the zone asked for, and until the director is in that zone (at most seconds).</summary>
     internal static RunbotPlayer ToZone(Run run, ModulesManager.ZONE zone, float seconds = 20f)
     {
-        RunbotPlayer robot = ObstacleTests.Running(run);
+        RunbotPlayer robot = run.Running();
         // A player past the first (passive) games, whose modules count toward a zone change.
         Blackboard.Instance.saveData.goodPlayer = true;
         GameDirector director = GameDirector.Instance;
@@ -28,6 +28,15 @@ public class ZoneTests
         return robot;
     }
 
+    /// <summary>The zone change forced again: the zone's final module leads back to the roofs.</summary>
+    static void BackToTheRoofs(Run run)
+    {
+        GameDirector.Instance.specialModulesSeparationCounter = 10;
+        GameDirector.Instance.ForceZoneChange();
+        for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
+        Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+    }
+
     [Fact]
     public void TheRoofsLeadToTheFlyingZoneWhereTheRobotFlies()
     {
@@ -37,6 +46,9 @@ public class ZoneTests
             Assert.Equal(ModulesManager.ZONE.FLYING, GameDirector.Instance.CurrentZone);
             run.Commands("wait 5");
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Flying, robot.currentState);
+            // The take-off turned the shadow and the energy drain off.
+            Assert.False(robot.shadow.activeSelf);
+            Assert.False(robot.energyLoss);
             Assert.True(Object.FindObjectsOfType<FlyModule>().Length > 0);
             // Clouds stream up past the flying robot.
             CloudInfiniteGenerator clouds = Object.FindObjectOfType<CloudInfiniteGenerator>();
@@ -47,13 +59,12 @@ public class ZoneTests
             Assert.NotEqual(height, cloud.localPosition.y);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
 
-            // Its final module lands the robot back on the roofs.
-            GameDirector.Instance.specialModulesSeparationCounter = 10;
-            GameDirector.Instance.ForceZoneChange();
-            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
-            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            // Its final module lands the robot back on the roofs, with its shadow and energy drain.
+            BackToTheRoofs(run);
             run.Commands("wait 3");
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
+            Assert.True(robot.shadow.activeSelf);
+            Assert.True(robot.energyLoss);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
             Assert.False(cloud.gameObject.activeSelf);
         }
@@ -68,10 +79,7 @@ public class ZoneTests
             Assert.Equal(ModulesManager.ZONE.HELICOPTER, GameDirector.Instance.CurrentZone);
             run.Commands("wait 3");
             Assert.Contains(Object.FindObjectsOfType<Module>(), m => m.moduleId == "HelicopterA");
-            GameDirector.Instance.specialModulesSeparationCounter = 10;
-            GameDirector.Instance.ForceZoneChange();
-            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
-            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            BackToTheRoofs(run);
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
         }
     }
