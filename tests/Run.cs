@@ -26,8 +26,8 @@ public sealed class Run : IDisposable
         return this;
     }
 
-    /// <summary>What a new process starts with: the Facebook manager's session state empty and
-    /// no listeners on the plug-ins' static events.</summary>
+    /// <summary>What a new process starts with: the Facebook manager's session state empty, no
+    /// listeners on the plug-ins' static events and no drones counted.</summary>
     static void FreshStatics()
     {
         foreach (string name in new[] { "IsLogged", "UserId", "UserName", "HasAccesToken", "AllInfoReady" })
@@ -38,6 +38,7 @@ public sealed class Run : IDisposable
         foreach (Type type in new[] { typeof(Prime31.FacebookManager), typeof(FyberPlugin.FyberCallback) })
             foreach (FieldInfo f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+        typeof(FlyingEnemy).GetField("enabledEnemies", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
     }
 
     /// <summary>The menu of a game past the tutorial (a new save would start in it, its lessons
