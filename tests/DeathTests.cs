@@ -9,9 +9,8 @@ public class DeathTests
     static RunbotPlayer Dead(Run run, int coins, Dictionary<string, float> extra = null)
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
-        run.Commands("wait 3");
-        Blackboard.Instance.saveData.showTutorialsaved = false;
-        Blackboard.Instance.saveData.extraPowerUp = extra ?? new Dictionary<string, float>();
+        run.PastTheTutorial();
+        if (extra != null) Blackboard.Instance.saveData.extraPowerUp = extra;
         Blackboard.Instance.saveData.batteryCells = coins;
         run.Commands("click Button Play", "wait 12");
         RunbotPlayer robot = GameObject.FindWithTag("Player").GetComponent<RunbotPlayer>();
@@ -53,14 +52,13 @@ public class DeathTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = ObstacleTests.Running(run);
+            RunbotPlayer robot = run.Running();
             // Past the first (passive) games, with only roofs with a gap to come and no obstacle on the way.
             Blackboard.Instance.saveData.goodPlayer = true;
             ModulesManager.Instance.GetAllModulesFromZone(ModulesManager.ZONE.ROOFS).normalModules = new[] { Host.GamePrefabs.Get("RoofsGap").GetComponent<Module>() };
             for (int i = 0; i < 300 && robot.currentState != RunbotPlayer.CHARACTER_STATES.Dead; i++)
             {
-                foreach (AbstractTrackElement element in Object.FindObjectsOfType<AbstractTrackElement>())
-                    element.gameObject.SetActive(false);
+                Run.ClearTrack();
                 run.Commands("wait 0.1");
             }
 

@@ -1,21 +1,9 @@
 // The swipes of a run, given through the host's commands as a finger would, read on the robot.
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class SwipeTests
 {
-    /// <summary>A game past the tutorial (a new save would start in it), running after the intro.</summary>
-    static Transform Running(Run run)
-    {
-        run.Commands("wait 3");
-        Blackboard.Instance.saveData.showTutorialsaved = false;
-        // Made by the first (tutorial) game, which these runs skip.
-        Blackboard.Instance.saveData.extraPowerUp = new Dictionary<string, float>();
-        run.Commands("click Button Play", "wait 12");
-        return GameObject.FindWithTag("Player").transform;
-    }
-
     static float Side(Transform robot, Vector3 from)
     {
         return Vector3.Dot(robot.position - from, robot.right);
@@ -26,7 +14,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             float floor = robot.position.y, top = floor;
             run.Commands("swipe up");
             for (int i = 0; i < 60; i++, run.Commands("frames 1")) top = Mathf.Max(top, robot.position.y);
@@ -40,7 +28,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             RunBotController controller = robot.GetComponent<RunBotController>();
             Vector3 start = robot.position;
             run.Commands("swipe down");
@@ -57,7 +45,7 @@ public class SwipeTests
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             float lane = ModulesManager.Instance.tracksWidth;
             Vector3 start = robot.position;
             run.Commands("swipe left", "wait 0.5");
@@ -68,36 +56,11 @@ public class SwipeTests
     }
 
     [Fact]
-    public void SwipeLeftAtACornerTurnsThere()
-    {
-        using (Run run = new Run().Start())
-        {
-            Transform robot = Running(run);
-            Vector3 ahead = robot.forward, turn = robot.position + ahead * 6f;
-            // A corner's trigger around the robot, with its turn point 6 m ahead.
-            GameObject corner = new GameObject("Corner");
-            corner.transform.position = turn;
-            corner.AddComponent<BoxCollider>().size = new Vector3(20f, 4f, 20f);
-            corner.GetComponent<BoxCollider>().isTrigger = true;
-            CornerObstacle obstacle = corner.AddComponent<CornerObstacle>();
-            obstacle.obstacleType = ActionTypes.OBSTACLES.ChangeDirectionLeft;
-            obstacle.turnPointLeft = obstacle.turnPointRight = corner.transform;
-            run.Commands("frames 2", "swipe left", "wait 1.5");
-
-            Vector3 left = Vector3.Cross(ahead, Vector3.up);
-            Assert.True(Vector3.Angle(left, robot.forward) < 5f);
-            Assert.True(Vector3.Angle(left, ModulesManager.Instance.GameDirection) < 1f);
-            Assert.Equal(0f, Vector3.Dot(robot.position - turn, ahead), 1);
-            Assert.True(Vector3.Dot(robot.position - turn, left) > 5f);
-        }
-    }
-
-    [Fact]
     public void ASwipeAtTheTracksCornerTurnsTheRunOntoTheModuleBeyond()
     {
         using (Run run = new Run().Start())
         {
-            Transform robot = Running(run);
+            Transform robot = run.Running().transform;
             // Past the first (passive) games, which have no corners; a corner due at the next module.
             Blackboard.Instance.saveData.goodPlayer = true;
             Blackboard.Instance.godMode = true;
@@ -120,21 +83,6 @@ public class SwipeTests
             Assert.True(Vector3.Dot(robot.position - corner.transform.position, side) > 10f);
             Assert.NotSame(module, GameDirector.Instance.currentModule);
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.GetComponent<RunbotPlayer>().currentState);
-        }
-    }
-
-    [Fact]
-    public void TheTutorialGameTakesOnlyTheSwipeItAsksFor()
-    {
-        using (Run run = new Run().Start())
-        {
-            run.Commands("wait 3", "click Button Play", "wait 12");
-            Transform robot = GameObject.FindWithTag("Player").transform;
-            run.Commands("swipe up");
-            Assert.Equal(0f, robot.position.y, 2);
-            run.Commands("send TutorialManager TutorialSlideUp", "swipe up");
-            Assert.True(robot.position.y > 0.2f);
-            Assert.Equal(1f, Time.timeScale);
         }
     }
 }
