@@ -1888,10 +1888,10 @@ public class RunbotPlayer : MonoBehaviour
     /// <summary>
     /// Updates the auto shield charge value
     /// </summary>
-    /// <param name="_quantity">New charge quantity</param>
+    /// <param name="_quantity">Charges to add (negative to use them)</param>
     public void UpdateAutoShield(int _quantity)
     {
-        robotSpecs.currentAutoShieldCharges = _quantity;
+        robotSpecs.currentAutoShieldCharges += _quantity;
         GameHudCanvas.Instance.shieldCharges.UpdateCharges(_quantity);
         Blackboard.Instance.saveData.UpdateCharge(RunbotSaveGame.ROBOT_UPGRADES.DefenseAutoShield, robotSpecs.currentAutoShieldCharges, false);
     }

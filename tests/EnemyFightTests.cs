@@ -42,13 +42,13 @@ public class EnemyFightTests
         using (Run run = new Run().Start())
         {
             RunbotPlayer robot = run.Running();
-            robot.robotSpecs.currentAutoShieldCharges = 1;
+            robot.robotSpecs.currentAutoShieldCharges = 2;
             LifeModule life = robot.GetComponent<LifeModule>();
             Drone(run, robot, 0);
             // With the track's obstacles gone, only the drone's laser can use the charge.
-            for (int i = 0; i < 80 && robot.robotSpecs.currentAutoShieldCharges == 1; i++) { Run.ClearTrack(); run.Commands("wait 0.1"); }
+            for (int i = 0; i < 80 && robot.robotSpecs.currentAutoShieldCharges == 2; i++) { Run.ClearTrack(); run.Commands("wait 0.1"); }
             run.Commands("wait 1");
-            Assert.True(robot.robotSpecs.currentAutoShieldCharges < 1);
+            Assert.Equal(1, robot.robotSpecs.currentAutoShieldCharges);
             Assert.Equal(life.maxLife, life.GetLife());
         }
     }
