@@ -142,6 +142,7 @@ public class GameHudCanvas : MonoBehaviour
 
         this.damageFlash.enabled = false;
         Blackboard.Instance.saveData.onBatteryBankChangedEvent += OnBatteriesChangedCanvas;
+        this.shield.onTouchUp += HandleShieldonTouchUp;
 
         RunbotSceneTransition sceneTransition = FindObjectOfType<RunbotSceneTransition>();
         if (sceneTransition != null) {

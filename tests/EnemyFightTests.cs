@@ -1,5 +1,5 @@
 // The fight with the enemies: drones come once the difficulty is high enough; a drone's laser hurts
-// the robot unless an auto-shield charge takes it; the aim trigger locks on a drone and an
+// the robot unless an auto-shield charge takes it; the shield button raises the shield; the aim trigger locks on a drone and an
 // auto-missile or a tap kills it (mission KILL_DRONE); the helicopter boss comes in its zone and attacks.
 using UnityEngine;
 using Xunit;
@@ -50,6 +50,21 @@ public class EnemyFightTests
             run.Commands("wait 1");
             Assert.Equal(1, robot.robotSpecs.currentAutoShieldCharges);
             Assert.Equal(life.maxLife, life.GetLife());
+        }
+    }
+
+    [Fact]
+    public void TheShieldButtonRaisesTheShieldAndStartsItsCooldown()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.PastTheTutorial();
+            Blackboard.Instance.saveData.SetUpgradeLevel(RunbotSaveGame.ROBOT_UPGRADES.DefenseShieldGenerator, 1);
+            RunbotPlayer robot = run.Running();
+            Assert.False(robot.IsShieldEnabled());
+            run.Commands("click ShieldButton", "frames 2");
+            Assert.True(robot.IsShieldEnabled());
+            Assert.True(GameObject.Find("ShieldButton").GetComponent<HudShield>().enabled);
         }
     }
 
