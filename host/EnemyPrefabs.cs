@@ -45,13 +45,7 @@ namespace Host
             missiles.bullet = GamePrefabs.Get("Missile").GetComponent<BulletAbstract>();
             player.autoShootWeapon = missiles;
 
-            GameObject aim = GameScene.Child(go, "AimTrigger");
-            aim.layer = LayerMask.NameToLayer("AutoShoot");
-            BoxCollider box = aim.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 3f, 12f);
-            box.size = new Vector3(12f, 8f, 24f);
-            aim.AddComponent<AimTrigger>().runbotPlayer = player;
+            GamePrefabs.TriggerAcross(go, "AimTrigger", 0f, "AutoShoot", new Vector3(0f, 3f, 12f), new Vector3(12f, 8f, 24f)).AddComponent<AimTrigger>().runbotPlayer = player;
         }
 
         /// <summary>The laser whose end stays on the spot of the target it hit; its impact effect
@@ -129,17 +123,10 @@ namespace Host
         /// robot passes it.</summary>
         internal static GameObject HelicopterSpawn(GameObject module, float z)
         {
-            GameObject go = GameScene.Child(module, "HelicopterSpawn");
-            go.layer = LayerMask.NameToLayer("Obstacle");
-            go.transform.localPosition = new Vector3(0f, 0f, z);
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 2f, 0f);
-            box.size = new Vector3(10f, 4f, 0.5f);
-            EnemyObstacle spawn = go.AddComponent<EnemyObstacle>();
+            EnemyObstacle spawn = GamePrefabs.TriggerAcross(module, "HelicopterSpawn", z, "Obstacle", new Vector3(0f, 2f, 0f), new Vector3(10f, 4f, 0.5f)).AddComponent<EnemyObstacle>();
             spawn.obstacleType = ActionTypes.OBSTACLES.EnemySpawn;
             spawn.isDestroyable = false;
-            spawn.passPoint = go.transform;
+            spawn.passPoint = spawn.transform;
             spawn.enemyToSpawn = GamePrefabs.Get("Helicopter").GetComponent<EnemyAbstract>();
             return module;
         }

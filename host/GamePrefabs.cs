@@ -246,23 +246,12 @@ namespace Host
         /// <summary>The trigger at a module's start that tells the director the robot entered it.</summary>
         internal static void EnterTrigger(GameObject go)
         {
-            BoxCollider enter = GameScene.Make<BoxCollider>(go, "ModuleEnterTrigger");
-            enter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            enter.isTrigger = true;
-            enter.center = new Vector3(0f, 2f, 3f);
-            enter.size = new Vector3(10f, 4f, 2f);
-            enter.gameObject.AddComponent<ModuleEnterTrigger>();
+            TriggerAcross(go, "ModuleEnterTrigger", 0f, "Ignore Raycast", new Vector3(0f, 2f, 3f), new Vector3(10f, 4f, 2f)).AddComponent<ModuleEnterTrigger>();
         }
 
         static GameObject FallKillTrigger()
         {
-            GameObject go = new GameObject("FallKillTrigger");
-            go.layer = LayerMask.NameToLayer("Ignore Raycast");
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(30f, 1f, 30f);
-            go.AddComponent<global::FallKillTrigger>();
-            return go;
+            return TriggerAcross(null, "FallKillTrigger", 0f, "Ignore Raycast", Vector3.zero, new Vector3(30f, 1f, 30f)).AddComponent<global::FallKillTrigger>().gameObject;
         }
 
         static GameObject Pickup(string name)
@@ -451,12 +440,7 @@ namespace Host
 
         static SurpriseTrigger SurpriseTriggerOf(GameObject go, SurpriseObstacle obstacle)
         {
-            SurpriseTrigger trigger = GameScene.Make<SurpriseTrigger>(go, "SurpriseTrigger");
-            trigger.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 1.5f, 0f);
-            box.size = new Vector3(7.5f, 3f, 1f);
+            SurpriseTrigger trigger = TriggerAcross(go, "SurpriseTrigger", 0f, "Ignore Raycast", new Vector3(0f, 1.5f, 0f), new Vector3(7.5f, 3f, 1f)).AddComponent<SurpriseTrigger>();
             trigger.obstacleToEnable = obstacle;
             return trigger;
         }

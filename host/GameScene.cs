@@ -157,12 +157,9 @@ namespace Host
 
         static GameObject FriendMark(GameObject parent)
         {
-            FacebookFriendMark mark = Make<FacebookFriendMark>(parent, "FacebookFriendMark");
             // A trigger across the track that the robot passes (the photo spins on a pivot of its own,
             // the trigger stays across), and the source its sound plays from.
-            BoxCollider box = mark.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(10f, 10f, 1f);
+            FacebookFriendMark mark = GamePrefabs.TriggerAcross(parent, "FacebookFriendMark", 0f, "Default", Vector3.zero, new Vector3(10f, 10f, 1f)).AddComponent<FacebookFriendMark>();
             mark.gameObject.AddComponent<AudioSource>();
             mark.sound = new AudioClip();
             mark.photo = Make<MeshRenderer>(Child(mark.gameObject, "Pivot"), "Photo");

@@ -249,25 +249,25 @@ namespace Host
             return go;
         }
 
-        static GameObject TriggerAcross(GameObject module, string name, float z, string layer)
+        /// <summary>A trigger box (center, size) on an object of that layer, z along the module (or a root object when module is null).</summary>
+        internal static GameObject TriggerAcross(GameObject module, string name, float z, string layer, Vector3 center, Vector3 size)
         {
             GameObject go = GameScene.Child(module, name);
             go.layer = LayerMask.NameToLayer(layer);
             go.transform.localPosition = new Vector3(0f, 0f, z);
             BoxCollider box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
-            box.center = new Vector3(0f, 2f, 0f);
-            box.size = new Vector3(10f, 4f, 1f);
+            box.center = center;
+            box.size = size;
             return go;
         }
+
+        internal static GameObject TriggerAcross(GameObject module, string name, float z, string layer) { return TriggerAcross(module, name, z, layer, new Vector3(0f, 2f, 0f), new Vector3(10f, 4f, 1f)); }
 
         /// <summary>An obstacle across the module at z, taken by its swipe in the reach meters before z (up to 1 m short).</summary>
         static TO Across<TO>(GameObject module, string name, float z, float reach, ActionTypes.OBSTACLES type) where TO : Obstacle
         {
-            BoxCollider box = TriggerAcross(module, name, z, "Obstacle").GetComponent<BoxCollider>();
-            box.center = new Vector3(0f, 2f, -1f - reach / 2f);
-            box.size = new Vector3(10f, 4f, reach);
-            TO obstacle = box.gameObject.AddComponent<TO>();
+            TO obstacle = TriggerAcross(module, name, z, "Obstacle", new Vector3(0f, 2f, -1f - reach / 2f), new Vector3(10f, 4f, reach)).AddComponent<TO>();
             obstacle.obstacleType = type;
             return obstacle;
         }

@@ -55,12 +55,7 @@ namespace Host
 
         static GameObject Trigger(GameObject module, string name, float z)
         {
-            BoxCollider box = GameScene.Make<BoxCollider>(module, name);
-            box.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 5f, z);
-            box.size = new Vector3(10f, 10f, 2f);
-            return box.gameObject;
+            return GamePrefabs.TriggerAcross(module, name, 0f, "Ignore Raycast", new Vector3(0f, 5f, z), new Vector3(10f, 10f, 2f));
         }
 
         /// <summary>A module with the four passive arrows one after another (up, down, left, right).</summary>

@@ -18,13 +18,7 @@ namespace Host
             GameObject go = module.gameObject;
             Object.DestroyImmediate(go.transform.Find("ModuleEnterTrigger").gameObject);
 
-            GameObject triggerObject = GameScene.Child(go, "ChangeZoneTrigger");
-            triggerObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            BoxCollider box = triggerObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 2f, 3f);
-            box.size = new Vector3(10f, 4f, 2f);
-            ChangeZoneTrigger trigger = triggerObject.AddComponent<ChangeZoneTrigger>();
+            ChangeZoneTrigger trigger = GamePrefabs.TriggerAcross(go, "ChangeZoneTrigger", 0f, "Ignore Raycast", new Vector3(0f, 2f, 3f), new Vector3(10f, 4f, 2f)).AddComponent<ChangeZoneTrigger>();
             trigger.newZone = newZone;
             trigger.gameDirection = Vector3.forward;
             trigger._nextModulePosition = GameScene.Child(go, "NextModulePosition").transform;
@@ -38,13 +32,7 @@ namespace Host
             }
             if (auto == ActionTypes.OBSTACLES.Land) CloudTriggerAt(go, 8f, false, false, true);
             if (auto == null) return go;
-            GameObject obstacleObject = GameScene.Child(go, auto.ToString());
-            obstacleObject.transform.localPosition = new Vector3(0f, 0f, autoAt);
-            obstacleObject.layer = LayerMask.NameToLayer("Obstacle");
-            BoxCollider area = obstacleObject.AddComponent<BoxCollider>();
-            area.isTrigger = true;
-            area.center = new Vector3(0f, 2f, 0f);
-            area.size = new Vector3(10f, 4f, 1f);
+            GameObject obstacleObject = GamePrefabs.TriggerAcross(go, auto.ToString(), autoAt, "Obstacle");
             Obstacle obstacle = obstacleObject.AddComponent<Obstacle>();
             obstacle.obstacleType = auto.Value;
             obstacle.autoPlay = true;
@@ -71,13 +59,7 @@ namespace Host
         /// along with the robot, or fades them out.</summary>
         internal static void CloudTriggerAt(GameObject module, float z, bool enable, bool attach, bool disable)
         {
-            GameObject go = GameScene.Child(module, "CloudTrigger");
-            go.layer = LayerMask.NameToLayer("Ignore Raycast");
-            go.transform.localPosition = new Vector3(0f, 0f, z);
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 0f, 0f);
-            box.size = new Vector3(10f, 20f, 1f);
+            GameObject go = GamePrefabs.TriggerAcross(module, "CloudTrigger", z, "Ignore Raycast", Vector3.zero, new Vector3(10f, 20f, 1f));
             CloudTrigger trigger = go.AddComponent<CloudTrigger>();
             trigger.onlyEnable = enable;
             trigger.attachToPlayer = attach;
