@@ -216,7 +216,8 @@ namespace Host
         }
 
         /// <summary>A track module: length along its forward (local Z) from its origin, a floor to run
-        /// on, and the trigger at its start that asks the director for the next module.</summary>
+        /// on, and the trigger at its start that asks the director for the next module (none on a
+        /// module that changes the zone: the new zone's module asks).</summary>
         public static Module MakeModule(GameObject parent, string name, float length, ModulesManager.ZONE transition, bool floor, params string[] presets)
         {
             return MakeModule<Module>(parent, name, length, transition, floor, presets);
@@ -239,7 +240,7 @@ namespace Host
                 ground.center = new Vector3(0f, -0.5f, length * 0.5f);
                 ground.size = new Vector3(10f, 1f, length);
             }
-            EnterTrigger(go);
+            if (transition == ModulesManager.ZONE.NONE) EnterTrigger(go);
             return module;
         }
 

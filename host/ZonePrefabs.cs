@@ -16,7 +16,6 @@ namespace Host
         {
             Module module = GamePrefabs.MakeModule(null, name, Length, newZone, floor, preset);
             GameObject go = module.gameObject;
-            Object.DestroyImmediate(go.transform.Find("ModuleEnterTrigger").gameObject);
 
             ChangeZoneTrigger trigger = GamePrefabs.TriggerAcross(go, "ChangeZoneTrigger", 0f, "Ignore Raycast", new Vector3(0f, 2f, 3f), new Vector3(10f, 4f, 2f)).AddComponent<ChangeZoneTrigger>();
             trigger.newZone = newZone;
