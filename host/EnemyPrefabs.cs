@@ -28,22 +28,13 @@ namespace Host
             }
         }
 
-        /// <summary>The robot's weapons and aim: its own weapon shoots the laser that follows the aimed
-        /// target; the auto-shoot weapon fires a homing missile at each target locked on (while charges
-        /// last); the aim trigger ahead of it locks on the enemies that enter it.</summary>
+        /// <summary>The robot's auto-shoot weapon and aim: the weapon fires a homing missile at each
+        /// target locked on (while charges last); the aim trigger ahead of it locks on the enemies that enter it.</summary>
         internal static void Arm(RunbotPlayer player)
         {
             GameObject go = player.gameObject;
-            go.GetComponent<WeaponAbstract>().bullet = GamePrefabs.Get("LaserFollowBullet").GetComponent<BulletAbstract>();
-
-            WeaponAbstract missiles = GameScene.Make<WeaponAbstract>(go, "AutoShootWeapon");
-            missiles.transform.localPosition = new Vector3(0f, 1.8f, 0f);
-            missiles.loadTime = new MinMax();
-            missiles.shootPoint = missiles.transform;
-            missiles.shootDamage = 100f;
-            missiles.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
-            missiles.bullet = GamePrefabs.Get("Missile").GetComponent<BulletAbstract>();
-            player.autoShootWeapon = missiles;
+            player.autoShootWeapon = GamePrefabs.Weapon(GameScene.Make<WeaponAbstract>(go, "AutoShootWeapon"), new MinMax(), 100f, 0f, "Missile");
+            player.autoShootWeapon.transform.localPosition = new Vector3(0f, 1.8f, 0f);
 
             GamePrefabs.TriggerAcross(go, "AimTrigger", 0f, "AutoShoot", new Vector3(0f, 3f, 12f), new Vector3(12f, 8f, 24f)).AddComponent<AimTrigger>().runbotPlayer = player;
         }
@@ -105,17 +96,13 @@ namespace Host
 
         static WeaponAbstract Cannon(GameObject helicopter, string name, float x)
         {
-            WeaponAbstract cannon = GameScene.Make<WeaponAbstract>(helicopter, name);
+            WeaponAbstract cannon = GamePrefabs.Weapon(GameScene.Make<WeaponAbstract>(helicopter, name), new MinMax { min = 0.5f, max = 1.5f }, 10f, 0f, "LaserBullet");
             cannon.transform.localPosition = new Vector3(x, -1f, 1f);
             cannon.gameObject.AddComponent<AudioSource>();
-            cannon.loadTime = new MinMax { min = 0.5f, max = 1.5f };
             // Raised against the cannon's 20 degrees down at the shot, so the beam starts at the lane
             // about 16 m ahead and 4 m below, where the robot runs under the helicopter.
             cannon.shootPoint = GameScene.Child(cannon.gameObject, "ShootPoint").transform;
             cannon.shootPoint.localRotation = Quaternion.Euler(-26.5f, 0f, 0f);
-            cannon.shootDamage = 10f;
-            cannon.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
-            cannon.bullet = GamePrefabs.Get("LaserBullet").GetComponent<BulletAbstract>();
             return cannon;
         }
 

@@ -420,14 +420,8 @@ namespace Host
             laser.loadTime = 1f;
             laser.triggerDistance = -12f;
             go.AddComponent<MeshRenderer>();
-            WeaponAbstract weapon = GameScene.Make<WeaponAbstract>(go, "LaserWeapon");
+            WeaponAbstract weapon = Weapon(GameScene.Make<WeaponAbstract>(go, "LaserWeapon"), new MinMax { min = 1f, max = 1f }, 10f, 0f, "LaserBullet");
             weapon.transform.localPosition = new Vector3(0f, 1f, 0f);
-            weapon.loadTime = new MinMax { min = 1f, max = 1f };
-            weapon.shootPoint = weapon.transform;
-            weapon.shootDamage = 10f;
-            weapon.coolDownTime = 0f;
-            weapon.muzzleFlashParticles = Get("MuzzleFlash");
-            weapon.bullet = Get("LaserBullet").GetComponent<BulletAbstract>();
             weapon.gameObject.AddComponent<AudioSource>();
             TrackLaserLoadingEffect effect = GameScene.Make<TrackLaserLoadingEffect>(weapon.gameObject, "LoadingEffect", false);
             effect.laserPath = effect.gameObject.AddComponent<LineRenderer>();
@@ -485,15 +479,21 @@ namespace Host
             enemy.movementSpeed = new MinMax { min = 3f, max = 6f, currentValue = 3f };
             enemy.maxEnemies = 2;
             enemy.difficultyColors = new Gradient();
-            WeaponAbstract weapon = GameScene.Make<WeaponAbstract>(go, "Weapon");
-            weapon.loadTime = new MinMax { min = 1f, max = 2f };
-            weapon.shootPoint = weapon.transform;
-            weapon.shootDamage = 10f;
-            weapon.coolDownTime = 2f;
-            weapon.muzzleFlashParticles = Get("MuzzleFlash");
-            weapon.bullet = Get("LaserBullet").GetComponent<BulletAbstract>();
-            enemy.weapon = weapon;
+            enemy.weapon = Weapon(GameScene.Make<WeaponAbstract>(go, "Weapon"), new MinMax { min = 1f, max = 2f }, 10f, 2f, "LaserBullet");
             return go;
+        }
+
+        /// <summary>A weapon's shots: loaded over loadTime, with this damage and cool-down, from the
+        /// weapon's own place (its shoot point), its muzzle flashing; bullet names the bullet's prefab.</summary>
+        internal static WeaponAbstract Weapon(WeaponAbstract weapon, MinMax loadTime, float damage, float coolDown, string bullet)
+        {
+            weapon.loadTime = loadTime;
+            weapon.shootPoint = weapon.transform;
+            weapon.shootDamage = damage;
+            weapon.coolDownTime = coolDown;
+            weapon.muzzleFlashParticles = Get("MuzzleFlash");
+            weapon.bullet = Get(bullet).GetComponent<BulletAbstract>();
+            return weapon;
         }
 
         static GameObject DeadExplosion()

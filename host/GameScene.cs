@@ -204,13 +204,9 @@ namespace Host
             capsule.radius = 0.5f;
             go.AddComponent<LifeModule>().maxLife = 100f;
 
-            WeaponAbstract weapon = go.AddComponent<WeaponAbstract>();
-            weapon.loadTime = new MinMax();
+            WeaponAbstract weapon = GamePrefabs.Weapon(go.AddComponent<WeaponAbstract>(), new MinMax(), 10f, 0.3f, "LaserFollowBullet");
             weapon.shootPoint = Child(go, "ShootPoint").transform;
             weapon.shootPoint.localPosition = new Vector3(0f, 1.2f, 0.6f);
-            weapon.shootDamage = 10f;
-            weapon.coolDownTime = 0.3f;
-            weapon.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
 
             GameObject mesh = Child(go, "Robot2Mesh");
             mesh.AddComponent<SkinnedMeshRenderer>();
