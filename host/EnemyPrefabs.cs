@@ -82,11 +82,7 @@ namespace Host
             body.size = new Vector3(3f, 2f, 5f);
             go.AddComponent<MeshRenderer>();
             go.AddComponent<AudioSource>();
-            Helicopter helicopter = go.AddComponent<Helicopter>();
-            helicopter.enemyLifeRange = new MinMax { min = 300f, max = 600f };
-            helicopter.enemyDeathExplosion = GamePrefabs.Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            helicopter.isTargeteable = true;
-            helicopter.isAutoShootable = true;
+            Helicopter helicopter = GamePrefabs.Enemy<Helicopter>(go, 300f, 600f, true);
             helicopter.delayBetweenShoots = new MinMax { min = 0.5f, max = 2f };
             helicopter.centerCannon = Cannon(go, "CenterCannon", 0f);
             helicopter.leftCannon = Cannon(go, "LeftCannon", -2.5f);

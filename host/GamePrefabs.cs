@@ -399,11 +399,7 @@ namespace Host
             go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
             go.AddComponent<MeshRenderer>();
             go.AddComponent<AudioSource>();
-            AirMineEnemy enemy = go.AddComponent<AirMineEnemy>();
-            enemy.enemyLifeRange = new MinMax { min = 10f, max = 30f };
-            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            enemy.isTargeteable = true;
-            enemy.isAutoShootable = true;
+            Enemy<AirMineEnemy>(go, 10f, 30f, true);
             return go;
         }
 
@@ -471,16 +467,24 @@ namespace Host
             go.layer = LayerMask.NameToLayer("AutoShoot");
             go.AddComponent<SphereCollider>().radius = 1f;
             go.AddComponent<MeshRenderer>();
-            FlyingEnemy enemy = go.AddComponent<FlyingEnemy>();
-            enemy.enemyLifeRange = new MinMax { min = 10f, max = 40f };
-            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            enemy.isTargeteable = true;
-            enemy.isAutoShootable = true;
+            FlyingEnemy enemy = Enemy<FlyingEnemy>(go, 10f, 40f, true);
             enemy.movementSpeed = new MinMax { min = 3f, max = 6f, currentValue = 3f };
             enemy.maxEnemies = 2;
             enemy.difficultyColors = new Gradient();
             enemy.weapon = Weapon(GameScene.Make<WeaponAbstract>(go, "Weapon"), new MinMax { min = 1f, max = 2f }, 10f, 2f, "LaserBullet");
             return go;
+        }
+
+        /// <summary>The enemy TE on go: its life drawn between minLife and maxLife, its death explosion;
+        /// the robot may aim at it, and shoot it with the auto-shoot weapon if autoShootable.</summary>
+        internal static TE Enemy<TE>(GameObject go, float minLife, float maxLife, bool autoShootable) where TE : EnemyAbstract
+        {
+            TE enemy = go.AddComponent<TE>();
+            enemy.enemyLifeRange = new MinMax { min = minLife, max = maxLife };
+            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
+            enemy.isTargeteable = true;
+            enemy.isAutoShootable = autoShootable;
+            return enemy;
         }
 
         /// <summary>A weapon's shots: loaded over loadTime, with this damage and cool-down, from the

@@ -62,11 +62,8 @@ namespace Host
             mineObject.layer = LayerMask.NameToLayer("Obstacle");
             mineObject.transform.localPosition = new Vector3(x, 1.5f, -0.3f);
             mineObject.AddComponent<SphereCollider>().radius = 0.3f;
-            DestroyableWallMine mine = mineObject.AddComponent<DestroyableWallMine>();
+            DestroyableWallMine mine = Enemy<DestroyableWallMine>(mineObject, 10f, 30f, false);
             mine.lightFlare = GameScene.Make<MeshRenderer>(mineObject, "LightFlare").gameObject;
-            mine.enemyLifeRange = new MinMax { min = 10f, max = 30f };
-            mine.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            mine.isTargeteable = true;
             return mine;
         }
 
