@@ -297,18 +297,14 @@ namespace Host
         static GameObject ObstacleAsset(string name, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size)
         {
             GameObject go = new GameObject(name);
-            Obstacle obstacle = Obs<Obstacle>(go, type, center, size);
-            obstacle.onDestroyParticles = Get("ExplosionParticles");
             // Where the robot aims to pass it: over its top (a jump) or along its floor (a slide).
-            obstacle.passPoint = new GameObject("PassPoint").transform;
-            obstacle.passPoint.SetParent(go.transform, false);
-            obstacle.passPoint.localPosition = type == ActionTypes.OBSTACLES.SlideUnder ? Vector3.zero : new Vector3(center.x, center.y + size.y / 2f, center.z);
-            go.AddComponent<MeshRenderer>();
+            PassPoint(Obs<Obstacle>(go, type, center, size), type == ActionTypes.OBSTACLES.SlideUnder ? Vector3.zero : new Vector3(center.x, center.y + size.y / 2f, center.z));
             return go;
         }
 
-        /// <summary>The obstacle script TO with its body (none if size is zero) and its trigger.</summary>
-        static TO Obs<TO>(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size) where TO : Obstacle
+        /// <summary>The obstacle script TO with its body (none if size is zero) and its trigger; with
+        /// ownMesh, its mesh and the explosion it leaves when destroyed.</summary>
+        static TO Obs<TO>(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size, bool ownMesh = true) where TO : Obstacle
         {
             go.layer = LayerMask.NameToLayer("Obstacle");
             TO obstacle = go.AddComponent<TO>();
@@ -323,6 +319,9 @@ namespace Host
             trigger.isTrigger = true;
             trigger.center = new Vector3(0f, 1.5f, -3f);
             trigger.size = new Vector3(2f, 3f, 6f);
+            if (!ownMesh) return obstacle;
+            obstacle.onDestroyParticles = Get("ExplosionParticles");
+            go.AddComponent<MeshRenderer>();
             return obstacle;
         }
 
@@ -351,8 +350,7 @@ namespace Host
             {
                 GameObject part = GameScene.Child(go, "Part" + lane);
                 part.transform.localPosition = new Vector3(-2.5f * lane, 0f, 0f);
-                Obs(part, ActionTypes.OBSTACLES.JumpHigh, Vector3.zero, Vector3.zero);
-                PassPoint(part.GetComponent<Obstacle>(), new Vector3(0f, 1.5f, 0f));
+                PassPoint(Obs<Obstacle>(part, ActionTypes.OBSTACLES.JumpHigh, Vector3.zero, Vector3.zero, false), new Vector3(0f, 1.5f, 0f));
             }
             return go;
         }
@@ -366,7 +364,7 @@ namespace Host
         static GameObject MineAsset()
         {
             GameObject go = new GameObject("Mine");
-            Mine mine = Obs<Mine>(go, ActionTypes.OBSTACLES.JumpMedium, new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.5f));
+            Mine mine = Obs<Mine>(go, ActionTypes.OBSTACLES.JumpMedium, new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.5f), false);
             mine.onDestroyParticles = Get("ExplosionParticles");
             mine.damage = 10f;
             PassPoint(mine, new Vector3(0f, 0.8f, 0f));
@@ -396,8 +394,6 @@ namespace Host
                 mine.damage = 10f;
                 mine.explodeParticles = explosion;
             }
-            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            go.AddComponent<MeshRenderer>();
             go.AddComponent<AudioSource>();
             Enemy<AirMineEnemy>(go, 10f, 30f, true);
             return go;

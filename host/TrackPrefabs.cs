@@ -54,8 +54,6 @@ namespace Host
             wall = GameScene.Child(parent, name);
             wall.transform.localPosition = new Vector3(x, 0f, 0f);
             Obs(wall, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f));
-            wall.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            wall.AddComponent<MeshRenderer>();
             wall.AddComponent<Animation>();
             GameObject mineObject = GameScene.Child(parent, name + "Mine");
             // On the mines' layer, which the robot's aim volume meets: a mine locked on is shot by a tap.
@@ -87,8 +85,6 @@ namespace Host
             go.transform.localPosition = new Vector3(x, 0f, 0f);
             Obs(go, ActionTypes.OBSTACLES.JumpWithHands, new Vector3(0f, 0.75f, 0f), new Vector3(2f, 1.5f, 0.5f));
             PassPoint(go.GetComponent<Obstacle>(), new Vector3(0f, 1.5f, 0f));
-            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            go.AddComponent<MeshRenderer>();
             go.AddComponent<Animation>();
             ObstacleWall wall = go.AddComponent<ObstacleWall>();
             wall.mediumWall = go.GetComponent<Obstacle>();
@@ -113,8 +109,6 @@ namespace Host
             SurpriseMovableWall movable = go.AddComponent<SurpriseMovableWall>();
             GameObject wall = GameScene.Child(go, "Wall");
             Obs(wall, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f));
-            wall.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            wall.AddComponent<MeshRenderer>();
             wall.AddComponent<AudioSource>();
             movable.wall = wall.transform;
             movable.flares = new[] { GameScene.Make<exSprite>(wall, "FlareLeft"), GameScene.Make<exSprite>(wall, "FlareRight") };
@@ -134,8 +128,6 @@ namespace Host
             SurpriseAirBox airBox = go.AddComponent<SurpriseAirBox>();
             GameObject box = GameScene.Child(go, "Box");
             Obs(box, ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 2f, 0f), new Vector3(2f, 1f, 0.5f));
-            box.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            box.AddComponent<MeshRenderer>();
             box.AddComponent<Animation>();
             airBox.box = box.transform;
             airBox.slideUnderPassPoint = GameScene.Child(go, "SlideUnderPassPoint").transform;
@@ -192,8 +184,6 @@ namespace Host
             go.AddComponent<AudioSource>();
             GameObject ring = GameScene.Child(go, "SemiCircle");
             Obs(ring, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 0.5f));
-            ring.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            ring.AddComponent<MeshRenderer>();
             SurpriseObstacleAirSemiCircle semiCircle = go.AddComponent<SurpriseObstacleAirSemiCircle>();
             semiCircle.semiCircleObject = ring.transform;
             SurpriseTrigger trigger = SurpriseTriggerOf(go, semiCircle);
@@ -208,7 +198,7 @@ namespace Host
         static GameObject LaserGate(string name, bool bottom)
         {
             GameObject go = new GameObject(name);
-            Obstacle gate = Obs<Obstacle>(go, bottom ? ActionTypes.OBSTACLES.Dodge : ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 1.25f, 0f), new Vector3(2f, 2.5f, 0.3f));
+            Obstacle gate = Obs<Obstacle>(go, bottom ? ActionTypes.OBSTACLES.Dodge : ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 1.25f, 0f), new Vector3(2f, 2.5f, 0.3f), false);
             gate.destroyWithShield = true;
             gate.rayParticles = Get("WeaponHit");
             gate.passPoint = GameScene.Child(go, "PassPoint").transform;
