@@ -1,32 +1,22 @@
 // The fight with the enemies: the robot's aim trigger (the volume ahead of it where an enemy is
 // locked on), its auto-shoot weapon with homing missiles and the laser that follows an aimed
 // target; and the helicopter boss with its three cannons, which a trigger near the end of the
-// roofs' final module to the helicopter zone calls in (an EnemyObstacle), registered under "Game/<name>".
+// roofs' final module to the helicopter zone calls in (an EnemyObstacle), registered by GamePrefabs under "Game/<name>".
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Headless;
 
 namespace Host
 {
     internal static class EnemyPrefabs
     {
-        static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>
+        internal static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>
         {
             { "LaserFollowBullet", LaserFollowBullet },
             { "LaserFollowHit", LaserFollowHit },
             { "Missile", Missile },
             { "Helicopter", Helicopter },
         };
-
-        internal static void Register()
-        {
-            foreach (KeyValuePair<string, Func<GameObject>> prefab in builders)
-            {
-                Func<GameObject> build = prefab.Value;
-                Player.RegisterPrefab("Game/" + prefab.Key, () => GameScene.Blank(build()));
-            }
-        }
 
         /// <summary>The robot's auto-shoot weapon and aim: the weapon fires a homing missile at each
         /// target locked on (while charges last); the aim trigger ahead of it locks on the enemies that enter it.</summary>

@@ -97,14 +97,13 @@ namespace Host
 
         public static void Register()
         {
-            foreach (KeyValuePair<string, Func<GameObject>> prefab in builders)
+            foreach (KeyValuePair<string, Func<GameObject>> prefab in builders.Concat(trackBuilders).Concat(EnemyPrefabs.builders))
             {
                 Func<GameObject> build = prefab.Value;
                 Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(Effects.Dress(prefab.Key, build())));
             }
-            foreach (KeyValuePair<string, Func<Preset>> preset in presets)
+            foreach (KeyValuePair<string, Func<Preset>> preset in presets.Concat(trackPresets))
                 Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);
-            RegisterTrack();
         }
 
         static readonly string[] ObstacleNames = { "ObstacleJump", "ObstacleVault", "ObstacleSlide", "ObstacleDodge", "MultiObstacle", "Mine", "AirMine", "AirMineMovable", "TracklaserObstacle", "DestroyableWallSingle" };
@@ -325,7 +324,7 @@ namespace Host
             return obstacle;
         }
 
-        /// <summary>Where the robot aims to pass an obstacle it jumps: over its top.</summary>
+        /// <summary>Where the robot aims to pass an obstacle: over its top for one it jumps.</summary>
         static void PassPoint(Obstacle obstacle, Vector3 top)
         {
             obstacle.passPoint = GameScene.Child(obstacle.gameObject, "PassPoint").transform;

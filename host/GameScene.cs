@@ -15,7 +15,6 @@ namespace Host
             Player.RegisterScene("Game", BuildGame);
             Player.RegisterScene("GameNight", BuildGameNight);
             GamePrefabs.Register();
-            EnemyPrefabs.Register();
             Cutscenes.RegisterPrefabs();
             TutorialModules.Register();
         }

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Headless;
 
 namespace Host
 {
@@ -36,17 +35,6 @@ namespace Host
             { "LaserGateLow", () => LaserGate("LaserGateLow", true) },
             { "BreakableProp", BreakableProp },
         };
-
-        static void RegisterTrack()
-        {
-            foreach (KeyValuePair<string, Func<GameObject>> prefab in trackBuilders)
-            {
-                Func<GameObject> build = prefab.Value;
-                Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(build()));
-            }
-            foreach (KeyValuePair<string, Func<Preset>> preset in trackPresets)
-                Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);
-        }
 
         /// <summary>A wall in a lane (x) that an armed mine on its face can break.</summary>
         static DestroyableWallMine WallWithMine(GameObject parent, string name, float x, out GameObject wall)
