@@ -279,7 +279,7 @@ namespace Host
         }
 
         /// <summary>A text mesh label.</summary>
-        static BravoText Label(GameObject parent, string name, bool active)
+        internal static BravoText Label(GameObject parent, string name, bool active)
         {
             GameObject go = Child(parent, name, active);
             go.AddComponent<TextMesh>();

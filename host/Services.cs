@@ -96,17 +96,10 @@ namespace Host
             FacebookScoreRow row = GameScene.Make<FacebookScoreRow>(parent, name, false);
             row.facebookPicture = GameScene.Make<MeshRenderer>(row.gameObject, "Picture").gameObject;
             row.facebookPicture.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            row.leaderboardPosition = HudLabel(row.gameObject, "Position");
-            row.userName = HudLabel(row.gameObject, "Name");
-            row.userScore = HudLabel(row.gameObject, "Score");
+            row.leaderboardPosition = GameScene.Label(row.gameObject, "Position", true);
+            row.userName = GameScene.Label(row.gameObject, "Name", true);
+            row.userScore = GameScene.Label(row.gameObject, "Score", true);
             return row;
-        }
-
-        static BravoText HudLabel(GameObject parent, string name)
-        {
-            GameObject go = GameScene.Child(parent, name);
-            go.AddComponent<TextMesh>();
-            return go.AddComponent<BravoTextMesh>();
         }
     }
 }
