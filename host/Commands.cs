@@ -99,29 +99,21 @@ namespace Host
 
         /// <summary>
         /// A finger down at the screen centre that moves a quarter of the screen height in that
-        /// direction over three frames, lifts, and a frame with the finger lifted.
+        /// direction over three frames, lifts, and a frame with the finger lifted: a drag.
         /// </summary>
         static void Swipe(string direction)
         {
-            Vector2 step;
+            Vector2 way;
             switch (direction)
             {
-                case "left": step = new Vector2(-1f, 0f); break;
-                case "right": step = new Vector2(1f, 0f); break;
-                case "up": step = new Vector2(0f, 1f); break;
-                case "down": step = new Vector2(0f, -1f); break;
+                case "left": way = new Vector2(-1f, 0f); break;
+                case "right": way = new Vector2(1f, 0f); break;
+                case "up": way = new Vector2(0f, 1f); break;
+                case "down": way = new Vector2(0f, -1f); break;
                 default: Console.Out.WriteLine("unknown swipe: " + direction); return;
             }
-            step *= Screen.height / 12f;
-            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
-            Finger(at, Vector2.zero, TouchPhase.Began);
-            for (int i = 0; i < 3; i++)
-            {
-                at += step;
-                Finger(at, step, TouchPhase.Moved);
-            }
-            Finger(at, Vector2.zero, TouchPhase.Ended);
-            Player.Step();
+            Vector2 from = new Vector2(Screen.width / 2f, Screen.height / 2f), to = from + way * Screen.height / 4f;
+            TouchCommands.Drag(new[] { from.x, from.y, to.x, to.y, 3f });
         }
 
         /// <summary>Holds the KeyCode NAME for one frame.</summary>
