@@ -1,17 +1,16 @@
 // The fight with the enemies: the robot's aim trigger (the volume ahead of it where an enemy is
 // locked on), its auto-shoot weapon with homing missiles and the laser that follows an aimed
 // target; and the helicopter boss with its three cannons, which a trigger near the end of the
-// roofs' final module to the helicopter zone calls in (an EnemyObstacle), registered under "Game/<name>".
+// roofs' final module to the helicopter zone calls in (an EnemyObstacle), registered by GamePrefabs under "Game/<name>".
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Headless;
 
 namespace Host
 {
     internal static class EnemyPrefabs
     {
-        static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>
+        internal static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>
         {
             { "LaserFollowBullet", LaserFollowBullet },
             { "LaserFollowHit", LaserFollowHit },
@@ -19,39 +18,15 @@ namespace Host
             { "Helicopter", Helicopter },
         };
 
-        internal static void Register()
-        {
-            foreach (KeyValuePair<string, Func<GameObject>> prefab in builders)
-            {
-                Func<GameObject> build = prefab.Value;
-                Player.RegisterPrefab("Game/" + prefab.Key, () => GameScene.Blank(build()));
-            }
-        }
-
-        /// <summary>The robot's weapons and aim: its own weapon shoots the laser that follows the aimed
-        /// target; the auto-shoot weapon fires a homing missile at each target locked on (while charges
-        /// last); the aim trigger ahead of it locks on the enemies that enter it.</summary>
+        /// <summary>The robot's auto-shoot weapon and aim: the weapon fires a homing missile at each
+        /// target locked on (while charges last); the aim trigger ahead of it locks on the enemies that enter it.</summary>
         internal static void Arm(RunbotPlayer player)
         {
             GameObject go = player.gameObject;
-            go.GetComponent<WeaponAbstract>().bullet = GamePrefabs.Get("LaserFollowBullet").GetComponent<BulletAbstract>();
+            player.autoShootWeapon = GamePrefabs.Weapon(GameScene.Make<WeaponAbstract>(go, "AutoShootWeapon"), new MinMax(), 100f, 0f, "Missile");
+            player.autoShootWeapon.transform.localPosition = new Vector3(0f, 1.8f, 0f);
 
-            WeaponAbstract missiles = GameScene.Make<WeaponAbstract>(go, "AutoShootWeapon");
-            missiles.transform.localPosition = new Vector3(0f, 1.8f, 0f);
-            missiles.loadTime = new MinMax();
-            missiles.shootPoint = missiles.transform;
-            missiles.shootDamage = 100f;
-            missiles.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
-            missiles.bullet = GamePrefabs.Get("Missile").GetComponent<BulletAbstract>();
-            player.autoShootWeapon = missiles;
-
-            GameObject aim = GameScene.Child(go, "AimTrigger");
-            aim.layer = LayerMask.NameToLayer("AutoShoot");
-            BoxCollider box = aim.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 3f, 12f);
-            box.size = new Vector3(12f, 8f, 24f);
-            aim.AddComponent<AimTrigger>().runbotPlayer = player;
+            GamePrefabs.TriggerAcross(go, "AimTrigger", 0f, "AutoShoot", new Vector3(0f, 3f, 12f), new Vector3(12f, 8f, 24f)).AddComponent<AimTrigger>().runbotPlayer = player;
         }
 
         /// <summary>The laser whose end stays on the spot of the target it hit; its impact effect
@@ -97,11 +72,7 @@ namespace Host
             body.size = new Vector3(3f, 2f, 5f);
             go.AddComponent<MeshRenderer>();
             go.AddComponent<AudioSource>();
-            Helicopter helicopter = go.AddComponent<Helicopter>();
-            helicopter.enemyLifeRange = new MinMax { min = 300f, max = 600f };
-            helicopter.enemyDeathExplosion = GamePrefabs.Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            helicopter.isTargeteable = true;
-            helicopter.isAutoShootable = true;
+            Helicopter helicopter = GamePrefabs.Enemy<Helicopter>(go, 300f, 600f, true);
             helicopter.delayBetweenShoots = new MinMax { min = 0.5f, max = 2f };
             helicopter.centerCannon = Cannon(go, "CenterCannon", 0f);
             helicopter.leftCannon = Cannon(go, "LeftCannon", -2.5f);
@@ -111,17 +82,13 @@ namespace Host
 
         static WeaponAbstract Cannon(GameObject helicopter, string name, float x)
         {
-            WeaponAbstract cannon = GameScene.Make<WeaponAbstract>(helicopter, name);
+            WeaponAbstract cannon = GamePrefabs.Weapon(GameScene.Make<WeaponAbstract>(helicopter, name), new MinMax { min = 0.5f, max = 1.5f }, 10f, 0f, "LaserBullet");
             cannon.transform.localPosition = new Vector3(x, -1f, 1f);
             cannon.gameObject.AddComponent<AudioSource>();
-            cannon.loadTime = new MinMax { min = 0.5f, max = 1.5f };
             // Raised against the cannon's 20 degrees down at the shot, so the beam starts at the lane
             // about 16 m ahead and 4 m below, where the robot runs under the helicopter.
             cannon.shootPoint = GameScene.Child(cannon.gameObject, "ShootPoint").transform;
             cannon.shootPoint.localRotation = Quaternion.Euler(-26.5f, 0f, 0f);
-            cannon.shootDamage = 10f;
-            cannon.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
-            cannon.bullet = GamePrefabs.Get("LaserBullet").GetComponent<BulletAbstract>();
             return cannon;
         }
 
@@ -129,17 +96,10 @@ namespace Host
         /// robot passes it.</summary>
         internal static GameObject HelicopterSpawn(GameObject module, float z)
         {
-            GameObject go = GameScene.Child(module, "HelicopterSpawn");
-            go.layer = LayerMask.NameToLayer("Obstacle");
-            go.transform.localPosition = new Vector3(0f, 0f, z);
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 2f, 0f);
-            box.size = new Vector3(10f, 4f, 0.5f);
-            EnemyObstacle spawn = go.AddComponent<EnemyObstacle>();
+            EnemyObstacle spawn = GamePrefabs.TriggerAcross(module, "HelicopterSpawn", z, "Obstacle", new Vector3(0f, 2f, 0f), new Vector3(10f, 4f, 0.5f)).AddComponent<EnemyObstacle>();
             spawn.obstacleType = ActionTypes.OBSTACLES.EnemySpawn;
             spawn.isDestroyable = false;
-            spawn.passPoint = go.transform;
+            spawn.passPoint = spawn.transform;
             spawn.enemyToSpawn = GamePrefabs.Get("Helicopter").GetComponent<EnemyAbstract>();
             return module;
         }

@@ -97,14 +97,13 @@ namespace Host
 
         public static void Register()
         {
-            foreach (KeyValuePair<string, Func<GameObject>> prefab in builders)
+            foreach (KeyValuePair<string, Func<GameObject>> prefab in builders.Concat(trackBuilders).Concat(EnemyPrefabs.builders))
             {
                 Func<GameObject> build = prefab.Value;
                 Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(Effects.Dress(prefab.Key, build())));
             }
-            foreach (KeyValuePair<string, Func<Preset>> preset in presets)
+            foreach (KeyValuePair<string, Func<Preset>> preset in presets.Concat(trackPresets))
                 Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);
-            RegisterTrack();
         }
 
         static readonly string[] ObstacleNames = { "ObstacleJump", "ObstacleVault", "ObstacleSlide", "ObstacleDodge", "MultiObstacle", "Mine", "AirMine", "AirMineMovable", "TracklaserObstacle", "DestroyableWallSingle" };
@@ -216,7 +215,8 @@ namespace Host
         }
 
         /// <summary>A track module: length along its forward (local Z) from its origin, a floor to run
-        /// on, and the trigger at its start that asks the director for the next module.</summary>
+        /// on, and the trigger at its start that asks the director for the next module (none on a
+        /// module that changes the zone: the new zone's module asks).</summary>
         public static Module MakeModule(GameObject parent, string name, float length, ModulesManager.ZONE transition, bool floor, params string[] presets)
         {
             return MakeModule<Module>(parent, name, length, transition, floor, presets);
@@ -239,30 +239,19 @@ namespace Host
                 ground.center = new Vector3(0f, -0.5f, length * 0.5f);
                 ground.size = new Vector3(10f, 1f, length);
             }
-            EnterTrigger(go);
+            if (transition == ModulesManager.ZONE.NONE) EnterTrigger(go);
             return module;
         }
 
         /// <summary>The trigger at a module's start that tells the director the robot entered it.</summary>
         internal static void EnterTrigger(GameObject go)
         {
-            BoxCollider enter = GameScene.Make<BoxCollider>(go, "ModuleEnterTrigger");
-            enter.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            enter.isTrigger = true;
-            enter.center = new Vector3(0f, 2f, 3f);
-            enter.size = new Vector3(10f, 4f, 2f);
-            enter.gameObject.AddComponent<ModuleEnterTrigger>();
+            TriggerAcross(go, "ModuleEnterTrigger", 0f, "Ignore Raycast", new Vector3(0f, 2f, 3f), new Vector3(10f, 4f, 2f)).AddComponent<ModuleEnterTrigger>();
         }
 
         static GameObject FallKillTrigger()
         {
-            GameObject go = new GameObject("FallKillTrigger");
-            go.layer = LayerMask.NameToLayer("Ignore Raycast");
-            BoxCollider box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(30f, 1f, 30f);
-            go.AddComponent<global::FallKillTrigger>();
-            return go;
+            return TriggerAcross(null, "FallKillTrigger", 0f, "Ignore Raycast", Vector3.zero, new Vector3(30f, 1f, 30f)).AddComponent<global::FallKillTrigger>().gameObject;
         }
 
         static GameObject Pickup(string name)
@@ -307,18 +296,14 @@ namespace Host
         static GameObject ObstacleAsset(string name, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size)
         {
             GameObject go = new GameObject(name);
-            Obstacle obstacle = Obs<Obstacle>(go, type, center, size);
-            obstacle.onDestroyParticles = Get("ExplosionParticles");
             // Where the robot aims to pass it: over its top (a jump) or along its floor (a slide).
-            obstacle.passPoint = new GameObject("PassPoint").transform;
-            obstacle.passPoint.SetParent(go.transform, false);
-            obstacle.passPoint.localPosition = type == ActionTypes.OBSTACLES.SlideUnder ? Vector3.zero : new Vector3(center.x, center.y + size.y / 2f, center.z);
-            go.AddComponent<MeshRenderer>();
+            PassPoint(Obs<Obstacle>(go, type, center, size), type == ActionTypes.OBSTACLES.SlideUnder ? Vector3.zero : new Vector3(center.x, center.y + size.y / 2f, center.z));
             return go;
         }
 
-        /// <summary>The obstacle script TO with its body (none if size is zero) and its trigger.</summary>
-        static TO Obs<TO>(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size) where TO : Obstacle
+        /// <summary>The obstacle script TO with its body (none if size is zero) and its trigger; with
+        /// ownMesh, its mesh and the explosion it leaves when destroyed.</summary>
+        static TO Obs<TO>(GameObject go, ActionTypes.OBSTACLES type, Vector3 center, Vector3 size, bool ownMesh = true) where TO : Obstacle
         {
             go.layer = LayerMask.NameToLayer("Obstacle");
             TO obstacle = go.AddComponent<TO>();
@@ -333,10 +318,13 @@ namespace Host
             trigger.isTrigger = true;
             trigger.center = new Vector3(0f, 1.5f, -3f);
             trigger.size = new Vector3(2f, 3f, 6f);
+            if (!ownMesh) return obstacle;
+            obstacle.onDestroyParticles = Get("ExplosionParticles");
+            go.AddComponent<MeshRenderer>();
             return obstacle;
         }
 
-        /// <summary>Where the robot aims to pass an obstacle it jumps: over its top.</summary>
+        /// <summary>Where the robot aims to pass an obstacle: over its top for one it jumps.</summary>
         static void PassPoint(Obstacle obstacle, Vector3 top)
         {
             obstacle.passPoint = GameScene.Child(obstacle.gameObject, "PassPoint").transform;
@@ -361,8 +349,7 @@ namespace Host
             {
                 GameObject part = GameScene.Child(go, "Part" + lane);
                 part.transform.localPosition = new Vector3(-2.5f * lane, 0f, 0f);
-                Obs(part, ActionTypes.OBSTACLES.JumpHigh, Vector3.zero, Vector3.zero);
-                PassPoint(part.GetComponent<Obstacle>(), new Vector3(0f, 1.5f, 0f));
+                PassPoint(Obs<Obstacle>(part, ActionTypes.OBSTACLES.JumpHigh, Vector3.zero, Vector3.zero, false), new Vector3(0f, 1.5f, 0f));
             }
             return go;
         }
@@ -376,7 +363,7 @@ namespace Host
         static GameObject MineAsset()
         {
             GameObject go = new GameObject("Mine");
-            Mine mine = Obs<Mine>(go, ActionTypes.OBSTACLES.JumpMedium, new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.5f));
+            Mine mine = Obs<Mine>(go, ActionTypes.OBSTACLES.JumpMedium, new Vector3(0f, 0.4f, 0f), new Vector3(2f, 0.8f, 0.5f), false);
             mine.onDestroyParticles = Get("ExplosionParticles");
             mine.damage = 10f;
             PassPoint(mine, new Vector3(0f, 0.8f, 0f));
@@ -406,14 +393,8 @@ namespace Host
                 mine.damage = 10f;
                 mine.explodeParticles = explosion;
             }
-            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            go.AddComponent<MeshRenderer>();
             go.AddComponent<AudioSource>();
-            AirMineEnemy enemy = go.AddComponent<AirMineEnemy>();
-            enemy.enemyLifeRange = new MinMax { min = 10f, max = 30f };
-            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            enemy.isTargeteable = true;
-            enemy.isAutoShootable = true;
+            Enemy<AirMineEnemy>(go, 10f, 30f, true);
             return go;
         }
 
@@ -430,14 +411,8 @@ namespace Host
             laser.loadTime = 1f;
             laser.triggerDistance = -12f;
             go.AddComponent<MeshRenderer>();
-            WeaponAbstract weapon = GameScene.Make<WeaponAbstract>(go, "LaserWeapon");
+            WeaponAbstract weapon = Weapon(GameScene.Make<WeaponAbstract>(go, "LaserWeapon"), new MinMax { min = 1f, max = 1f }, 10f, 0f, "LaserBullet");
             weapon.transform.localPosition = new Vector3(0f, 1f, 0f);
-            weapon.loadTime = new MinMax { min = 1f, max = 1f };
-            weapon.shootPoint = weapon.transform;
-            weapon.shootDamage = 10f;
-            weapon.coolDownTime = 0f;
-            weapon.muzzleFlashParticles = Get("MuzzleFlash");
-            weapon.bullet = Get("LaserBullet").GetComponent<BulletAbstract>();
             weapon.gameObject.AddComponent<AudioSource>();
             TrackLaserLoadingEffect effect = GameScene.Make<TrackLaserLoadingEffect>(weapon.gameObject, "LoadingEffect", false);
             effect.laserPath = effect.gameObject.AddComponent<LineRenderer>();
@@ -451,12 +426,7 @@ namespace Host
 
         static SurpriseTrigger SurpriseTriggerOf(GameObject go, SurpriseObstacle obstacle)
         {
-            SurpriseTrigger trigger = GameScene.Make<SurpriseTrigger>(go, "SurpriseTrigger");
-            trigger.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0f, 1.5f, 0f);
-            box.size = new Vector3(7.5f, 3f, 1f);
+            SurpriseTrigger trigger = TriggerAcross(go, "SurpriseTrigger", 0f, "Ignore Raycast", new Vector3(0f, 1.5f, 0f), new Vector3(7.5f, 3f, 1f)).AddComponent<SurpriseTrigger>();
             trigger.obstacleToEnable = obstacle;
             return trigger;
         }
@@ -492,23 +462,37 @@ namespace Host
             go.layer = LayerMask.NameToLayer("AutoShoot");
             go.AddComponent<SphereCollider>().radius = 1f;
             go.AddComponent<MeshRenderer>();
-            FlyingEnemy enemy = go.AddComponent<FlyingEnemy>();
-            enemy.enemyLifeRange = new MinMax { min = 10f, max = 40f };
-            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            enemy.isTargeteable = true;
-            enemy.isAutoShootable = true;
+            FlyingEnemy enemy = Enemy<FlyingEnemy>(go, 10f, 40f, true);
             enemy.movementSpeed = new MinMax { min = 3f, max = 6f, currentValue = 3f };
             enemy.maxEnemies = 2;
             enemy.difficultyColors = new Gradient();
-            WeaponAbstract weapon = GameScene.Make<WeaponAbstract>(go, "Weapon");
-            weapon.loadTime = new MinMax { min = 1f, max = 2f };
-            weapon.shootPoint = weapon.transform;
-            weapon.shootDamage = 10f;
-            weapon.coolDownTime = 2f;
-            weapon.muzzleFlashParticles = Get("MuzzleFlash");
-            weapon.bullet = Get("LaserBullet").GetComponent<BulletAbstract>();
-            enemy.weapon = weapon;
+            enemy.weapon = Weapon(GameScene.Make<WeaponAbstract>(go, "Weapon"), new MinMax { min = 1f, max = 2f }, 10f, 2f, "LaserBullet");
             return go;
+        }
+
+        /// <summary>The enemy TE on go: its life drawn between minLife and maxLife, its death explosion;
+        /// the robot may aim at it, and shoot it with the auto-shoot weapon if autoShootable.</summary>
+        internal static TE Enemy<TE>(GameObject go, float minLife, float maxLife, bool autoShootable) where TE : EnemyAbstract
+        {
+            TE enemy = go.AddComponent<TE>();
+            enemy.enemyLifeRange = new MinMax { min = minLife, max = maxLife };
+            enemy.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
+            enemy.isTargeteable = true;
+            enemy.isAutoShootable = autoShootable;
+            return enemy;
+        }
+
+        /// <summary>A weapon's shots: loaded over loadTime, with this damage and cool-down, from the
+        /// weapon's own place (its shoot point), its muzzle flashing; bullet names the bullet's prefab.</summary>
+        internal static WeaponAbstract Weapon(WeaponAbstract weapon, MinMax loadTime, float damage, float coolDown, string bullet)
+        {
+            weapon.loadTime = loadTime;
+            weapon.shootPoint = weapon.transform;
+            weapon.shootDamage = damage;
+            weapon.coolDownTime = coolDown;
+            weapon.muzzleFlashParticles = Get("MuzzleFlash");
+            weapon.bullet = Get(bullet).GetComponent<BulletAbstract>();
+            return weapon;
         }
 
         static GameObject DeadExplosion()

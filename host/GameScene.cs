@@ -15,7 +15,6 @@ namespace Host
             Player.RegisterScene("Game", BuildGame);
             Player.RegisterScene("GameNight", BuildGameNight);
             GamePrefabs.Register();
-            EnemyPrefabs.Register();
             Cutscenes.RegisterPrefabs();
             TutorialModules.Register();
         }
@@ -157,12 +156,9 @@ namespace Host
 
         static GameObject FriendMark(GameObject parent)
         {
-            FacebookFriendMark mark = Make<FacebookFriendMark>(parent, "FacebookFriendMark");
             // A trigger across the track that the robot passes (the photo spins on a pivot of its own,
             // the trigger stays across), and the source its sound plays from.
-            BoxCollider box = mark.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(10f, 10f, 1f);
+            FacebookFriendMark mark = GamePrefabs.TriggerAcross(parent, "FacebookFriendMark", 0f, "Default", Vector3.zero, new Vector3(10f, 10f, 1f)).AddComponent<FacebookFriendMark>();
             mark.gameObject.AddComponent<AudioSource>();
             mark.sound = new AudioClip();
             mark.photo = Make<MeshRenderer>(Child(mark.gameObject, "Pivot"), "Photo");
@@ -207,13 +203,9 @@ namespace Host
             capsule.radius = 0.5f;
             go.AddComponent<LifeModule>().maxLife = 100f;
 
-            WeaponAbstract weapon = go.AddComponent<WeaponAbstract>();
-            weapon.loadTime = new MinMax();
+            WeaponAbstract weapon = GamePrefabs.Weapon(go.AddComponent<WeaponAbstract>(), new MinMax(), 10f, 0.3f, "LaserFollowBullet");
             weapon.shootPoint = Child(go, "ShootPoint").transform;
             weapon.shootPoint.localPosition = new Vector3(0f, 1.2f, 0.6f);
-            weapon.shootDamage = 10f;
-            weapon.coolDownTime = 0.3f;
-            weapon.muzzleFlashParticles = GamePrefabs.Get("MuzzleFlash");
 
             GameObject mesh = Child(go, "Robot2Mesh");
             mesh.AddComponent<SkinnedMeshRenderer>();
@@ -287,7 +279,7 @@ namespace Host
         }
 
         /// <summary>A text mesh label.</summary>
-        static BravoText Label(GameObject parent, string name, bool active)
+        internal static BravoText Label(GameObject parent, string name, bool active)
         {
             GameObject go = Child(parent, name, active);
             go.AddComponent<TextMesh>();

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Headless;
 
 namespace Host
 {
@@ -37,36 +36,20 @@ namespace Host
             { "BreakableProp", BreakableProp },
         };
 
-        static void RegisterTrack()
-        {
-            foreach (KeyValuePair<string, Func<GameObject>> prefab in trackBuilders)
-            {
-                Func<GameObject> build = prefab.Value;
-                Player.RegisterPrefab(Path + prefab.Key, () => GameScene.Blank(build()));
-            }
-            foreach (KeyValuePair<string, Func<Preset>> preset in trackPresets)
-                Player.RegisterAsset("ModulePresets/" + preset.Key, preset.Value);
-        }
-
         /// <summary>A wall in a lane (x) that an armed mine on its face can break.</summary>
         static DestroyableWallMine WallWithMine(GameObject parent, string name, float x, out GameObject wall)
         {
             wall = GameScene.Child(parent, name);
             wall.transform.localPosition = new Vector3(x, 0f, 0f);
             Obs(wall, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f));
-            wall.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            wall.AddComponent<MeshRenderer>();
             wall.AddComponent<Animation>();
             GameObject mineObject = GameScene.Child(parent, name + "Mine");
             // On the mines' layer, which the robot's aim volume meets: a mine locked on is shot by a tap.
             mineObject.layer = LayerMask.NameToLayer("Obstacle");
             mineObject.transform.localPosition = new Vector3(x, 1.5f, -0.3f);
             mineObject.AddComponent<SphereCollider>().radius = 0.3f;
-            DestroyableWallMine mine = mineObject.AddComponent<DestroyableWallMine>();
+            DestroyableWallMine mine = Enemy<DestroyableWallMine>(mineObject, 10f, 30f, false);
             mine.lightFlare = GameScene.Make<MeshRenderer>(mineObject, "LightFlare").gameObject;
-            mine.enemyLifeRange = new MinMax { min = 10f, max = 30f };
-            mine.enemyDeathExplosion = Get("ExplosionParticles").GetComponent<ParticleSystem>();
-            mine.isTargeteable = true;
             return mine;
         }
 
@@ -90,8 +73,6 @@ namespace Host
             go.transform.localPosition = new Vector3(x, 0f, 0f);
             Obs(go, ActionTypes.OBSTACLES.JumpWithHands, new Vector3(0f, 0.75f, 0f), new Vector3(2f, 1.5f, 0.5f));
             PassPoint(go.GetComponent<Obstacle>(), new Vector3(0f, 1.5f, 0f));
-            go.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            go.AddComponent<MeshRenderer>();
             go.AddComponent<Animation>();
             ObstacleWall wall = go.AddComponent<ObstacleWall>();
             wall.mediumWall = go.GetComponent<Obstacle>();
@@ -116,8 +97,6 @@ namespace Host
             SurpriseMovableWall movable = go.AddComponent<SurpriseMovableWall>();
             GameObject wall = GameScene.Child(go, "Wall");
             Obs(wall, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 0.5f));
-            wall.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            wall.AddComponent<MeshRenderer>();
             wall.AddComponent<AudioSource>();
             movable.wall = wall.transform;
             movable.flares = new[] { GameScene.Make<exSprite>(wall, "FlareLeft"), GameScene.Make<exSprite>(wall, "FlareRight") };
@@ -137,8 +116,6 @@ namespace Host
             SurpriseAirBox airBox = go.AddComponent<SurpriseAirBox>();
             GameObject box = GameScene.Child(go, "Box");
             Obs(box, ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 2f, 0f), new Vector3(2f, 1f, 0.5f));
-            box.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            box.AddComponent<MeshRenderer>();
             box.AddComponent<Animation>();
             airBox.box = box.transform;
             airBox.slideUnderPassPoint = GameScene.Child(go, "SlideUnderPassPoint").transform;
@@ -195,8 +172,6 @@ namespace Host
             go.AddComponent<AudioSource>();
             GameObject ring = GameScene.Child(go, "SemiCircle");
             Obs(ring, ActionTypes.OBSTACLES.Dodge, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 0.5f));
-            ring.GetComponent<Obstacle>().onDestroyParticles = Get("ExplosionParticles");
-            ring.AddComponent<MeshRenderer>();
             SurpriseObstacleAirSemiCircle semiCircle = go.AddComponent<SurpriseObstacleAirSemiCircle>();
             semiCircle.semiCircleObject = ring.transform;
             SurpriseTrigger trigger = SurpriseTriggerOf(go, semiCircle);
@@ -211,7 +186,7 @@ namespace Host
         static GameObject LaserGate(string name, bool bottom)
         {
             GameObject go = new GameObject(name);
-            Obstacle gate = Obs<Obstacle>(go, bottom ? ActionTypes.OBSTACLES.Dodge : ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 1.25f, 0f), new Vector3(2f, 2.5f, 0.3f));
+            Obstacle gate = Obs<Obstacle>(go, bottom ? ActionTypes.OBSTACLES.Dodge : ActionTypes.OBSTACLES.SlideUnder, new Vector3(0f, 1.25f, 0f), new Vector3(2f, 2.5f, 0.3f), false);
             gate.destroyWithShield = true;
             gate.rayParticles = Get("WeaponHit");
             gate.passPoint = GameScene.Child(go, "PassPoint").transform;
@@ -249,25 +224,25 @@ namespace Host
             return go;
         }
 
-        static GameObject TriggerAcross(GameObject module, string name, float z, string layer)
+        /// <summary>A trigger box (center, size) on an object of that layer, z along the module (or a root object when module is null).</summary>
+        internal static GameObject TriggerAcross(GameObject module, string name, float z, string layer, Vector3 center, Vector3 size)
         {
             GameObject go = GameScene.Child(module, name);
             go.layer = LayerMask.NameToLayer(layer);
             go.transform.localPosition = new Vector3(0f, 0f, z);
             BoxCollider box = go.AddComponent<BoxCollider>();
             box.isTrigger = true;
-            box.center = new Vector3(0f, 2f, 0f);
-            box.size = new Vector3(10f, 4f, 1f);
+            box.center = center;
+            box.size = size;
             return go;
         }
+
+        internal static GameObject TriggerAcross(GameObject module, string name, float z, string layer) { return TriggerAcross(module, name, z, layer, new Vector3(0f, 2f, 0f), new Vector3(10f, 4f, 1f)); }
 
         /// <summary>An obstacle across the module at z, taken by its swipe in the reach meters before z (up to 1 m short).</summary>
         static TO Across<TO>(GameObject module, string name, float z, float reach, ActionTypes.OBSTACLES type) where TO : Obstacle
         {
-            BoxCollider box = TriggerAcross(module, name, z, "Obstacle").GetComponent<BoxCollider>();
-            box.center = new Vector3(0f, 2f, -1f - reach / 2f);
-            box.size = new Vector3(10f, 4f, reach);
-            TO obstacle = box.gameObject.AddComponent<TO>();
+            TO obstacle = TriggerAcross(module, name, z, "Obstacle", new Vector3(0f, 2f, -1f - reach / 2f), new Vector3(10f, 4f, reach)).AddComponent<TO>();
             obstacle.obstacleType = type;
             return obstacle;
         }
