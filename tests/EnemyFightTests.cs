@@ -19,6 +19,22 @@ public class EnemyFightTests
         return drone;
     }
 
+    /// <summary>A running game with this many auto-shield charges, until a drone's laser has hit the
+    /// robot (its life or a charge less); with the track's obstacles gone, only the laser can.</summary>
+    static RunbotPlayer ShotByADrone(Run run, int shieldCharges)
+    {
+        RunbotPlayer robot = run.Running();
+        robot.robotSpecs.currentAutoShieldCharges = shieldCharges;
+        LifeModule life = robot.GetComponent<LifeModule>();
+        Drone(run, robot, 0);
+        for (int i = 0; i < 80 && life.GetLife() == life.maxLife && robot.robotSpecs.currentAutoShieldCharges == shieldCharges; i++)
+        {
+            Run.ClearTrack();
+            run.Commands("wait 0.1");
+        }
+        return robot;
+    }
+
     static float Kills() { return BravoMissionManager.Instance.Get("KILL_DRONE").GetCurrentQuantity(); }
 
     [Fact]
@@ -26,12 +42,7 @@ public class EnemyFightTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = run.Running();
-            robot.robotSpecs.currentAutoShieldCharges = 0;
-            LifeModule life = robot.GetComponent<LifeModule>();
-            Drone(run, robot, 0);
-            // With the track's obstacles gone, only the drone's laser can hurt the robot.
-            for (int i = 0; i < 80 && life.GetLife() == life.maxLife; i++) { Run.ClearTrack(); run.Commands("wait 0.1"); }
+            LifeModule life = ShotByADrone(run, 0).GetComponent<LifeModule>();
             Assert.True(life.GetLife() < life.maxLife);
         }
     }
@@ -41,12 +52,8 @@ public class EnemyFightTests
     {
         using (Run run = new Run().Start())
         {
-            RunbotPlayer robot = run.Running();
-            robot.robotSpecs.currentAutoShieldCharges = 2;
+            RunbotPlayer robot = ShotByADrone(run, 2);
             LifeModule life = robot.GetComponent<LifeModule>();
-            Drone(run, robot, 0);
-            // With the track's obstacles gone, only the drone's laser can use the charge.
-            for (int i = 0; i < 80 && robot.robotSpecs.currentAutoShieldCharges == 2; i++) { Run.ClearTrack(); run.Commands("wait 0.1"); }
             run.Commands("wait 1");
             Assert.Equal(1, robot.robotSpecs.currentAutoShieldCharges);
             Assert.Equal(life.maxLife, life.GetLife());
