@@ -59,9 +59,8 @@ namespace Host
             { "RoofsCornerLeft", () => Corner("RoofsCornerLeft", Module.CORNER_TYPE.Left, ActionTypes.OBSTACLES.ChangeDirectionLeft) },
             { "RoofsCornerRight", () => Corner("RoofsCornerRight", Module.CORNER_TYPE.Right, ActionTypes.OBSTACLES.ChangeDirectionRight) },
             { "RoofsCornerT", () => Corner("RoofsCornerT", Module.CORNER_TYPE.Both, ActionTypes.OBSTACLES.ChangeDirectionBoth) },
-            // The first game's modules where the tutorial puts its secret boxes and its jetpack (by name).
+            // The first game's module where the tutorial puts its secret boxes (by name).
             { "TutorialCards", () => ModuleAsset("TutorialCards", ModulesManager.ZONE.NONE, true, "Roofs_Pasive_1") },
-            { "TutorialJetpack", () => ModuleAsset("TutorialJetpack", ModulesManager.ZONE.NONE, true, "Roofs_Pasive_Jetpack") },
             { "FallKillTrigger", FallKillTrigger },
             { "PowerItem", () => Battery("PowerItem", 1, false) },
             { "PowerItemX3", () => Battery("PowerItemX3", 3, false) },

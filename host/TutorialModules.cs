@@ -40,8 +40,8 @@ namespace Host
                 return preset;
             });
             Player.RegisterPrefab("Game/TutorialPasive", () => GameScene.Blank(Pasive()));
-            // The jetpack's module: the flying lesson starts once the robot has taken off.
-            Player.RegisterPrefab("Game/TutorialFly", () => GameScene.Blank(Lesson("TutorialFly", "TutorialAcelerometer", 30f, 0.5f)));
+            // The jetpack's module (its preset puts the jetpack at 24 m): the flying lesson starts once the robot has taken off.
+            Player.RegisterPrefab("Game/TutorialJetpack", () => GameScene.Blank(Lesson("TutorialJetpack", "TutorialAcelerometer", 27f, 0.5f)));
         }
 
         static GameObject Lesson(string name, string method, float z, float delay = 0f)
@@ -82,7 +82,7 @@ namespace Host
             string[] order =
             {
                 "RoofsA", "TutorialJump", "TutorialSlide", "TutorialCards", "TutorialLeft", "TutorialRight",
-                "TutorialPasive", "TutorialShield", "TutorialJetpack", "TutorialFly",
+                "TutorialPasive", "TutorialShield", "TutorialJetpack",
             };
             List<ModulesManager.TutorialEntry> entries = new List<ModulesManager.TutorialEntry>();
             for (int i = 0; i < 30; i++)

@@ -490,6 +490,7 @@ public class GameDirector : MonoBehaviour {
 		ModulesManager.TutorialEntry tutorialModuleEntry = ModulesManager.Instance.tutorialModules[tutorialIndex];
 		modulesToReturn[0] = modulesManager.GetInstantiatedModuleFromPool(tutorialModuleEntry.module);
 		modulesManager.EnableModule(modulesToReturn[0], _currentModule, !FlyMode, tutorialModuleEntry.preset);
+		currentModule = _currentModule;
 		lastModule = modulesToReturn[0];
 		tutorialIndex ++;
 		return modulesToReturn;

@@ -55,6 +55,7 @@ public class TutorialTests
             Assert.False(Blackboard.Instance.showTutorial);
             string saved = File.ReadAllText(Path.Combine(run.Data, Environment.UserName + ".json"));
             Assert.Contains("\"showTutorialsaved\":false", saved);
+            Assert.DoesNotContain("Exception", run.Log);
         }
     }
 }
