@@ -126,6 +126,10 @@ namespace Host
             // The track starts with one module in the scene, facing the game's first direction (+X).
             Module start = GamePrefabs.MakeModule(null, "StartModule", 40f, ModulesManager.ZONE.NONE, true, "Roofs_Pasive_1", "Roofs_1");
             start.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            // Its roof reaches 10 m back from its origin, under the intro's drop and a revive on it (5 m back).
+            BoxCollider roof = start.transform.Find("Floor").GetComponent<BoxCollider>();
+            roof.center = new Vector3(0f, -0.5f, 15f);
+            roof.size = new Vector3(10f, 1f, 50f);
 
             ZonePrefabs.Clouds();
             GameHudCanvas hud = Hud(gameMode, robot);

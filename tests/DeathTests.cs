@@ -44,6 +44,7 @@ public class DeathTests
             Vector3 at = robot.transform.position;
             run.Commands("wait 2");
             Assert.True(Vector3.Distance(at, robot.transform.position) > 5f);
+            Assert.True(Mathf.Abs(robot.transform.position.y) < 0.5f); // on the roof: the death was on the first module, and the revive puts the robot 5 m behind it
         }
     }
 
