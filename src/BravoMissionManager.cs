@@ -181,7 +181,7 @@ public class BravoMissionManager : MonoBehaviour
                 BravoMission m = Get(item);
                 if (!m.persistent)
                 {
-                    Reset(m.missionUniqueId);
+                    Reset(m.name);
                 }
                 if(!m.isAchievement){
                     m.CacheValuesBeforePlaying();
