@@ -10,9 +10,6 @@ using System.Collections;
 public class RunbotCamera : BravoCamera
 {
     /// <summary>
-    /// How fast the camera reaches its place (per second)
-    /// </summary>
-    /// <summary>
     /// How fast the camera turns to the look-at point (per second)
     /// </summary>
     public float rotationSmooth = 10f;
@@ -50,13 +47,12 @@ public class RunbotCamera : BravoCamera
     public float maxShake = 0.6f;
 
     /// <summary>
-    /// One offset moving to a new value over time, in the player's space or in world axes
+    /// One offset moving to a new value over time, in the player's space
     /// </summary>
     private class OffsetTween
     {
         public Vector3 from;
         public Vector3 to;
-        public Space space = Space.Self;
         public float duration;
         public float elapsed;
 
@@ -91,9 +87,8 @@ public class RunbotCamera : BravoCamera
     private Transform lookTransform;
     private bool helicopterMode;
     private int helicopterSequence;
-    // Game over: turns around the place where the robot died
+    // Game over: the camera stops following
     private bool gameOver;
-    private Vector3 gameOverCenter;
 
     void Awake()
     {
@@ -119,12 +114,7 @@ public class RunbotCamera : BravoCamera
                 RestoreSmooth();
             }
         }
-        if (gameOver)
-        {
-            GameOverOrbit(dt);
-            return;
-        }
-        if (!FindPlayer())
+        if (gameOver || !FindPlayer())
         {
             return;
         }
@@ -161,10 +151,10 @@ public class RunbotCamera : BravoCamera
     /// </summary>
     /// <param name="_position">New offset</param>
     /// <param name="_time">Time to get there</param>
-    /// <param name="_space">Self: in the player's space; World: in world axes</param>
+    /// <param name="_space">In the player's space (Self)</param>
     public void ChangeTargetPosition(Vector3 _position, float _time, Space _space)
     {
-        StartTween(target, _position, _time, _space);
+        StartTween(target, _position, _time);
     }
 
     /// <summary>
@@ -172,10 +162,10 @@ public class RunbotCamera : BravoCamera
     /// </summary>
     /// <param name="_position">New offset</param>
     /// <param name="_time">Time to get there</param>
-    /// <param name="_space">Self: in the player's space; World: in world axes</param>
+    /// <param name="_space">In the player's space (Self)</param>
     public void ChangeLookatPosition(Vector3 _position, float _time, Space _space)
     {
-        StartTween(lookat, _position, _time, _space);
+        StartTween(lookat, _position, _time);
     }
 
     /// <summary>
@@ -412,24 +402,12 @@ public class RunbotCamera : BravoCamera
     #endregion
 
     /// <summary>
-    /// The robot died: the camera stops following and turns slowly around the place
+    /// The robot died: the camera stops following
     /// </summary>
     public void GameOver()
     {
         gameOver = true;
         shakeAmount = 0f;
-        gameOverCenter = player != null ? player.position + Vector3.up : myTransform.position + myTransform.forward * 5f;
-    }
-
-    private void GameOverOrbit(float _dt)
-    {
-        Vector3 fromCenter = myTransform.position - gameOverCenter;
-        Vector3 flat = new Vector3(fromCenter.x, 0f, fromCenter.z);
-        float distance = Mathf.MoveTowards(flat.magnitude, 8f, _dt);
-        flat = Quaternion.Euler(0f, 10f * _dt, 0f) * (flat.sqrMagnitude > 0.0001f ? flat.normalized : Vector3.back);
-        float height = Mathf.MoveTowards(fromCenter.y, 4f, _dt * 0.5f);
-        myTransform.position = gameOverCenter + flat * distance + Vector3.up * height;
-        myTransform.rotation = Quaternion.LookRotation(gameOverCenter - myTransform.position);
     }
 
     #region HELPERS
@@ -462,21 +440,15 @@ public class RunbotCamera : BravoCamera
 
     private void SetOffsets(Vector3 _target, Vector3 _lookat, float _time)
     {
-        StartTween(target, _target, _time, Space.Self);
-        StartTween(lookat, _lookat, _time, Space.Self);
+        StartTween(target, _target, _time);
+        StartTween(lookat, _lookat, _time);
     }
 
-    private void StartTween(OffsetTween _tween, Vector3 _to, float _time, Space _space)
+    private void StartTween(OffsetTween _tween, Vector3 _to, float _time)
     {
-        // Starts from where it is now, seen in the new space
-        Vector3 current = WorldOffset(_tween);
-        if (_space == Space.Self && player != null)
-        {
-            current = Quaternion.Inverse(player.rotation) * current;
-        }
-        _tween.from = current;
+        // Starts from where it is now
+        _tween.from = _tween.Value();
         _tween.to = _to;
-        _tween.space = _space;
         _tween.duration = _time;
         _tween.elapsed = 0f;
     }
@@ -484,11 +456,7 @@ public class RunbotCamera : BravoCamera
     private Vector3 WorldOffset(OffsetTween _tween)
     {
         Vector3 value = _tween.Value();
-        if (_tween.space == Space.Self && player != null)
-        {
-            return player.rotation * value;
-        }
-        return value;
+        return player != null ? player.rotation * value : value;
     }
 
     private void Pulse(Vector3 _target, Vector3 _lookat, float _time)
