@@ -1,8 +1,6 @@
 /*
- * The device's touches as DeviceInputs, read once a frame from UnityEngine.Input. When the screen
- * has no touches, the left mouse button acts as finger 0: pressed it begins, held it moves or
- * stays, released it ends. Touches always has MAX_TOUCHES entries; those past TouchCount are
- * Inactive.
+ * The device's touches as DeviceInputs, read once a frame from UnityEngine.Input. Touches always
+ * has MAX_TOUCHES entries; those past TouchCount are Inactive.
  */
 using UnityEngine;
 
@@ -13,7 +11,6 @@ public static class InputHandler
 	private static DeviceInput[] touches = CreateTouches();
 	private static int touchCount;
 	private static int lastFrame = -1;
-	private static Vector2 lastMousePosition;
 
 	public static int TouchCount
 	{
@@ -56,55 +53,15 @@ public static class InputHandler
 
 		touchCount = 0;
 
-		if (Input.touchCount > 0)
+		Touch[] deviceTouches = Input.touches;
+		for (int i = 0; i < deviceTouches.Length && touchCount < MAX_TOUCHES; i++)
 		{
-			Touch[] deviceTouches = Input.touches;
-			for (int i = 0; i < deviceTouches.Length && touchCount < MAX_TOUCHES; i++)
-			{
-				DeviceInput input = touches[touchCount];
-				input.fingerId = deviceTouches[i].fingerId;
-				input.position = deviceTouches[i].position;
-				input.deltaPosition = deviceTouches[i].deltaPosition;
-				input.phase = ToPhase(deviceTouches[i].phase);
-				touchCount++;
-			}
-			lastMousePosition = Input.mousePosition;
-		}
-		else
-		{
-			Vector2 mousePosition = Input.mousePosition;
-			Vector2 mouseDelta = mousePosition - lastMousePosition;
-			bool mouseTouch = true;
-			DeviceInput.Phase phase = DeviceInput.Phase.Inactive;
-
-			if (Input.GetMouseButtonDown(0))
-			{
-				phase = DeviceInput.Phase.Began;
-				mouseDelta = Vector2.zero;
-			}
-			else if (Input.GetMouseButton(0))
-			{
-				phase = mouseDelta == Vector2.zero ? DeviceInput.Phase.Stationary : DeviceInput.Phase.Moved;
-			}
-			else if (Input.GetMouseButtonUp(0))
-			{
-				phase = DeviceInput.Phase.Ended;
-			}
-			else
-			{
-				mouseTouch = false;
-			}
-
-			if (mouseTouch)
-			{
-				DeviceInput input = touches[0];
-				input.fingerId = 0;
-				input.position = mousePosition;
-				input.deltaPosition = mouseDelta;
-				input.phase = phase;
-				touchCount = 1;
-			}
-			lastMousePosition = mousePosition;
+			DeviceInput input = touches[touchCount];
+			input.fingerId = deviceTouches[i].fingerId;
+			input.position = deviceTouches[i].position;
+			input.deltaPosition = deviceTouches[i].deltaPosition;
+			input.phase = ToPhase(deviceTouches[i].phase);
+			touchCount++;
 		}
 
 		for (int i = touchCount; i < touches.Length; i++)
