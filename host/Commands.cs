@@ -73,10 +73,19 @@ namespace Host
             {
                 if (go.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button button && button.Press()) return;
                 if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle && toggle.Press()) return;
-                if (go.GetComponent<UIControl>() is UIControl control && control.enabled) { InputManager.Click(control); return; }
+                if (go.GetComponent<UIControl>() is UIControl control && control.enabled) { Press(control); return; }
             }
             if (Tools.ClickGUI(name)) return;
             Console.Out.WriteLine("no active button " + name);
+        }
+
+        /// <summary>The control pressed and let go as a finger on it would be: the touch callbacks that InputManager calls.</summary>
+        static void Press(UIControl control)
+        {
+            Vector3 at = control.transform.position;
+            InputManager.TouchCollision touch = new InputManager.TouchCollision { touchRay = new Ray(at - Vector3.forward, Vector3.forward), touchInfo = new InputManager.TouchInfo { uicontrol = control, collPoint = at } };
+            control.OnTouchDown(touch);
+            control.OnTouchUp(touch);
         }
 
         static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }

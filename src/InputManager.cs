@@ -84,28 +84,6 @@ public class InputManager : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// Presses and releases a control as a finger would (the host's click): touch down, then touch
-	/// up, with a ray from the camera through the control.
-	/// </summary>
-	public static void Click (UIControl _control) {
-		if (_control == null) {
-			return;
-		}
-
-		TouchInfo info = FreeTouchInfo();
-		Camera camera = CameraFor(_control.gameObject);
-		Ray ray;
-		if (camera != null) {
-			ray = camera.ScreenPointToRay(camera.WorldToScreenPoint(_control.transform.position));
-		} else {
-			ray = new Ray(_control.transform.position - Vector3.forward * 10f, Vector3.forward);
-		}
-
-		Hold(info, _control, _control.transform.position, ray, camera);
-		Release(info, true, ray);
-	}
-
 	private void TouchBegan (TouchInfo _info, Vector2 _position) {
 		// A finger id that begins again has lost its earlier touch.
 		Release(_info, false, null);
@@ -224,18 +202,6 @@ public class InputManager : MonoBehaviour {
 
 	private static bool IsUsable (UIControl _control) {
 		return _control != null && _control.enabled && _control.gameObject.activeInHierarchy && _control.Enable;
-	}
-
-	/// <summary>
-	/// The info of a finger that holds nothing, for a click; the last one when all are busy.
-	/// </summary>
-	private static TouchInfo FreeTouchInfo () {
-		for (int i = touchInfo.Length - 1; i >= 0; i--) {
-			if (touchInfo[i].uicontrol == null) {
-				return touchInfo[i];
-			}
-		}
-		return touchInfo[touchInfo.Length - 1];
 	}
 
 	/// <summary>
