@@ -1,7 +1,6 @@
 /*
  * Plays the HUD's card animation when a secret box is picked: the card icon swells and settles
- * back, and the Animator, if one is set, gets its trigger. It runs on unscaled time, so it also
- * plays while the game is slowed.
+ * back. It runs on unscaled time, so it also plays while the game is slowed.
  */
 using System.Collections;
 using UnityEngine;
@@ -12,8 +11,6 @@ public class CardAnimation : MonoBehaviour
 	/// The card icon to pulse; this object when none is set.
 	/// </summary>
 	public Transform card;
-	public Animator animator;
-	public string animatorTrigger = "CardPicked";
 	public float pulseScale = 1.5f;
 	public float pulseDuration = 0.4f;
 
@@ -31,11 +28,6 @@ public class CardAnimation : MonoBehaviour
 
 	public void HandleAnimationCard()
 	{
-		if (animator != null && !string.IsNullOrEmpty(animatorTrigger))
-		{
-			animator.SetTrigger(animatorTrigger);
-		}
-
 		if (!gameObject.activeInHierarchy)
 		{
 			return;

@@ -68,7 +68,9 @@ public class Helicopter : EnemyAbstract {
 	
 		if (fsm.GetCurrentState() != dyingState) {
 			fsm.ChangeState(dyingState);
-		} else base.Kill(_whoHasDie);
+		} else {
+			base.Kill(_whoHasDie);
+		}
 	}
 
 	private Vector3 GetShootPoint(Transform _shotPoint) {

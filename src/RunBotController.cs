@@ -227,20 +227,6 @@ public class RunBotController : MonoBehaviour
         UpdateAction(dt, newLateral, targetLateral);
     }
 
-    void OnAnimatorIK(int _layerIndex)
-    {
-        if (anim == null)
-        {
-            return;
-        }
-        // Hands in front of the face while the robot goes through a laser or a breakable prop
-        Vector3 face = myTransform.position + myTransform.up * 1.5f + myTransform.forward * 0.45f;
-        anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, ikHandsWeight);
-        anim.SetIKPositionWeight(AvatarIKGoal.RightHand, ikHandsWeight);
-        anim.SetIKPosition(AvatarIKGoal.LeftHand, face - myTransform.right * 0.15f);
-        anim.SetIKPosition(AvatarIKGoal.RightHand, face + myTransform.right * 0.15f);
-    }
-
     #region ACTIONS
     /// <summary>
     /// Jumps an obstacle. Values of 4 and over are high jumps (the higher the value, the higher the jump);
@@ -675,7 +661,6 @@ public class RunBotController : MonoBehaviour
     /// </summary>
     private void UpdateAction(float _dt, float _lateral, float _targetLateral)
     {
-        ikHandsWeight = Mathf.MoveTowards(ikHandsWeight, usingIkHands ? 1f : 0f, _dt * 8f);
         switch (moveState)
         {
             case MOVE_STATES.Sliding:
