@@ -1,33 +1,20 @@
 // Stand-in for the GoKit tween library: Go.to/from run Tweens that really move their properties
 // over time (eased, with iterations and ping-pong), driven each frame by a hidden runner object.
+// End values are absolute (no caller asks for isRelative); a shake moves the local position.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-public enum EaseType
-{
-    Linear,
-    SineIn, SineOut, SineInOut,
-    QuadIn, QuadOut, QuadInOut,
-    CubicIn, CubicOut, CubicInOut,
-    QuartIn, QuartOut, QuartInOut,
-    QuintIn, QuintOut, QuintInOut,
-    ExpoIn, ExpoOut, ExpoInOut,
-    CircIn, CircOut, CircInOut,
-    ElasticIn, ElasticOut, ElasticInOut,
-    BackIn, BackOut, BackInOut,
-    BounceIn, BounceOut, BounceInOut
-}
+public enum EaseType { Linear, ExpoIn, ExpoOut, CircOut }
 
 public enum LoopType { RestartFromBeginning, PingPong }
 
-public enum UpdateType { Update, LateUpdate, FixedUpdate, TimeScaleIndependentUpdate }
+public enum UpdateType { Update }
 
 public enum TweenState { Running, Paused, Complete, Destroyed }
 
-[Flags]
-public enum ShakeType { Position = 1, Scale = 2, Eulers = 4 }
+public enum ShakeType { Position }
 
 /// <summary>The static entry point: starts tweens and keeps the running ones.</summary>
 public static class Go
@@ -81,8 +68,6 @@ public static class Go
         foreach (AbstractTween tween in runner.tweens.ToArray())
             if (tween.HasTarget(target)) { tween.state = TweenState.Destroyed; runner.tweens.Remove(tween); }
     }
-
-    internal static bool IsRunning(AbstractTween tween) { return runner != null && runner.tweens.Contains(tween); }
 }
 
 /// <summary>The hidden object that advances the running tweens each frame.</summary>
@@ -92,22 +77,12 @@ class GoRunner : MonoBehaviour
 
     void Update()
     {
-        Advance(UpdateType.Update, Time.deltaTime);
-        Advance(UpdateType.TimeScaleIndependentUpdate, Time.unscaledDeltaTime);
-    }
-
-    void LateUpdate() { Advance(UpdateType.LateUpdate, Time.deltaTime); }
-
-    void FixedUpdate() { Advance(UpdateType.FixedUpdate, Time.deltaTime); }
-
-    void Advance(UpdateType type, float deltaTime)
-    {
         foreach (AbstractTween tween in tweens.ToArray())
         {
-            if (tween.updateType != type || !tweens.Contains(tween)) continue;
+            if (!tweens.Contains(tween)) continue;
             if (!tween.isValid()) { tweens.Remove(tween); continue; }
-            tween.tick(deltaTime);
-            if (tween.state == TweenState.Destroyed || (tween.state == TweenState.Complete && tween.autoRemoveOnComplete))
+            tween.tick(Time.deltaTime);
+            if (tween.state == TweenState.Destroyed || tween.state == TweenState.Complete)
                 tweens.Remove(tween);
         }
     }
@@ -117,50 +92,46 @@ class GoRunner : MonoBehaviour
 public class TweenConfig
 {
     internal readonly List<TweenProperty> properties = new List<TweenProperty>();
-    public int id;
-    public float delay;
     public int iterations = 1;
-    public float timeScale = 1f;
     public LoopType loopType = LoopType.RestartFromBeginning;
     public EaseType easeType = EaseType.Linear;
-    public UpdateType updateType = UpdateType.Update;
     public Action<AbstractTween> onCompleteHandler;
 
     TweenConfig Add(TweenProperty property) { properties.Add(property); return this; }
 
     public TweenConfig localPosition(Vector3 endValue, bool isRelative = false)
     {
-        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.LocalPosition, null, endValue, isRelative));
+        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.LocalPosition, null, endValue));
     }
 
     public TweenConfig scale(Vector3 endValue, bool isRelative = false)
     {
-        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.Scale, null, endValue, isRelative));
+        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.Scale, null, endValue));
     }
 
     public TweenConfig rotation(Vector3 endValue, bool isRelative = false)
     {
-        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.Eulers, null, endValue, isRelative));
+        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.Eulers, null, endValue));
     }
 
     public TweenConfig localRotation(Vector3 endValue, bool isRelative = false)
     {
-        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.LocalEulers, null, endValue, isRelative));
+        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.LocalEulers, null, endValue));
     }
 
     public TweenConfig vector3Prop(string propertyName, Vector3 endValue, bool isRelative = false)
     {
-        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.Member, propertyName, endValue, isRelative));
+        return Add(new Vector3TweenProperty(Vector3TweenProperty.Kind.Member, propertyName, endValue));
     }
 
     public TweenConfig floatProp(string propertyName, float endValue, bool isRelative = false)
     {
-        return Add(new FloatTweenProperty(propertyName, endValue, isRelative));
+        return Add(new FloatTweenProperty(propertyName, endValue));
     }
 
     public TweenConfig shake(Vector3 shakeMagnitude, ShakeType shakeType = ShakeType.Position, int frameMod = 1, bool useLocalProperties = false)
     {
-        return Add(new ShakeTweenProperty(shakeMagnitude, shakeType, frameMod, useLocalProperties));
+        return Add(new ShakeTweenProperty(shakeMagnitude, frameMod));
     }
 
     public TweenConfig setEaseType(EaseType easeType) { this.easeType = easeType; return this; }
@@ -177,15 +148,11 @@ public abstract class AbstractTween
     public TweenState state = TweenState.Running;
     public float duration;
     public float totalDuration;
-    public float delay;
     public int iterations = 1;
-    public float timeScale = 1f;
     public LoopType loopType = LoopType.RestartFromBeginning;
     public UpdateType updateType = UpdateType.Update;
-    public bool autoRemoveOnComplete = true;
 
     protected float elapsed;
-    float delayLeft = -1f;
     protected bool didBegin;
     bool didComplete;
     protected Action<AbstractTween> onCompleteHandler;
@@ -194,7 +161,7 @@ public abstract class AbstractTween
 
     protected void ComputeTotalDuration()
     {
-        totalDuration = iterations < 0 ? float.PositiveInfinity : duration * iterations;
+        totalDuration = duration * iterations;
     }
 
     public virtual bool isValid() { return true; }
@@ -219,24 +186,15 @@ public abstract class AbstractTween
 
     public void goToAndPlay(float time)
     {
-        delayLeft = 0f;
         goTo(time);
         play();
     }
 
-    /// <summary>One frame: waits out the delay, then moves on by deltaTime.</summary>
+    /// <summary>One frame: moves on by deltaTime.</summary>
     internal void tick(float deltaTime)
     {
         if (state != TweenState.Running) return;
-        if (delayLeft < 0f) delayLeft = delay;
-        if (delayLeft > 0f)
-        {
-            delayLeft -= deltaTime;
-            if (delayLeft > 0f) return;
-            deltaTime = -delayLeft;
-            delayLeft = 0f;
-        }
-        SetTime(elapsed + deltaTime * timeScale);
+        SetTime(elapsed + deltaTime);
     }
 
     /// <summary>Puts the tween at a time from its start: begins it if needed, sets the properties
@@ -292,24 +250,15 @@ public class Tween : AbstractTween
     {
         this.target = target;
         this.duration = duration;
-        id = config.id;
-        delay = config.delay;
         iterations = config.iterations;
-        timeScale = config.timeScale;
         loopType = config.loopType;
         easeType = config.easeType;
-        updateType = config.updateType;
         onCompleteHandler = onComplete ?? config.onCompleteHandler;
         foreach (TweenProperty p in config.properties) properties.Add(p.Clone());
         ComputeTotalDuration();
     }
 
-    public override bool isValid()
-    {
-        if (target == null) return false;
-        UnityEngine.Object o = target as UnityEngine.Object;
-        return ReferenceEquals(o, null) || o != null;
-    }
+    public override bool isValid() { return target as UnityEngine.Object != null; }
 
     internal override bool HasTarget(object target)
     {
@@ -343,8 +292,7 @@ public static class GoKitTweenExtensions
     }
 }
 
-/// <summary>A group of tweens placed on one timeline; TweenChain and TweenFlow fill it. A member's
-/// own delay is not used: its place on the timeline is its start.</summary>
+/// <summary>A group of tweens placed on one timeline; TweenChain and TweenFlow fill it.</summary>
 public class AbstractTweenCollection : AbstractTween
 {
     protected class TweenFlowItem
@@ -362,8 +310,6 @@ public class AbstractTweenCollection : AbstractTween
     }
 
     protected List<TweenFlowItem> _tweenFlows = new List<TweenFlowItem>();
-
-    public override bool isValid() { return true; }
 
     internal override bool HasTarget(object target)
     {
@@ -406,14 +352,6 @@ abstract class TweenProperty
 
     public abstract void Set(float easedTime, bool atEnd);
 
-    protected static Transform TransformOf(object target)
-    {
-        if (target is Transform t) return t;
-        if (target is GameObject g) return g.transform;
-        if (target is Component c) return c.transform;
-        return null;
-    }
-
     protected static void Member(object target, string name, out Func<object> get, out Action<object> set)
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -442,51 +380,45 @@ class FloatTweenProperty : TweenProperty
 {
     readonly string name;
     readonly float value;
-    readonly bool relative;
-    float start, end;
+    float start;
     Func<object> get;
     Action<object> set;
 
-    public FloatTweenProperty(string name, float value, bool relative) { this.name = name; this.value = value; this.relative = relative; }
+    public FloatTweenProperty(string name, float value) { this.name = name; this.value = value; }
 
     public override void Prepare(object target, bool isFrom)
     {
         Member(target, name, out get, out set);
-        float current = Convert.ToSingle(get());
-        float given = relative ? current + value : value;
-        if (isFrom) { start = given; end = current; } else { start = current; end = given; }
+        start = Convert.ToSingle(get());
     }
 
-    public override void Set(float t, bool atEnd) { set(atEnd ? end : start + (end - start) * t); }
+    public override void Set(float t, bool atEnd) { set(atEnd ? value : start + (value - start) * t); }
 }
 
 class Vector3TweenProperty : TweenProperty
 {
-    public enum Kind { LocalPosition, Position, Scale, Eulers, LocalEulers, Member }
+    public enum Kind { LocalPosition, Scale, Eulers, LocalEulers, Member }
 
     readonly Kind kind;
     readonly string name;
     readonly Vector3 value;
-    readonly bool relative;
     Vector3 start, end;
     Func<Vector3> get;
     Action<Vector3> set;
 
-    public Vector3TweenProperty(Kind kind, string name, Vector3 value, bool relative)
+    public Vector3TweenProperty(Kind kind, string name, Vector3 value)
     {
         this.kind = kind;
         this.name = name;
         this.value = value;
-        this.relative = relative;
     }
 
     public override void Prepare(object target, bool isFrom)
     {
-        Transform t = TransformOf(target);
+        Transform t = target as Transform;
         switch (kind)
         {
             case Kind.LocalPosition: get = () => t.localPosition; set = v => t.localPosition = v; break;
-            case Kind.Position: get = () => t.position; set = v => t.position = v; break;
             case Kind.Scale: get = () => t.localScale; set = v => t.localScale = v; break;
             case Kind.Eulers: get = () => t.eulerAngles; set = v => t.eulerAngles = v; break;
             case Kind.LocalEulers: get = () => t.localEulerAngles; set = v => t.localEulerAngles = v; break;
@@ -497,40 +429,33 @@ class Vector3TweenProperty : TweenProperty
                 break;
         }
         Vector3 current = get();
-        Vector3 given = relative ? current + value : value;
-        if (isFrom) { start = given; end = current; } else { start = current; end = given; }
+        if (isFrom) { start = value; end = current; } else { start = current; end = value; }
     }
 
     public override void Set(float t, bool atEnd) { set(atEnd ? end : start + (end - start) * t); }
 }
 
-/// <summary>Shakes position, scale or eulers around their start by up to the magnitude, less and
-/// less toward the end, every frameMod-th frame; at the end they are back at the start.</summary>
+/// <summary>Shakes the local position around its start by up to the magnitude, less and less
+/// toward the end, every frameMod-th frame; at the end it is back at the start.</summary>
 class ShakeTweenProperty : TweenProperty
 {
     static readonly System.Random random = new System.Random(12345);
     readonly Vector3 magnitude;
-    readonly ShakeType type;
     readonly int frameMod;
-    readonly bool local;
     Transform transform;
-    Vector3 position, scale, eulers;
+    Vector3 position;
     int frame;
 
-    public ShakeTweenProperty(Vector3 magnitude, ShakeType type, int frameMod, bool local)
+    public ShakeTweenProperty(Vector3 magnitude, int frameMod)
     {
         this.magnitude = magnitude;
-        this.type = type;
-        this.frameMod = Math.Max(1, frameMod);
-        this.local = local;
+        this.frameMod = frameMod;
     }
 
     public override void Prepare(object target, bool isFrom)
     {
-        transform = TransformOf(target);
-        position = local ? transform.localPosition : transform.position;
-        scale = transform.localScale;
-        eulers = local ? transform.localEulerAngles : transform.eulerAngles;
+        transform = target as Transform;
+        position = transform.localPosition;
         frame = 0;
     }
 
@@ -546,89 +471,26 @@ class ShakeTweenProperty : TweenProperty
     {
         if (transform == null) return;
         if (!atEnd && frame++ % frameMod != 0) return;
-        if ((type & ShakeType.Position) != 0)
-        {
-            Vector3 v = atEnd ? position : position + Offset(t);
-            if (local) transform.localPosition = v; else transform.position = v;
-        }
-        if ((type & ShakeType.Scale) != 0) transform.localScale = atEnd ? scale : scale + Offset(t);
-        if ((type & ShakeType.Eulers) != 0)
-        {
-            Vector3 v = atEnd ? eulers : eulers + Offset(t);
-            if (local) transform.localEulerAngles = v; else transform.eulerAngles = v;
-        }
+        transform.localPosition = atEnd ? position : position + Offset(t);
     }
 }
 
-/// <summary>The easing curves: each maps 0..1 to 0..1 (some overshoot on the way).</summary>
+/// <summary>The easing curves: each maps 0..1 to 0..1.</summary>
 static class Ease
 {
-    const float HalfPi = Mathf.PI / 2f;
-
-    static float Bounce(float t)
-    {
-        if (t < 1f / 2.75f) return 7.5625f * t * t;
-        if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-        if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-        t -= 2.625f / 2.75f;
-        return 7.5625f * t * t + 0.984375f;
-    }
-
     static float In(Func<float, float> f, float t) { return f(t); }
 
     static float Out(Func<float, float> f, float t) { return 1f - f(1f - t); }
 
-    static float InOut(Func<float, float> f, float t) { return t < 0.5f ? f(t * 2f) / 2f : 1f - f((1f - t) * 2f) / 2f; }
-
-    static float Elastic(float t)
-    {
-        if (t <= 0f || t >= 1f) return t;
-        return -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * (2f * Mathf.PI) / 0.3f);
-    }
-
     public static float Evaluate(EaseType type, float t)
     {
-        Func<float, float> sine = x => 1f - Mathf.Cos(x * HalfPi);
-        Func<float, float> quad = x => x * x;
-        Func<float, float> cubic = x => x * x * x;
-        Func<float, float> quart = x => x * x * x * x;
-        Func<float, float> quint = x => x * x * x * x * x;
         Func<float, float> expo = x => x <= 0f ? 0f : Mathf.Pow(2f, 10f * (x - 1f));
         Func<float, float> circ = x => 1f - (float)Math.Sqrt(Math.Max(0f, 1f - x * x));
-        Func<float, float> back = x => x * x * (2.70158f * x - 1.70158f);
-        Func<float, float> bounce = x => 1f - Bounce(1f - x);
         switch (type)
         {
-            case EaseType.SineIn: return In(sine, t);
-            case EaseType.SineOut: return Out(sine, t);
-            case EaseType.SineInOut: return InOut(sine, t);
-            case EaseType.QuadIn: return In(quad, t);
-            case EaseType.QuadOut: return Out(quad, t);
-            case EaseType.QuadInOut: return InOut(quad, t);
-            case EaseType.CubicIn: return In(cubic, t);
-            case EaseType.CubicOut: return Out(cubic, t);
-            case EaseType.CubicInOut: return InOut(cubic, t);
-            case EaseType.QuartIn: return In(quart, t);
-            case EaseType.QuartOut: return Out(quart, t);
-            case EaseType.QuartInOut: return InOut(quart, t);
-            case EaseType.QuintIn: return In(quint, t);
-            case EaseType.QuintOut: return Out(quint, t);
-            case EaseType.QuintInOut: return InOut(quint, t);
             case EaseType.ExpoIn: return In(expo, t);
             case EaseType.ExpoOut: return Out(expo, t);
-            case EaseType.ExpoInOut: return InOut(expo, t);
-            case EaseType.CircIn: return In(circ, t);
             case EaseType.CircOut: return Out(circ, t);
-            case EaseType.CircInOut: return InOut(circ, t);
-            case EaseType.ElasticIn: return In(Elastic, t);
-            case EaseType.ElasticOut: return Out(Elastic, t);
-            case EaseType.ElasticInOut: return InOut(Elastic, t);
-            case EaseType.BackIn: return In(back, t);
-            case EaseType.BackOut: return Out(back, t);
-            case EaseType.BackInOut: return InOut(back, t);
-            case EaseType.BounceIn: return In(bounce, t);
-            case EaseType.BounceOut: return Out(bounce, t);
-            case EaseType.BounceInOut: return InOut(bounce, t);
             default: return t;
         }
     }
