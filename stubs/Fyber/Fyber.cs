@@ -1,14 +1,14 @@
-// Stand-in for the Fyber ads plug-in: every request finds an ad; banners and interstitials log that
-// they show, and a rewarded video reports, through FyberCallback, that it was watched to the end.
+// Stand-in for the Fyber ads plug-in: every request finds an ad, and a rewarded video reports,
+// through FyberCallback, that it was watched to the end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace FyberPlugin
 {
-    public enum AdFormat { REWARDED_VIDEO, VIDEO, INTERSTITIAL, BANNER }
+    public enum AdFormat { REWARDED_VIDEO, VIDEO, INTERSTITIAL }
 
-    public enum AdStatus { OK, Error }
+    public enum AdStatus { OK }
 
     /// <summary>How a shown ad ended: Message is "CLOSE_FINISHED" for an ad watched to the end.</summary>
     public class AdResult
@@ -34,20 +34,12 @@ namespace FyberPlugin
         public override string ToString() { return Description; }
     }
 
-    public class VirtualCurrencyErrorResponse
-    {
-        public string Error { get; set; }
-
-        public string Message { get; set; }
-
-        public override string ToString() { return Error + ": " + Message; }
-    }
+    public class VirtualCurrencyErrorResponse { }
 
     /// <summary>The plug-in's events, raised a frame after the call that causes them.</summary>
     public static class FyberCallback
     {
         public static event Action<Ad> AdAvailable;
-        public static event Action<Ad> AdStarted;
         public static event Action<AdResult> AdFinished;
 #pragma warning disable 0067 // never raised here: an ad is always found and shown
         public static event Action<AdFormat> AdNotAvailable;
@@ -57,8 +49,6 @@ namespace FyberPlugin
 #pragma warning restore 0067
 
         internal static void RaiseAvailable(Ad ad) { if (AdAvailable != null) AdAvailable(ad); }
-
-        internal static void RaiseStarted(Ad ad) { if (AdStarted != null) AdStarted(ad); }
 
         internal static void RaiseFinished(AdResult result) { if (AdFinished != null) AdFinished(result); }
     }
@@ -72,29 +62,8 @@ namespace FyberPlugin
 
         public void Start()
         {
-            switch (AdFormat)
-            {
-                case AdFormat.BANNER:
-                    Debug.Log("[Fyber stand-in] banner shows");
-                    FyberRunner.Post(() => FyberCallback.RaiseStarted(this));
-                    break;
-                case AdFormat.INTERSTITIAL:
-                    Debug.Log("[Fyber stand-in] interstitial shows");
-                    FyberRunner.Post(() =>
-                    {
-                        FyberCallback.RaiseStarted(this);
-                        FyberCallback.RaiseFinished(new AdResult(AdFormat, AdStatus.OK, "CLOSE_FINISHED"));
-                    });
-                    break;
-                default:
-                    Debug.Log("[Fyber stand-in] " + AdFormat + " watched to the end");
-                    FyberRunner.Post(() =>
-                    {
-                        FyberCallback.RaiseStarted(this);
-                        FyberCallback.RaiseFinished(new AdResult(AdFormat, AdStatus.OK, "CLOSE_FINISHED"));
-                    });
-                    break;
-            }
+            Debug.Log("[Fyber stand-in] " + AdFormat + " watched to the end");
+            FyberRunner.Post(() => FyberCallback.RaiseFinished(new AdResult(AdFormat, AdStatus.OK, "CLOSE_FINISHED")));
         }
     }
 
@@ -115,16 +84,6 @@ namespace FyberPlugin
     public static class RewardedVideoRequester
     {
         public static Requester Create() { return new Requester(AdFormat.REWARDED_VIDEO); }
-    }
-
-    public static class InterstitialRequester
-    {
-        public static Requester Create() { return new Requester(AdFormat.INTERSTITIAL); }
-    }
-
-    public static class BannerRequester
-    {
-        public static Requester Create() { return new Requester(AdFormat.BANNER); }
     }
 
     /// <summary>The hidden object that delivers the answers on the next frame.</summary>
