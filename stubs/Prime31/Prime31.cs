@@ -11,15 +11,11 @@ using UnityEngine;
 
 namespace Prime31
 {
-    public enum HTTPVerb { GET, POST, PUT, DELETE }
+    public enum HTTPVerb { GET }
 
     public class P31Error
     {
         public string message;
-        public string domain;
-        public int code;
-
-        public P31Error(string message) { this.message = message; domain = "Prime31"; }
 
         public override string ToString() { return message; }
     }
@@ -313,7 +309,6 @@ namespace Prime31
         public string productId;
         public string orderId;
         public string signature;
-        public string originalJson;
 
         public override string ToString() { return "<GooglePurchase> productId: " + productId + ", orderId: " + orderId; }
     }
