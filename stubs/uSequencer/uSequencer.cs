@@ -1,5 +1,5 @@
 // Stand-in for the uSequencer cutscene plug-in: a USSequencer plays the events below it in its
-// hierarchy at their times (FireEvent, ProcessEvent while they run, EndEvent) and then finishes.
+// hierarchy at their times (FireEvent, then ProcessEvent while they run) and then finishes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,39 +15,30 @@ namespace uSequencer.Sequencer
 [AttributeUsage(AttributeTargets.Class)]
 public sealed class USequencerEventAttribute : Attribute
 {
-    public USequencerEventAttribute(string eventPath) { EventPath = eventPath; }
-
-    public string EventPath { get; private set; }
+    public USequencerEventAttribute(string eventPath) { }
 }
 
 /// <summary>The name the editor shows for an event (editor only).</summary>
 [AttributeUsage(AttributeTargets.Class)]
 public sealed class USequencerFriendlyNameAttribute : Attribute
 {
-    public USequencerFriendlyNameAttribute(string friendlyName) { FriendlyName = friendlyName; }
-
-    public string FriendlyName { get; private set; }
+    public USequencerFriendlyNameAttribute(string friendlyName) { }
 }
 
-/// <summary>Plays a cutscene: each frame it moves RunningTime on and runs the events found under it
-/// (with their USTimelineContainer's affected object), ordered by FireTime; at Duration it stops
-/// and raises PlaybackFinished.</summary>
+/// <summary>Plays a cutscene: each frame it moves its running time on and runs the events found under
+/// it (with their USTimelineContainer's affected object), ordered by FireTime; at Duration it stops.</summary>
 public class USSequencer : MonoBehaviour
 {
     [SerializeField] float duration = 10f;
     float runningTime;
-    bool playing, paused;
+    bool playing;
     List<USEventBase> events = new List<USEventBase>();
     readonly HashSet<USEventBase> fired = new HashSet<USEventBase>();
     readonly HashSet<USEventBase> ended = new HashSet<USEventBase>();
 
-    public event Action<USSequencer> PlaybackFinished;
-
     public float Duration { get { return duration; } set { duration = value; } }
 
-    public float RunningTime { get { return runningTime; } }
-
-    public bool IsPlaying { get { return playing && !paused; } }
+    public bool IsPlaying { get { return playing; } }
 
     public void Play()
     {
@@ -59,21 +50,7 @@ public class USSequencer : MonoBehaviour
             runningTime = 0f;
         }
         playing = true;
-        paused = false;
         Advance(0f);
-    }
-
-    public void Pause() { paused = true; }
-
-    /// <summary>Stops and rewinds: every event that fired is stopped, last first.</summary>
-    public void Stop()
-    {
-        foreach (USEventBase e in events.Where(fired.Contains).Reverse())
-            if (e != null) e.StopEvent();
-        fired.Clear();
-        ended.Clear();
-        runningTime = 0f;
-        playing = paused = false;
     }
 
     void Update()
@@ -99,15 +76,10 @@ public class USSequencer : MonoBehaviour
             {
                 e.ProcessEvent(e.Duration);
                 ended.Add(e);
-                e.EndEvent();
             }
             else e.ProcessEvent(eventTime);
         }
-        if (playing && runningTime >= duration)
-        {
-            playing = paused = false;
-            if (PlaybackFinished != null) PlaybackFinished(this);
-        }
+        if (playing && runningTime >= duration) playing = false;
     }
 }
 
@@ -142,14 +114,10 @@ public abstract class USEventBase : MonoBehaviour
         set { affectedObject = value; }
     }
 
-    public USSequencer Sequence { get { return GetComponentInParent<USSequencer>(); } }
-
     public abstract void FireEvent();
 
     /// <summary>Called each frame while the event runs, with the time since it fired.</summary>
     public abstract void ProcessEvent(float runningTime);
-
-    public virtual void EndEvent() { }
 
     public virtual void StopEvent() { }
 
@@ -160,26 +128,16 @@ public abstract class USEventBase : MonoBehaviour
 public class USPlayAudioEvent : USEventBase
 {
     public AudioClip audioClip;
-    public bool loop;
-    AudioSource source;
 
     public override void FireEvent()
     {
         if (audioClip == null) { Debug.Log("USPlayAudioEvent: no clip to play"); return; }
         GameObject target = AffectedObject != null ? AffectedObject : gameObject;
-        source = target.GetComponent<AudioSource>();
+        AudioSource source = target.GetComponent<AudioSource>();
         if (source == null) source = target.AddComponent<AudioSource>();
         source.clip = audioClip;
-        source.loop = loop;
         source.Play();
     }
 
     public override void ProcessEvent(float runningTime) { }
-
-    public override void StopEvent() { UndoEvent(); }
-
-    public override void UndoEvent()
-    {
-        if (source != null) source.Stop();
-    }
 }
