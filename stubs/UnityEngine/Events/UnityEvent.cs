@@ -10,18 +10,13 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public abstract class UnityEventBase { }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public UnityEvent() { }
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
 
         public void RemoveAllListeners() { calls.Clear(); }
 
@@ -33,17 +28,13 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public UnityEvent() { }
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
