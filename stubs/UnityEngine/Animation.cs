@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
     /// <summary>A clip without data (every clip headless, unless the host gives it a length) has length 0.</summary>
     public sealed class AnimationClip : Object
     {
@@ -21,8 +19,6 @@ namespace UnityEngine
 
         /// <summary>Its length in seconds.</summary>
         public float length { get; internal set; }
-
-        public WrapMode wrapMode { get; set; }
 
         /// <summary>Would pose the object as the clip does at that time; a clip without curves changes nothing.</summary>
         public void SampleAnimation(GameObject go, float time) { }
@@ -38,10 +34,7 @@ namespace UnityEngine
         {
             clipValue = clip;
             nameValue = name;
-            wrapMode = clip.wrapMode;
         }
-
-        public AnimationClip clip { get { return clipValue; } }
 
         public string name { get { return nameValue; } }
 
@@ -55,40 +48,21 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public WrapMode wrapMode { get; set; }
-
         public float length { get { return clipValue.length; } }
 
-        /// <summary>time over length; a clip of length 0 is at its end (1) once any time has passed.</summary>
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : time > 0f ? 1f : 0f; }
-            set { time = value * length; }
-        }
-
-        /// <summary>Moves the time on; false when a clip that does not loop has come to its end.</summary>
+        /// <summary>Moves the time on; false when the clip has come to its end.</summary>
         internal bool Advance(float dt)
         {
             float step = dt * speed;
             time += step;
             if (step == 0f) return true;
-            switch (wrapMode)
-            {
-                case WrapMode.Loop:
-                case WrapMode.PingPong:
-                    return true;
-                case WrapMode.ClampForever:
-                    time = Mathf.Clamp(time, 0f, length);
-                    return true;
-                default:
-                    return step > 0f ? time < length : time > 0f;
-            }
+            return step > 0f ? time < length : time > 0f;
         }
     }
 
     /// <summary>
     /// Legacy animation player. Headless there is no art, so a clip or state asked for by a name it does
-    /// not have is a blank clip of that name (length 0): it plays, and ends at the next frame unless it loops.
+    /// not have is a blank clip of that name (length 0): it plays, and ends at the next frame.
     /// </summary>
     public sealed class Animation : Behaviour
     {
@@ -198,56 +172,29 @@ namespace UnityEngine
         void OnDisable() { Stop(); }
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-        /// <summary>The clips of its states, found by the state's name; a state with no clip here has length 0.</summary>
-        internal AnimationClip[] clips = new AnimationClip[0];
-    }
-
-    public sealed class Avatar : Object { }
-
-    public enum AvatarTarget { Root = 0, Body = 1, LeftFoot = 2, RightFoot = 3, LeftHand = 4, RightHand = 5 }
-
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-
-    public struct MatchTargetWeightMask
-    {
-        public MatchTargetWeightMask(Vector3 positionXYZWeight, float rotationWeight)
-        {
-            this.positionXYZWeight = positionXYZWeight;
-            this.rotationWeight = rotationWeight;
-        }
-
-        public Vector3 positionXYZWeight { get; set; }
-
-        public float rotationWeight { get; set; }
-    }
+    public enum AvatarTarget { Root, RightFoot, LeftHand, RightHand }
 
     public struct AnimatorStateInfo
     {
         readonly string nameValue;
         readonly float normalizedTimeValue;
-        readonly float lengthValue;
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float length)
+        internal AnimatorStateInfo(string name, float normalizedTime)
         {
             nameValue = name;
             normalizedTimeValue = normalizedTime;
-            lengthValue = length;
         }
 
         /// <summary>Time in the state over its length; a state of length 0 is at its end (1) once any time has passed.</summary>
         public float normalizedTime { get { return normalizedTimeValue; } }
-
-        public float length { get { return lengthValue; } }
 
         public bool IsName(string name) { return name == nameValue; }
     }
 
     /// <summary>
     /// Keeps the state that plays (one layer), its time advancing with game time at speed while the
-    /// Animator is enabled, the parameters, and the IK and target-matching requests. There are no
-    /// transitions: Play and CrossFade switch at once. Nothing is posed or moved.
+    /// Animator is enabled. Its states have no clips (length 0) and there are no transitions: Play
+    /// switches at once. Nothing is posed or moved.
     /// </summary>
     public sealed class Animator : Behaviour
     {
@@ -255,113 +202,49 @@ namespace UnityEngine
         float stateTime;
         bool stopped;
         float speedValue = 1f;
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Vector3[] ikPositions = new Vector3[4];
-        readonly Quaternion[] ikRotations = new Quaternion[4];
-        readonly float[] ikPositionWeights = new float[4];
-        readonly float[] ikRotationWeights = new float[4];
-        readonly HashSet<string> triggers = new HashSet<string>();
-        bool matching;
-        float matchEnd;
-
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-        public Avatar avatar { get; set; }
-
-        public bool applyRootMotion { get; set; }
 
         public float speed { get { return speedValue; } set { speedValue = value; } }
 
-        public int layerCount { get { return 1; } }
+        float NormalizedTime() { return stateTime > 0f ? 1f : 0f; }
 
-        public bool isMatchingTarget { get { return matching; } }
-
-        float StateLength()
-        {
-            AnimationClip clip = runtimeAnimatorController == null ? null
-                : runtimeAnimatorController.clips.FirstOrDefault(c => c != null && c.name == stateName);
-            return clip == null ? 0f : clip.length;
-        }
-
-        float NormalizedTime()
-        {
-            float length = StateLength();
-            return length > 0f ? stateTime / length : stateTime > 0f ? 1f : 0f;
-        }
-
-        /// <summary>Switches to the state; normalizedTime (when given) sets where in it to start.</summary>
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        /// <summary>Switches to the state, at its start.</summary>
+        public void Play(string stateName)
         {
             this.stateName = stateName;
             stopped = false;
-            float start = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-            stateTime = start * StateLength();
+            stateTime = 0f;
         }
-
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 
         public void Stop() { stopped = true; }
 
-        /// <summary>Back to the default state at its start, triggers cleared, matching ended.</summary>
+        /// <summary>Back to the default state at its start.</summary>
         public void Rebind()
         {
             stateName = "";
             stateTime = 0f;
             stopped = false;
-            matching = false;
-            triggers.Clear();
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(stateName, NormalizedTime(), StateLength());
+            return new AnimatorStateInfo(stateName, NormalizedTime());
         }
 
         public bool IsInTransition(int layerIndex) { return false; }
 
-        public void SetFloat(string name, float value) { floats[name] = value; }
+        /// <summary>The parameters drive no transitions here, so setting one changes nothing.</summary>
+        public void SetFloat(string name, float value) { }
 
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { floats[name] = value; }
+        public void SetBool(string name, bool value) { }
 
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
+        public void SetTrigger(string name) { }
 
-        public void SetInteger(string name, int value) { ints[name] = value; }
-
-        public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
-
-        public void SetBool(string name, bool value) { bools[name] = value; }
-
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-
-        /// <summary>A trigger stays set until reset: with no transitions nothing consumes it.</summary>
-        public void SetTrigger(string name) { triggers.Add(name); }
-
-        public void ResetTrigger(string name) { triggers.Remove(name); }
-
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPositions[(int)goal] = goalPosition; }
-
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ikPositionWeights[(int)goal] = Mathf.Clamp01(value); }
-
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ikRotations[(int)goal] = goalRotation; }
-
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { ikRotationWeights[(int)goal] = Mathf.Clamp01(value); }
-
-        /// <summary>Starts a match (nothing is moved); it lasts until the state reaches targetNormalizedTime or it is interrupted.</summary>
-        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart,
-            MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime = 1f)
-        {
-            matchEnd = targetNormalizedTime;
-            matching = true;
-        }
-
-        public void InterruptMatchTarget(bool completeMatch = true) { matching = false; }
+        /// <summary>No match is ever started (nothing is moved), so there is none to end.</summary>
+        public void InterruptMatchTarget(bool completeMatch = true) { }
 
         void Update()
         {
             if (!stopped) stateTime += Time.deltaTime * speedValue;
-            if (matching && NormalizedTime() >= matchEnd) matching = false;
         }
     }
 }
