@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: the lookups that pass on to the
 // GameObject, enabled with OnEnable/OnDisable, Invoke and coroutines run by the headless Player.
-using System;
 using System.Collections;
 using UnityEngine.Headless;
 
@@ -14,47 +13,23 @@ namespace UnityEngine
 
         public Transform transform { get { return go.transform; } }
 
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
 
         public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
-
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-
-        public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-
-        public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
     }
 
     public class Behaviour : Component
@@ -82,38 +57,24 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
-
         public static void print(object message) { Debug.Log(message); }
 
         public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1f); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
 
-        public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
-
         public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-
-        public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            IEnumerator routine = Messages.Call(this, methodName, value == null ? new object[0] : new[] { value }) as IEnumerator;
+            IEnumerator routine = Messages.Call(this, methodName) as IEnumerator;
             if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             Coroutine c = Scheduler.Start(this, routine);
             if (c != null) c.methodName = methodName;
             return c;
         }
-
-        public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, r => r.Holds(routine)); }
-
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, r => r == routine); }
 
         public void StopCoroutine(string methodName) { Scheduler.Stop(this, r => r.methodName == methodName); }
 

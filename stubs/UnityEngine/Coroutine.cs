@@ -28,8 +28,6 @@ namespace UnityEngine
             this.owner = owner;
             this.routine = routine;
         }
-
-        internal bool Holds(IEnumerator r) { return ReferenceEquals(routine, r) || (child != null && child.Holds(r)); }
     }
 
     public sealed class WaitForSeconds : YieldInstruction
