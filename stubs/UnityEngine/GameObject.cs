@@ -17,9 +17,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, new Type[0]) { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             base.name = name;
             isAsset = Player.BuildingAsset;
@@ -27,10 +25,7 @@ namespace UnityEngine
             t.gameObject = this;
             this.components.Add(t);
             if (!isAsset) Player.Register(this);
-            foreach (Type type in components) AddComponent(type);
         }
-
-        public override string name { get { return base.name; } set { base.name = value; } }
 
         public Transform transform { get { return (Transform)components[0]; } }
 
@@ -44,7 +39,7 @@ namespace UnityEngine
 
         public bool activeSelf { get { return activeSelfValue; } }
 
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool active { set { SetActive(value); } }
 
         public bool activeInHierarchy
         {
@@ -92,8 +87,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
-
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
         public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
@@ -101,8 +94,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-        public Component GetComponentInChildren(Type type) { return (Component)GetComponentsInChildren(type, false).FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -136,8 +127,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -146,18 +135,6 @@ namespace UnityEngine
                     received |= Messages.Send(c, methodName, value == null ? new object[0] : new[] { value });
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-                Messages.Send(mb, methodName, value == null ? new object[0] : new[] { value });
         }
 
         public static GameObject Find(string name)
