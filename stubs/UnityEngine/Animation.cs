@@ -203,7 +203,7 @@ namespace UnityEngine
         bool stopped;
         float speedValue = 1f;
 
-        public float speed { get { return speedValue; } set { speedValue = value; } }
+        public float speed { set { speedValue = value; } }
 
         float NormalizedTime() { return stateTime > 0f ? 1f : 0f; }
 
