@@ -49,11 +49,11 @@ namespace UnityEngine
         internal static void LevelLoaded() { levelLoadTime = scaled; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Spanish = 34, Unknown = 42 }
+    public enum SystemLanguage { Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Spanish }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {
@@ -90,13 +90,9 @@ namespace UnityEngine
             return new AsyncOperation { doneWhen = () => Player.SceneLoads > loads || !Player.HasScene(name) };
         }
 
-        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
-
         public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 
         internal static void RaiseLog(string message, LogType type) { logCallback?.Invoke(message, "", type); }
-
-        public static void Quit() { Player.Quit(); }
 
         /// <summary>Loads the scene at that place in the build's list (the host's scenes, in the order registered).</summary>
         public static void LoadLevel(int index)
@@ -169,25 +165,15 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("", message, LogType.Log); }
 
-        public static void Log(object message, Object context) { Log(message); }
-
         public static void LogWarning(object message) { Write("Warning: ", message, LogType.Warning); }
 
         public static void LogWarning(object message, Object context) { LogWarning(message); }
 
         public static void LogError(object message) { Write("Error: ", message, LogType.Error); }
 
-        public static void LogError(object message, Object context) { LogError(message); }
-
         public static void LogException(Exception exception) { Write("Exception: ", exception, LogType.Exception); }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
