@@ -8,8 +8,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Space = 32, Minus = 45, Alpha1 = 49, Alpha2 = 50, Equals = 61, Escape = 27,
-        A = 97, D = 100, E = 101, O = 111, P = 112, Q = 113, R = 114, T = 116, LeftShift = 304, LeftCommand = 310
+        Space, Minus, Alpha1, Alpha2, Equals, Escape,
+        A, D, E, O, P, Q, R, T, LeftShift, LeftCommand
     }
 
     public struct Touch
@@ -26,7 +26,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly List<Touch> touchList = new List<Touch>();
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static bool mouseHeld, mouseDown, mouseUp;
 
         public static Vector3 mousePosition { get; private set; }
@@ -52,7 +52,6 @@ namespace UnityEngine
             touchList.Clear();
             held.Clear();
             down.Clear();
-            up.Clear();
             mouseHeld = mouseDown = mouseUp = false;
         }
 
@@ -75,7 +74,6 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            foreach (KeyCode k in down) up.Add(k);
             held.Clear();
             down.Clear();
             if (touchList.Count > 0 && (touchList[0].phase == TouchPhase.Ended || touchList[0].phase == TouchPhase.Canceled)) touchList.Clear();
