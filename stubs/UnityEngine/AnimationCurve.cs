@@ -12,14 +12,6 @@ namespace UnityEngine
         private float inTangentValue;
         private float outTangentValue;
 
-        public Keyframe(float time, float value)
-        {
-            timeValue = time;
-            valueValue = value;
-            inTangentValue = 0f;
-            outTangentValue = 0f;
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             timeValue = time;
@@ -72,13 +64,6 @@ namespace UnityEngine
                 // OrderBy is stable, so keys with equal times keep their order.
                 keyframes = value == null ? new Keyframe[0] : value.OrderBy(k => k.time).ToArray();
             }
-        }
-
-        public int length { get { return keyframes.Length; } }
-
-        public Keyframe this[int index]
-        {
-            get { return keyframes[index]; }
         }
 
         // Inserts the key in time order and returns its index; a key at a time that

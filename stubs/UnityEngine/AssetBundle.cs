@@ -55,9 +55,6 @@ namespace UnityEngine
             loaded.Clear();
         }
 
-        /// <summary>The asset named "MainAsset".</summary>
-        public Object mainAsset { get { return LoadAsset("MainAsset"); } }
-
         string[] Files()
         {
             if (destroyed || !Directory.Exists(folder)) return new string[0];
@@ -81,12 +78,6 @@ namespace UnityEngine
             if (destroyed) { Debug.LogError("The AssetBundle has been unloaded."); return null; }
             string file = FileOf(name);
             return file == null ? null : Load(file, type ?? typeof(Object));
-        }
-
-        public Object[] LoadAllAssets()
-        {
-            if (destroyed) { Debug.LogError("The AssetBundle has been unloaded."); return new Object[0]; }
-            return Files().Select(f => Load(f, typeof(Object))).Where(o => o != null).ToArray();
         }
 
         Object Load(string file, Type type)
