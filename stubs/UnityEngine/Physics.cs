@@ -7,7 +7,7 @@ using UnityEngine.Headless;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Impulse }
 
     /// <summary>A collider's shape is its box in its own space; in the world it is the axis-aligned box
     /// around that box's corners placed by the transform (scale, rotation, position).</summary>
@@ -45,23 +45,19 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        Vector3 centerValue = Vector3.zero;
         float radiusValue = 0.5f;
-
-        public Vector3 center { get { return centerValue; } set { centerValue = value; } }
 
         public float radius { get { return radiusValue; } set { radiusValue = value; } }
 
-        internal override Bounds LocalBox() { return new Bounds(centerValue, Vector3.one * (2f * radiusValue)); }
+        internal override Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one * (2f * radiusValue)); }
     }
 
-    /// <summary>Direction 0, 1, 2 is the local X, Y, Z axis the capsule lies along.</summary>
+    /// <summary>The capsule lies along its local Y axis.</summary>
     public class CapsuleCollider : Collider
     {
         Vector3 centerValue = Vector3.zero;
         float radiusValue = 0.5f;
         float heightValue = 2f;
-        int directionValue = 1;
 
         public Vector3 center { get { return centerValue; } set { centerValue = value; } }
 
@@ -69,13 +65,10 @@ namespace UnityEngine
 
         public float height { get { return heightValue; } set { heightValue = value; } }
 
-        public int direction { get { return directionValue; } set { directionValue = value; } }
-
         internal override Bounds LocalBox()
         {
             float d = 2f * radiusValue, h = Math.Max(heightValue, d);
-            Vector3 size = new Vector3(directionValue == 0 ? h : d, directionValue == 1 ? h : d, directionValue == 2 ? h : d);
-            return new Bounds(centerValue, size);
+            return new Bounds(centerValue, new Vector3(d, h, d));
         }
     }
 
@@ -87,46 +80,18 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D { }
 
-    /// <summary>A body without forces: AddForce changes its velocity, nothing moves it.</summary>
+    /// <summary>A body without forces: nothing moves it, so a force changes nothing.</summary>
     public class Rigidbody : Component
     {
         bool isKinematicValue;
-        bool useGravityValue = true;
-        float massValue = 1f;
-        Vector3 velocityValue;
 
         public bool isKinematic { get { return isKinematicValue; } set { isKinematicValue = value; } }
 
-        public bool useGravity { get { return useGravityValue; } set { useGravityValue = value; } }
+        public bool useGravity { get; set; }
 
-        public float mass { get { return massValue; } set { massValue = Math.Max(value, 1e-7f); } }
+        public void AddForce(Vector3 force, ForceMode mode) { }
 
-        public Vector3 velocity { get { return velocityValue; } set { velocityValue = value; } }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematicValue) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocityValue += force * (Time.fixedDeltaTime / massValue); break;
-                case ForceMode.Acceleration: velocityValue += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocityValue += force / massValue; break;
-                default: velocityValue += force; break;
-            }
-        }
-
-        /// <summary>A push away from the position, fading linearly to nothing at the radius.</summary>
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            Vector3 away = transform.position - explosionPosition;
-            float distance = away.magnitude;
-            if (explosionRadius > 0f && distance > explosionRadius) return;
-            float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
-            Vector3 dir = distance > 1e-6f ? away / distance : Vector3.up;
-            AddForce(dir * (explosionForce * falloff), ForceMode.Force);
-        }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
     }
 
     /// <summary>What a side of a solid contact is told about the other side.</summary>
@@ -137,8 +102,6 @@ namespace UnityEngine
         internal Collision(Collider other) { this.other = other; }
 
         public Collider collider { get { return other; } }
-
-        public Rigidbody rigidbody { get { return other == null ? null : other.attachedRigidbody; } }
 
         /// <summary>The object hit: the other side's rigidbody object, or its collider's.</summary>
         public GameObject gameObject
@@ -160,8 +123,6 @@ namespace UnityEngine
 
         public Vector3 point { get; set; }
 
-        public Vector3 normal { get; set; }
-
         public float distance { get; set; }
 
         public Collider collider { get { return hitCollider; } }
@@ -175,8 +136,6 @@ namespace UnityEngine
         static readonly string[] names = BuildNames();
 
         int mask;
-
-        public int value { get { return mask; } set { mask = value; } }
 
         public static implicit operator int(LayerMask m) { return m.mask; }
 
@@ -332,14 +291,12 @@ namespace UnityEngine
         static bool InMask(Collider c, int layerMask) { return (layerMask & (1 << (c.gameObject.layer & 31))) != 0; }
 
         /// <summary>Where the ray enters the box (not from inside), within maxDistance.</summary>
-        static bool Hit(Ray ray, Bounds box, float maxDistance, out float distance, out Vector3 normal)
+        static bool Hit(Ray ray, Bounds box, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             float[] o = Axes(ray.origin), d = Axes(ray.direction), mn = Axes(box.min), mx = Axes(box.max);
             float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
             int axis = -1;
-            float sign = 0f;
             for (int i = 0; i < 3; i++)
             {
                 float oi = o[i], di = d[i], lo = mn[i], hi = mx[i];
@@ -349,15 +306,13 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
-                float s = -1f;
-                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
-                if (t1 > tNear) { tNear = t1; axis = i; sign = s; }
+                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                if (t1 > tNear) { tNear = t1; axis = i; }
                 if (t2 < tFar) tFar = t2;
                 if (tNear > tFar) return false;
             }
             if (axis < 0 || tNear < 0f || tNear > maxDistance) return false;
             distance = tNear;
-            normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
             return true;
         }
 
@@ -369,8 +324,8 @@ namespace UnityEngine
             foreach (Collider c in LiveColliders())
             {
                 if (!InMask(c, layerMask)) continue;
-                if (!Hit(ray, WorldBox(c), maxDistance, out float distance, out Vector3 normal)) continue;
-                hits.Add(new RaycastHit { hitCollider = c, distance = distance, normal = normal, point = ray.origin + ray.direction * distance });
+                if (!Hit(ray, WorldBox(c), maxDistance, out float distance)) continue;
+                hits.Add(new RaycastHit { hitCollider = c, distance = distance, point = ray.origin + ray.direction * distance });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits;
