@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
 
         public static float Sin(float f)
         {
@@ -209,11 +208,6 @@ namespace UnityEngine
             return new Vector2(a.x * d, a.y * d);
         }
 
-        public static Vector2 operator *(float d, Vector2 a)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
         public static Vector2 operator /(Vector2 a, float d)
         {
             return new Vector2(a.x / d, a.y / d);
@@ -240,21 +234,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v)
         {
             return new Vector2(v.x, v.y);
-        }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Vector2))
-            {
-                return false;
-            }
-            Vector2 v = (Vector2)other;
-            return x.Equals(v.x) && y.Equals(v.y);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y);
         }
 
         public override string ToString()
@@ -563,26 +542,6 @@ namespace UnityEngine
         public static implicit operator Color(Vector4 v)
         {
             return new Color(v.x, v.y, v.z, v.w);
-        }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Vector4))
-            {
-                return false;
-            }
-            Vector4 v = (Vector4)other;
-            return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y, z, w);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 
@@ -1037,11 +996,6 @@ namespace UnityEngine
         {
             return (byte)Mathf.Round(Mathf.Clamp01(channel) * 255f);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
-        }
     }
 
     // Axis-aligned rectangle from (x, y) with a width and height.
@@ -1083,11 +1037,6 @@ namespace UnityEngine
             get { return heightValue; }
             set { heightValue = value; }
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 
     // Axis-aligned box given by its center and size.
@@ -1112,11 +1061,6 @@ namespace UnityEngine
         public Vector3 min { get { return centerValue - extentsValue; } }
 
         public Vector3 max { get { return centerValue + extentsValue; } }
-
-        public override string ToString()
-        {
-            return "Center: " + centerValue.ToString() + ", Extents: " + extentsValue.ToString();
-        }
     }
 
     // A half-line from origin along a unit-length direction.
@@ -1134,11 +1078,6 @@ namespace UnityEngine
         public Vector3 origin { get { return originValue; } }
 
         public Vector3 direction { get { return directionValue; } }
-
-        public override string ToString()
-        {
-            return "Origin: " + originValue.ToString() + ", Dir: " + directionValue.ToString();
-        }
     }
 
     // The plane of points p with Dot(normal, p) + distance == 0.
