@@ -23,25 +23,21 @@ namespace UnityEngine
         public float time
         {
             get { return timeValue; }
-            set { timeValue = value; }
         }
 
         public float value
         {
             get { return valueValue; }
-            set { valueValue = value; }
         }
 
         public float inTangent
         {
             get { return inTangentValue; }
-            set { inTangentValue = value; }
         }
 
         public float outTangent
         {
             get { return outTangentValue; }
-            set { outTangentValue = value; }
         }
     }
 

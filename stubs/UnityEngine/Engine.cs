@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get { return frameDelta; } }
 
-        public static float fixedDeltaTime { get; set; } = 1f / 60f;
+        public static float fixedDeltaTime { get; } = 1f / 60f;
 
         public static float time { get { return scaled; } }
 

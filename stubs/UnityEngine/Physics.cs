@@ -158,7 +158,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
 
         /// <summary>The layer collision matrix: pairs of layers whose colliders never meet.</summary>
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
