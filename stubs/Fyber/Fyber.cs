@@ -98,7 +98,6 @@ namespace FyberPlugin
             {
                 pending.Clear();
                 GameObject go = new GameObject("Fyber");
-                go.hideFlags = HideFlags.HideInHierarchy;
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<FyberRunner>();
             }

@@ -28,7 +28,6 @@ public static class Go
             if (runner == null)
             {
                 GameObject go = new GameObject("GoKit");
-                go.hideFlags = HideFlags.HideInHierarchy;
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<GoRunner>();
             }

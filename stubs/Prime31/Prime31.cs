@@ -47,7 +47,6 @@ namespace Prime31
                 {
                     pending.Clear();
                     GameObject go = new GameObject("Prime31");
-                    go.hideFlags = HideFlags.HideInHierarchy;
                     UnityEngine.Object.DontDestroyOnLoad(go);
                     runner = go.AddComponent<P31Runner>();
                     go.AddComponent<FacebookManager>();

@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Child, Other, Custom, Async }
+        internal enum Wait { Frame, Seconds, EndOfFrame, Child, Other, Custom, Async }
 
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
@@ -39,7 +39,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {

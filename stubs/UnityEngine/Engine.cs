@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Time
     {
         static float scaled, unscaled, frameDelta, levelLoadTime;
-        internal static bool inFixedStep;
 
         public static float timeScale { get; set; } = 1f;
 

@@ -232,11 +232,8 @@ namespace UnityEngine.Headless
             RunStarts();
             if (Time.timeScale > 0f)
             {
-                Time.inFixedStep = true;
                 RunMessage("FixedUpdate");
                 Physics.Step();
-                Scheduler.RunFixed();
-                Time.inFixedStep = false;
             }
             RunMessage("Update");
             Scheduler.RunInvokes();

@@ -1,5 +1,5 @@
 // The Unity stand-in's Invoke and coroutine runner: Invokes by name on scaled time, coroutines that
-// wait a frame, scaled seconds, the end of the frame, a fixed step, a nested routine or a custom
+// wait a frame, scaled seconds, the end of the frame, a nested routine or a custom
 // instruction, and stop with their object.
 using System;
 using System.Collections;
@@ -31,11 +31,6 @@ namespace UnityEngine.Headless
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
         internal static void RunInvokes()
@@ -102,7 +97,6 @@ namespace UnityEngine.Headless
             c.current = y;
             if (y is WaitForSeconds s) { c.wait = Coroutine.Wait.Seconds; c.until = Time.time + s.seconds; }
             else if (y is WaitForEndOfFrame) c.wait = Coroutine.Wait.EndOfFrame;
-            else if (y is WaitForFixedUpdate) c.wait = Coroutine.Wait.Fixed;
             else if (y is IEnumerator nested)
             {
                 Coroutine child = new Coroutine(c.owner, nested) { parent = c };
@@ -136,7 +130,6 @@ namespace UnityEngine.Headless
                 if (routines.Contains(c) && Ready(c)) Advance(c);
         }
 
-        internal static void RunFixed() { RunKind(Coroutine.Wait.Fixed); }
 
         internal static void RunEndOfFrame() { RunKind(Coroutine.Wait.EndOfFrame); }
 
