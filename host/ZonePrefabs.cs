@@ -76,7 +76,8 @@ namespace Host
             module.weight = 1f;
             module.presets = new System.Collections.Generic.List<string>(presets);
             module.presetsToAdd = new Preset[0];
-            GamePrefabs.EnterTrigger(go);
+            // A square around the origin, which stays on the flight line however FlyModule turns the module.
+            GamePrefabs.TriggerAcross(go, "ModuleEnterTrigger", 0f, "Ignore Raycast", new Vector3(0f, 2f, 0f), new Vector3(10f, 4f, 10f)).AddComponent<ModuleEnterTrigger>();
             return go;
         }
     }

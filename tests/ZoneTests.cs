@@ -72,6 +72,27 @@ public class ZoneTests
     }
 
     [Fact]
+    public void FlyingModulesTurnedAcrossTheFlightStillLeadToTheLanding()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ToZone(run, ModulesManager.ZONE.FLYING);
+            GameDirector.Instance.specialModulesSeparationCounter = 10;
+            GameDirector.Instance.ForceZoneChange();
+            // FlyModule turns its modules at random: here each one comes at a right angle to the flight.
+            Vector3 across = Vector3.Cross(Vector3.up, ModulesManager.Instance.GameDirection);
+            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++)
+            {
+                foreach (FlyModule module in Object.FindObjectsOfType<FlyModule>()) module.transform.forward = across;
+                run.Commands("wait 0.1");
+            }
+            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            run.Commands("wait 3");
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
+        }
+    }
+
+    [Fact]
     public void TheRoofsLeadToTheHelicopterZoneAndBack()
     {
         using (Run run = new Run().Start())
