@@ -81,6 +81,8 @@ public sealed class Run : IDisposable
 
     public void Dispose()
     {
+        // The world goes with its test: what its objects record as they are destroyed is not the next test's.
+        UnityEngine.Headless.Player.Reset(Data, 1, false);
         Console.SetOut(console);
         if (Directory.Exists(Data)) Directory.Delete(Data, true);
     }

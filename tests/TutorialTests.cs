@@ -19,7 +19,6 @@ public class TutorialTests
     {
         using (Run run = new Run().Start())
         {
-            int from = run.Log.Length; // what the previous test's world logs as it goes is not this game's
             run.Commands("wait 3", "click Button Play", "wait 5");
             string[] swipes = { "up", "down", "left", "right" };
             ActionTypes.ACTIONS[] actions = { ActionTypes.ACTIONS.Up, ActionTypes.ACTIONS.Down, ActionTypes.ACTIONS.Left, ActionTypes.ACTIONS.Right };
@@ -56,7 +55,7 @@ public class TutorialTests
             Assert.False(Blackboard.Instance.showTutorial);
             string saved = File.ReadAllText(Path.Combine(run.Data, Environment.UserName + ".json"));
             Assert.Contains("\"showTutorialsaved\":false", saved);
-            Assert.DoesNotContain("Exception", run.Log.Substring(from));
+            Assert.DoesNotContain("Exception", run.Log);
         }
     }
 }
