@@ -28,12 +28,17 @@ public class ZoneTests
         return robot;
     }
 
-    /// <summary>The zone change forced again: the zone's final module leads back to the roofs.</summary>
-    static void BackToTheRoofs(Run run)
+    /// <summary>The zone change forced again: the zone's final module leads back to the roofs
+    /// (with eachStep done before each tenth of a second).</summary>
+    static void BackToTheRoofs(Run run, System.Action eachStep = null)
     {
         GameDirector.Instance.specialModulesSeparationCounter = 10;
         GameDirector.Instance.ForceZoneChange();
-        for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++) run.Commands("wait 0.1");
+        for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++)
+        {
+            eachStep?.Invoke();
+            run.Commands("wait 0.1");
+        }
         Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
     }
 
@@ -77,16 +82,9 @@ public class ZoneTests
         using (Run run = new Run().Start())
         {
             RunbotPlayer robot = ToZone(run, ModulesManager.ZONE.FLYING);
-            GameDirector.Instance.specialModulesSeparationCounter = 10;
-            GameDirector.Instance.ForceZoneChange();
             // FlyModule turns its modules at random: here each one comes at a right angle to the flight.
             Vector3 across = Vector3.Cross(Vector3.up, ModulesManager.Instance.GameDirection);
-            for (int i = 0; i < 150 && GameDirector.Instance.CurrentZone != ModulesManager.ZONE.ROOFS; i++)
-            {
-                foreach (FlyModule module in Object.FindObjectsOfType<FlyModule>()) module.transform.forward = across;
-                run.Commands("wait 0.1");
-            }
-            Assert.Equal(ModulesManager.ZONE.ROOFS, GameDirector.Instance.CurrentZone);
+            BackToTheRoofs(run, () => { foreach (FlyModule module in Object.FindObjectsOfType<FlyModule>()) module.transform.forward = across; });
             run.Commands("wait 3");
             Assert.Equal(RunbotPlayer.CHARACTER_STATES.Running, robot.currentState);
         }
