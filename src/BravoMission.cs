@@ -254,9 +254,10 @@ public class BravoMission : ScriptableObject
 
                 unlockedEvent = true;
 
-                // May call back into SetCurrentQuantity with the level's target, which saves that
-                // value before control returns here.
+                // May call back into SetCurrentQuantity with the total that completes the level;
+                // that total is then the one saved below.
                 LockMission(prevDifficulty);
+                _quantity = currentQuantity;
             }
         }
 
@@ -345,10 +346,13 @@ public class BravoMission : ScriptableObject
         if (!isAchievement && GetRewardAt(_difficulty) != null)
         {
             lockedDifficulty = _difficulty;
-			// Writes the lock straight into saved data, so SavedData must already hold an entry
-			// for missionUniqueId.
+			// Writes the lock straight into saved data, once UpdateSavedValue has made the entry
+			// for missionUniqueId if there was none yet.
+			UpdateSavedValue(currentQuantity);
 			BravoMissionManager.Instance.SavedData.missions[missionUniqueId].lockedLevel = lockedDifficulty;
-            SetCurrentQuantity(GetTargetQuantity(_difficulty));
+            // The total that completes the level: its own target when accumulable, else the sum of
+            // the targets up to and including it.
+            SetCurrentQuantity((accumulable ? 0 : GetAccumulatedQuantity(_difficulty)) + GetTargetQuantity(_difficulty));
         }
         else // is an achievement or non existing reward
         {
@@ -485,10 +489,11 @@ public class BravoMission : ScriptableObject
 
     public void ApplyReward()
     {
-        // Pays the pending level's reward through its type, then clears the lock so progress can
-        // resume; with no lock, -1 is clamped to reward 0.
+        // Pays the pending level's reward through its type, then clears the lock, in saved data
+        // too, so progress can resume; with no lock, -1 is clamped to reward 0.
         GetRewardAt(lockedDifficulty).type.GiveReward(this);
         lockedDifficulty = -1;
+        BravoMissionManager.Instance.SavedData.missions[missionUniqueId].lockedLevel = lockedDifficulty;
     }
 
     /*! @fn GetSkipCost()

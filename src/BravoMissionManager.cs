@@ -166,7 +166,8 @@ public class BravoMissionManager : MonoBehaviour
         {
             foreach (var item in SavedData.assignedMissions)
             {
-                Get(item).enabled = true;
+                if (!string.IsNullOrEmpty(item))
+                    Get(item).enabled = true;
             }
         }
     }
@@ -178,6 +179,8 @@ public class BravoMissionManager : MonoBehaviour
         {
             foreach (var item in SavedData.assignedMissions)
             {
+                if (string.IsNullOrEmpty(item))
+                    continue;
                 BravoMission m = Get(item);
                 if (!m.persistent)
                 {
@@ -262,7 +265,7 @@ public class BravoMissionManager : MonoBehaviour
             if (difficulty >= 1)
             {
                 difficulty--;
-                quantity = m.GetTargetQuantity(difficulty);
+                quantity = (m.accumulable ? 0 : m.GetAccumulatedQuantity(difficulty)) + m.GetTargetQuantity(difficulty);
             }
             m.SetCurrentQuantity(quantity);
         }
@@ -343,7 +346,7 @@ public class BravoMissionManager : MonoBehaviour
             Debug.LogError("No missions found for first time Initialization. Check if you have enough missions with a global difficulty: BASIC");
             return;
         }
-        for (int i = 0; i < missions; i++)
+        for (int i = 0; i < missions && i < randMissions.Count; i++)
         {
             AssignMission(randMissions[i], i);
         }
@@ -387,7 +390,8 @@ public class BravoMissionManager : MonoBehaviour
         for (int i = 0; i < randomMissions.Count; i++)
         {
             var item = randomMissions[i];
-            if (GetMissionWeight(item.missionUniqueId) < minWeigth)
+            int slot = Array.IndexOf(SavedData.assignedMissions, item.missionUniqueId);
+            if ((slot == -1 || slot == _indexToReplace) && GetMissionWeight(item.missionUniqueId) < minWeigth)
             {
                 minWeigth = GetMissionWeight(item.missionUniqueId);
                 targetMission = item;
