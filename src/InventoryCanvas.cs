@@ -23,9 +23,9 @@ public class InventoryCanvas : MonoBehaviour {
 			gameObject.SetActive(false);
 		}else
 		{
+			_viewsCont = Blackboard.Instance.saveData.unlockedSkins.Count - Blackboard.Instance.saveData.views;
 			if(_viewsCont > 0)
 			{
-				_viewsCont = Blackboard.Instance.saveData.unlockedSkins.Count - Blackboard.Instance.saveData.views;
 				number.text = "+"+_viewsCont;
 			}else{
 			    number.text = string.Empty;

@@ -163,6 +163,11 @@ public class SkinsManager : MonoBehaviour {
 				changed = false;
 			}
 			
+			//Without armor parts there is no renderer yet: the skin is kept for the next armor
+			if (currentArmorParts == null || currentArmorParts.Length == 0 || currentArmorParts[0] == null){
+				currentArmorSkin = value;
+				return;
+			}
 			
 			Renderer renderer = currentArmorParts[0].GetComponent<Renderer>();
 			renderer.sharedMaterial = value;
@@ -1125,7 +1130,7 @@ public class SkinsManager : MonoBehaviour {
 	
 	private void ApplyMaterialToArmorParts(Material _material)
 	{	
-		foreach(GameObject part in currentArmorParts)
+		foreach(GameObject part in currentArmorParts ?? new GameObject[0])
 		{
 			if (part != null){						
 				part.transform.GetComponent<Renderer>().material = CurrentArmorSkin;

@@ -24,6 +24,11 @@ public class UpgradesAvailableBadge : MonoBehaviour
 		Blackboard.Instance.onSceneISGoingToBeLoaded += UnSubscribe;
 	}
 
+	void OnDisable ()
+	{
+		UnSubscribe ();
+	}
+
 	public void UpdateBadge (int _current, int _amount)
 	{
 		int count = Blackboard.Instance.saveData.GetPurchasablesUpgradeOfCategory (category);

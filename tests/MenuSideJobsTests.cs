@@ -73,8 +73,11 @@ public class MenuSideJobsTests
             save.UnlockItem(SkinsManager.Instance.GetElementFromCollection("CompleteSkinBlue"), true);
             string shown = run.Output("click Button Inventory", "wait 1", "show");
             Assert.Contains("Canvas/InventoryPopUp/SkinsCount: 3/30", shown);
+            // None seen yet: the two unlocked and the default; each change counts one seen.
+            Assert.Contains("Canvas/InventoryPopUp/NewSkins: +3", shown);
 
             run.Commands("click Button Skin Left");
+            Assert.Equal(1, save.views);
             Assert.Equal("CompleteSkinRed", save.equipedSkin.name);
             Assert.StartsWith("CompleteSkinRed", SkinsManager.Instance.CurrentSkin.name);
             Assert.StartsWith("CompleteSkinRed", GameObject.Find("Robot/Body").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name);
@@ -122,6 +125,31 @@ public class MenuSideJobsTests
             Assert.True(count > 0);
             Assert.True(GameObject.Find("Canvas/Content/UpgradesBadge").GetComponent<Renderer>().enabled);
             Assert.Contains("Canvas/Content/UpgradesBadge/Quantity: <color=#000000FF>" + count + "</color>", run.Output("show"));
+
+            // The menu reloaded by the debug tool's Reset, not through SceneLoader: the badge that
+            // went with it no longer hears the bank.
+            new GameObject("ResetLevel").AddComponent<ResetLevel>();
+            run.Commands("click Reset", "wait 3");
+            Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, 10);
+            Assert.True(GameObject.Find("Canvas/Content/UpgradesBadge").GetComponent<Renderer>().enabled);
+        }
+    }
+
+    [Fact]
+    public void AnArmorSkinSetWithoutArmorPartsWaitsForTheArmor()
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Commands("wait 3");
+            SkinsManager skins = SkinsManager.Instance;
+            // No armor yet: LoadArmor2 puts the default armor skin first, then the armor in it.
+            skins.LoadArmor2("Armor1");
+            Assert.StartsWith(SkinsManager.DEFAULT_MATERIAL, GameObject.Find("Robot/Chest/Armor1Chest").GetComponent<Renderer>().sharedMaterial.name);
+            // Removed, as the box reward's default armor does; its skin reset, then loaded again.
+            skins.RemoveArmor();
+            skins.ResetArmorSkin();
+            skins.LoadArmor2("Armor1");
+            Assert.NotNull(GameObject.Find("Robot/Chest/Head/Armor1Head"));
         }
     }
 
