@@ -1,7 +1,7 @@
 /*
- * Survives scene loads and, whenever the app is paused, schedules one local notification for the
- * moment lives will be full. It cancels that notification on resume and at start, so it only fires
- * while the app is in the background.
+ * Survives scene loads and, whenever the app is paused with lives missing, schedules one local
+ * notification for the moment lives will be full. It cancels that notification on resume and at
+ * start, so it only fires while the app is in the background.
  */
 using UnityEngine;
 
@@ -32,10 +32,11 @@ public class NManager : MonoBehaviour
 
     private void PushLocalNotifications()
     {
-        // With full lives the delay is 0.
+        // With full lives the delay is 0, and nothing is refilled to tell of.
         int delay = Singleton<LivesManager>.Instance.SecondsToFullLives();
         Debug.Log("Segundos de delay: " + delay);
-        LocalNotification.SendNotification(1, delay /*seconds*/, "Runbot", "RunBot energy refilled!", new Color32(0xff,0x44,0x44,255), false, false, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
+        if (delay > 0)
+            LocalNotification.SendNotification(1, delay /*seconds*/, "Runbot", "RunBot energy refilled!", new Color32(0xff,0x44,0x44,255), false, false, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
     }
 
     private void CancelAllNotifications()

@@ -112,6 +112,16 @@ public class ServicesTests
     }
 
     [Fact]
+    public void GoingToTheBackgroundWithFullLivesSchedulesNothing()
+    {
+        using (Run run = NewRun())
+        {
+            run.Commands("wait 3", "background");
+            Assert.Empty(LocalNotification.Pending);
+        }
+    }
+
+    [Fact]
     public void TheFirstStartSendsSessionFirstOnceAndPlaySendsStartAndEnd()
     {
         using (Run run = NewRun())
