@@ -93,9 +93,10 @@ public class PacketWriter
 
     public void Write(string value)
     {
-        // The prefix is value.Length as a 4-byte uint, followed by the UTF-8 bytes with no
+        // The prefix is the UTF-8 byte count as a 4-byte uint, followed by those bytes with no
         // terminator. A null value throws here.
-        writer.Write((uint)value.Length);
-        writer.Write(Encoding.UTF8.GetBytes(value));
+        byte[] bytes = Encoding.UTF8.GetBytes(value);
+        writer.Write((uint)bytes.Length);
+        writer.Write(bytes);
     }
 };

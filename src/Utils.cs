@@ -31,8 +31,8 @@ public static class Utils
     }
 
     /// <summary>
-    /// Moves numBytes from src to dst in pieces no larger than buffer. Each write passes on only
-    /// the bytes actually read.
+    /// Moves numBytes from src to dst in pieces no larger than buffer, or what src holds if it ends
+    /// first. Each write passes on only the bytes actually read.
     /// </summary>
     public static void CopyToStream(Stream src, Stream dst, byte[] buffer, int numBytes)
     {
@@ -40,6 +40,8 @@ public static class Utils
         {
             int nextRead = System.Math.Min(buffer.Length, numBytes);
             int read = src.Read(buffer, 0, nextRead);
+            if (read == 0)
+                break;
             dst.Write(buffer, 0, read);
             numBytes -= read;
         }
