@@ -33,7 +33,8 @@ public static class BravoTransformMethods
 
 	public static Vector3 GetObjectDimensions(GameObject _target)
 	{
-		Mesh auxMesh = _target.GetComponent<MeshFilter>().mesh;
+		MeshFilter auxFilter = _target.GetComponent<MeshFilter>();
+		Mesh auxMesh = auxFilter != null ? auxFilter.mesh : null;
 		if(auxMesh == null)
 		{
 			Debug.LogError("The object: " + _target.name + " doesn't have a mesh attached");

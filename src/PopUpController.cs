@@ -23,7 +23,7 @@ public class PopUpController : MonoBehaviour {
 			return;
 		}
 
-		if (anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1) {
+		if (anim != null && anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1) {
 			InvokeRepeating("_everySecondInvoked",1.1f,10f);
 			return;
 		}
@@ -46,7 +46,7 @@ public class PopUpController : MonoBehaviour {
 		}
 
 		
-		if (anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1) {
+		if (anim != null && anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1) {
 			if(callback != null){
 				auxCallback = callback;
 			}
@@ -90,7 +90,7 @@ public class PopUpController : MonoBehaviour {
 
 	}
 	private void _CheckCallback(){
-		if (anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1) {
+		if (anim != null && anim.GetCurrentAnimatorStateInfo (0).normalizedTime < 1) {
 			return;
 		}
 		
