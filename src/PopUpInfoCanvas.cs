@@ -107,7 +107,8 @@ public class PopUpInfoCanvas : GameOverPanel
             gameObject.SetActive(false);
             panelGift.SetActive(true);
         }
-        GetComponentInParent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
+        // The pop-up is inactive here, so the canvas is looked up with inactive objects included.
+        GetComponentsInParent<Canvas>(true)[0].renderMode = RenderMode.ScreenSpaceCamera;
     }
 
     public void ReciveReward(Sprite _texture, string _textInfo, int _value, RewardType type)

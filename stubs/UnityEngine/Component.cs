@@ -30,6 +30,15 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+
+        /// <summary>The T on this object and its parents, nearest first; those on inactive objects only when asked.</summary>
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            System.Collections.Generic.List<T> found = new System.Collections.Generic.List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
     }
 
     public class Behaviour : Component
