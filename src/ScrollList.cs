@@ -481,7 +481,7 @@ public class ScrollList : UIControl
 
     void Stop()
     {
-        if (this.disableScroll)
+        if (this.disableScroll || this.scrollableElements.Length == 0)
         {
             return;
         }
@@ -578,7 +578,7 @@ public class ScrollList : UIControl
 	
 		scrollState = ScrollStates.SNAPPING;
 		Vector3 distance = snapPosition.position - elementToSnap.transform.position;
-        distance.Scale(this.scrollListAxis);
+        distance.Scale(new Vector3(Mathf.Abs(this.scrollListAxis.x), Mathf.Abs(this.scrollListAxis.y), Mathf.Abs(this.scrollListAxis.z)));
 		snappedPosition = scrollableRoot.localPosition + distance;
 	}
 	#endregion
