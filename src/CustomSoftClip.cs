@@ -80,7 +80,7 @@ public class CustomSoftClip :MonoBehaviour{
 		//LOs objetos que tienen algun material de los identificados se les cambiar쪠 por el nuevo material.
 		foreach(GameObject go in objectToChangeMaterial)
 		{
-			if(go == null)
+			if(go == null || go.GetComponent<Renderer>().sharedMaterial == null)
 				continue;
 			go.GetComponent<Renderer>().sharedMaterial = dictionaryMaterial[go.GetComponent<Renderer>().sharedMaterial];
 		}
