@@ -111,7 +111,7 @@ public class PointConverter : MonoBehaviour {
     {
         RectTransform canvasRect = canvas.GetComponent<RectTransform>();
         Vector2 local = camera.ScreenToViewportPoint(Input.mousePosition);
-        Vector2 local1 = camera.WorldToViewportPoint(_birth.position);
+        Vector2 local1 = camera.WorldToScreenPoint(_birth.position);
 
         for (int i = 0; i < pointer.numberOfInstances; i++)
         {
@@ -119,7 +119,7 @@ public class PointConverter : MonoBehaviour {
                 _animObjects[i].SetActive(true);
 
             Vector2 clamp = new Vector2((local1.x - (canvasRect.sizeDelta.x * 0.5f)) + pointer.distanceSiblings.x, (local1.y - canvasRect.sizeDelta.y * 0.5f) + pointer.distanceSiblings.y);
-            Vector2 newPos = new Vector2(PosRandomizer(local1.x, PosRandomizer(local1.x + pointer.distanceSiblings.x, local1.x - pointer.distanceSiblings.x)), PosRandomizer(local1.y, PosRandomizer(local1.y + pointer.distanceSiblings.y, local1.y - pointer.distanceSiblings.y)));
+            Vector2 newPos = new Vector2(PosRandomizer(clamp.x, PosRandomizer(clamp.x + pointer.distanceSiblings.x, clamp.x - pointer.distanceSiblings.x)), PosRandomizer(clamp.y, PosRandomizer(clamp.y + pointer.distanceSiblings.y, clamp.y - pointer.distanceSiblings.y)));
             _animObjects[i].GetComponent<Image>().rectTransform.anchoredPosition = newPos;
         }
 
