@@ -8,7 +8,7 @@ public class CameraUIPositioner : MonoBehaviour
 		
 	private void Start()
 	{
-		transform.rotation.Set(transform.rotation.x + offsetRotation.x, transform.rotation.y + offsetRotation.y, transform.rotation.z + offsetRotation.z, transform.rotation.w + offsetRotation.w);
+		transform.rotation = new Quaternion(transform.rotation.x + offsetRotation.x, transform.rotation.y + offsetRotation.y, transform.rotation.z + offsetRotation.z, transform.rotation.w + offsetRotation.w);
 	}
 
 	private void Update()
