@@ -42,6 +42,7 @@ public class FollowSpline : MonoBehaviour {
 			movementSpeed = moveBezierSpline.Spline.Length / movementTime;
 			if(lookBezierSpline != null) {
 				lookIterator = lookBezierSpline.Spline.GetIterator();
+				lookIterator.SetTransform(lookBezierSpline.transform);
 				lookSpeed = lookBezierSpline.Spline.Length / lookTime;
 			}
 		}
