@@ -27,7 +27,7 @@ public static class StoreUtils
         // Extra entries are ignored.
         for (int i = 0; i < _ccControls.Count; i++)
         {
-            _ccControls[i].transform.rotation = curStorePos.cc_Controls[i].localRotation;
+            _ccControls[i].transform.localRotation = curStorePos.cc_Controls[i].localRotation;
         }
     }
 }

@@ -61,10 +61,18 @@ public class PoseEditorTests
         {
             PoseControl poseControl = UnityEngine.Object.FindObjectOfType<PoseControl>();
             IEnumerable<StorePositions> stored = poseControl.positionDefault.storePositions;
-            Assert.Contains(stored, pose => pose.cc_Controls.Select((p, i) => Same(p.localRotation, poseControl.cc_Controls[i].transform.rotation)).All(x => x));
+            Func<bool> inStoredPose = () => stored.Any(pose => pose.cc_Controls.Select((p, i) => Same(p.localRotation, poseControl.cc_Controls[i].transform.localRotation)).All(x => x));
+            Assert.True(inStoredPose());
             Assert.Same(GameObject.FindWithTag("Player").transform, SkinsManager.Instance.robotTransform);
             Assert.True(PoseEditorTests.Shown("Canvas/Background"));
             Assert.False(PoseEditorTests.Shown("Canvas/Blocker"));
+
+            // Each stored turn is the joint's own, under its parent's: later visits, until one turns the chest that carries the head and arms.
+            for (int i = 0; i < 5 && Same(Joint("Chest").transform.localRotation, Quaternion.identity); i++)
+                run.Commands("click Button Close", "frames 3", "wait 1", "click Button Inventory", "click Button Pose Editor", "frames 3");
+            poseControl = UnityEngine.Object.FindObjectOfType<PoseControl>();
+            Assert.False(Same(Joint("Chest").transform.localRotation, Quaternion.identity));
+            Assert.True(inStoredPose());
         }
     }
 
