@@ -37,6 +37,7 @@ public class uMoveOverSpline : USEventBase
 		
 		sourceRotation = AffectedObject.transform.localRotation;
 		sourcePosition = AffectedObject.transform.position;
+		accumulatedTime = 0;
 		moveIterator = moveBezierSpline.Spline.GetIterator();
 		moveIterator.SetTransform(moveBezierSpline.transform);
 
@@ -149,6 +150,7 @@ public class uMoveOverSpline : USEventBase
 	{
 		UndoEvent();
 		initialPositionSet = false;
+		moveIterator = null;
 	}
 	
 	public override void UndoEvent()
