@@ -1,7 +1,7 @@
 /*
  * Debug component that captures screenshots and toggles pause from the number keys. While key 1 is
- * held, each frame starts a coroutine that waits for the end of the frame before saving. Key 2
- * flips Time.timeScale between 0 and 1. File names embed the current local time, with slashes and
+ * held, each frame starts a coroutine that waits for the end of the frame before saving. Each press
+ * of key 2 flips Time.timeScale between 0 and 1. File names embed the current local time, with slashes and
  * colons replaced.
  */
 using UnityEngine;
@@ -26,7 +26,7 @@ public class ScreenShotTaker : MonoBehaviour
         }
 
         //PAUSE TIME?
-        if (Input.GetKey(KeyCode.Alpha2))
+        if (Input.GetKeyDown(KeyCode.Alpha2))
         {
             if (Time.timeScale == 0) { Time.timeScale = 1; } else { Time.timeScale = 0; }
         }
