@@ -1,7 +1,7 @@
 /*
- * Renders one frame of a camera into an offscreen RenderTexture of the given size and copies it
- * into a new RGB24 Texture2D. Afterwards it restores the camera's previous target texture and
- * culling mask.
+ * Renders one frame of a camera, showing only the layers of the given mask, into an offscreen
+ * RenderTexture of the given size and copies it into a new RGB24 Texture2D. Afterwards it destroys
+ * the RenderTexture and restores the camera's previous target texture and culling mask.
  */
 using UnityEngine;
 
@@ -16,6 +16,7 @@ public static class ScreenShotUtils
 		RenderTexture rt = new RenderTexture(resWidth, resHeight, 24);
 		RenderTexture originalTarget = camera.targetTexture;
 		camera.targetTexture = rt;
+		camera.cullingMask = _renderMask;
 		Texture2D screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false);
 		// ReadPixels reads from RenderTexture.active, so rt must be made active after rendering
 		// and before reading. Apply then uploads the copied pixels.
@@ -25,6 +26,7 @@ public static class ScreenShotUtils
 		screenShot.Apply();
 		camera.targetTexture = null;
 		RenderTexture.active = null;
+		Object.Destroy(rt);
 
 		camera.cullingMask = a;
 		camera.targetTexture = originalTarget;
