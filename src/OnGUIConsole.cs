@@ -67,9 +67,9 @@ public class OnGUIConsole : MonoBehaviour
 		
 		if(hide == false)
 		{
-			// Row i is drawn at y = 32 + 95*i inside content 3500 pixels tall; for example, entry
+			// Row i is drawn at y = 32 + 95*i inside content as tall as the rows; for example, entry
 			// 10 starts at 982.
-			scrollPosition = GUI.BeginScrollView(new Rect(0, 0, Screen.width, Screen.height/2f), scrollPosition, new Rect(0, 0, Screen.width, 3500));
+			scrollPosition = GUI.BeginScrollView(new Rect(0, 0, Screen.width, Screen.height/2f), scrollPosition, new Rect(0, 0, Screen.width, 32 + logs.Count*95));
 			
 			for(int i=0; i < logs.Count; ++i)
 			{
