@@ -26,6 +26,7 @@ public class TestRot2 : MonoBehaviour
 		// y.
 		_sensitivity = 0.4f;
 		_rotation = Vector3.zero;
+		_mouseReference = Input.mousePosition;
 	}
 
 	void Update()
