@@ -1,5 +1,5 @@
 // The host's commands, one a line: frames N, wait SECONDS, scene, show, click NAME, tap X Y,
-// swipe DIR, key NAME, send NAME METHOD [ARG], load SCENE, look NAME, background, foreground, quit.
+// swipe DIR, key NAME [FRAMES], send NAME METHOD [ARG], load SCENE, look NAME, background, foreground, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,7 +33,7 @@ namespace Host
                 case "click": Click(string.Join(" ", words.Skip(1))); break;
                 case "tap": Tap(Number(words[1]), Number(words[2])); break;
                 case "swipe": Swipe(words[1]); break;
-                case "key": Key(words[1]); break;
+                case "key": Key(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
                 case "drag": TouchCommands.Drag(words.Skip(1).Select(Number).ToArray()); break;
                 case "pinch": TouchCommands.Pinch(words[1]); break;
                 case "send": Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
@@ -125,13 +125,18 @@ namespace Host
             TouchCommands.Drag(new[] { from.x, from.y, to.x, to.y, 3f });
         }
 
-        /// <summary>Holds the KeyCode NAME for one frame.</summary>
-        static void Key(string name)
+        /// <summary>Holds the KeyCode NAME for FRAMES frames (one by default), pressed down in the first.</summary>
+        static void Key(string name, int frames)
         {
             KeyCode key;
             if (!Enum.TryParse(name, true, out key)) { Console.Out.WriteLine("unknown key: " + name); return; }
             Input.PressKey(key);
             Player.Step();
+            for (int i = 1; i < frames; i++)
+            {
+                Input.HoldKey(key);
+                Player.Step();
+            }
         }
 
         /// <summary>SendMessage to the active object NAME, with ARG as a number when it reads as one, else as a string.</summary>

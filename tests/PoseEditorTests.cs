@@ -77,6 +77,18 @@ public class PoseEditorTests
     }
 
     [Fact]
+    public void ThePauseKeyHeldForSomeFramesPausesOnceAndTheNextPressResumes()
+    {
+        using (Run run = Open(true))
+        {
+            run.Commands("key Alpha2 4");
+            Assert.Equal(0f, Time.timeScale);
+            run.Commands("key Alpha2 4");
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+
+    [Fact]
     public void DragOrbitsPinchZoomsTapPicksAndTheJoystickTurnsTheJoint()
     {
         using (Run run = Open(true))

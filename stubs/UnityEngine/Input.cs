@@ -72,6 +72,9 @@ namespace UnityEngine
             down.Add(key);
         }
 
+        /// <summary>A key still held from an earlier frame: down no more.</summary>
+        internal static void HoldKey(KeyCode key) { held.Add(key); }
+
         internal static void EndFrame()
         {
             held.Clear();
