@@ -80,7 +80,12 @@ public class ToolsTests
     {
         using (Run run = new Run().Start())
         {
-            run.Commands("wait 3", "click Button Play", "wait 12");
+            // The panel before the camera with a rotation offset of a half turn about y, as its inspector may set it.
+            System.Action<string> offset = scene => { CameraUIPositioner panel = Object.FindObjectOfType<CameraUIPositioner>(); if (panel != null) panel.offsetRotation = new Vector4(0f, 1f, 0f, -1f); };
+            UnityEngine.Headless.Player.SceneBuilt += offset;
+            try { run.Commands("wait 3", "click Button Play", "wait 12"); }
+            finally { UnityEngine.Headless.Player.SceneBuilt -= offset; }
+            Assert.Equal(180f, GameObject.Find("CameraUI").transform.eulerAngles.y, 1);
             Rect rect = GameObject.Find("BackgroundCamera").GetComponent<Camera>().rect;
             Assert.Equal(0.125f, rect.x, 3);
             Assert.Equal(0f, rect.y, 3);
