@@ -18,7 +18,6 @@ namespace Host
             GameObject go = new GameObject("Services");
             BravoFacebookManager facebook = go.AddComponent<BravoFacebookManager>();
             facebook.facebookAppId = FacebookAppId;
-            facebook.facebookSecretToken = "local-secret";
             facebook.readPermissions = new[] { "user_about_me", "user_games_activity", "friends_games_activity" };
             facebook.writePermissions = new[] { "publish_actions" };
             go.AddComponent<RunbotFacebookActions>();

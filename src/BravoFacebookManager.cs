@@ -26,7 +26,6 @@ public class BravoFacebookManager : MonoBehaviour
 	public string[] writePermissions = {"publish_actions"};
 	
 	public string facebookAppId;
-	public string facebookSecretToken;
 	
 	public static bool IsLogged { get; protected set; }
 	public static string UserId { get; protected set; }
@@ -298,19 +297,6 @@ public class BravoFacebookManager : MonoBehaviour
 			{
 				SetAllInfoReady();
 			}
-			
-			// An app token is requested whatever the user token was; its callback sets
-			// HasAccesToken and completes readiness if the id is known.
-			Facebook.instance.getAppAccessToken(facebookAppId, facebookSecretToken, delegate(string _token)
-			{
-				Debug.Log("[FACEBOOK] APP access token retrieved");
-				HasAccesToken = true;
-				
-				if(!string.IsNullOrEmpty(UserId))
-				{
-					SetAllInfoReady();
-				}
-			});
 		}
 		else
 		{

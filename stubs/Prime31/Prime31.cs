@@ -286,11 +286,6 @@ namespace Prime31
             P31Runner.Post(() => { if (completionHandler != null) completionHandler(ok ? null : "No open session", ok ? result : null); });
         }
 
-        public void getAppAccessToken(string appId, string appSecret, Action<string> completionHandler)
-        {
-            P31Runner.Post(() => { if (completionHandler != null) completionHandler("local-app-token"); });
-        }
-
         /// <summary>A blank 50x50 picture named after the user id.</summary>
         public void fetchProfileImageForUserId(string userId, Action<Texture2D> completionHandler)
         {
