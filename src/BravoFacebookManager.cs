@@ -235,8 +235,12 @@ public class BravoFacebookManager : MonoBehaviour
 		{
 			Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object obj)
 			{
+				// A sign-in whose user data can't be had is ended, so that its listeners stop
+				// waiting for the ready event and the player can sign in again.
 				if(error != null)
 				{
+					Debug.LogError("[FACEBOOK] me Graph Request failed: " + error);
+					LogOut();
 					return;
 				}
 				if(obj == null)

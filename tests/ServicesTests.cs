@@ -60,6 +60,25 @@ public class ServicesTests
     }
 
     [Fact]
+    public void ASignInWhoseUserRequestFailsEndsSignedOutAndTheButtonSignsInAgain()
+    {
+        using (Run run = NewRun())
+        {
+            // The session closes while the sign-in asks for publish permissions, so "me" fails.
+            run.Commands("wait 3", "click Button Facebook Connect", "frames 1");
+            File.Delete(Path.Combine(run.Data, "facebook_session.txt"));
+            string log = run.Output("wait 1");
+            Assert.False(BravoFacebookManager.IsLogged);
+            Assert.True(Active("Canvas/Content/Button Facebook Connect"));
+            Assert.Contains("me Graph Request failed: No open session", log);
+
+            run.Commands("click Button Facebook Connect", "wait 1");
+            Assert.True(BravoFacebookManager.AllInfoReady);
+            Assert.True(Active("Canvas/Content/FacebookScores"));
+        }
+    }
+
+    [Fact]
     public void TheSessionLastsToTheNextStart()
     {
         using (Run run = NewRun())
