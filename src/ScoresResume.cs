@@ -86,7 +86,7 @@ public class ScoresResume : MonoBehaviour
 			Debug.Log ("NEAREST SCORE FOUND: " + nearestScore.name);
 			
 			float nearRecord = (nearestScore.score - currentDistance);
-			if (nearestScore.score > currentDistance && nearestScore.position < playerScore.position) {
+			if (nearestScore.score > currentDistance && (playerScore == null || nearestScore.position < playerScore.position)) {
 				nearFriend = true;
 			}
 			toFriendScoreValue.SetText (GetFloatFormated (nearRecord));
