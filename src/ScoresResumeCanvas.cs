@@ -227,13 +227,13 @@ public class ScoresResumeCanvas : MonoBehaviour
 			}
 		}
 
-		// No friend is ahead, so the player's own picture is requested; this needs the player
-		// among the first 25 profiles so that playerScore is set.
+		// No friend is ahead, so the player's own picture is requested, whether or not the player
+		// has a score among the first 25 profiles.
 		if ( nearestScore == null ) {
 			currentDistanceValue.text = "You are the first!";
 
 			BravoFacebookManager.Instance.PictureReadyEvent += PictureHandler;
-			BravoFacebookManager.Instance.RequestProfilePicture(playerScore.id);
+			BravoFacebookManager.Instance.RequestProfilePicture(BravoFacebookManager.UserId);
 		} else {
 			Debug.Log ("NEAREST SCORE FOUND: " + nearestScore.name);
 

@@ -37,4 +37,31 @@ public class ScoresResumeTests
             Assert.Equal(Meters(5000 - best), Shown(run, "/PreGameOverOnline/CurrentDistance"));
         }
     }
+
+    static string Row(string id, int score) { return "{\"score\":" + score + ",\"user\":{\"id\":\"" + id + "\",\"name\":\"" + id + "\"}}"; }
+
+    /// <summary>Signed in with these board rows, a run to its end with this best record (none: as the board leaves it).</summary>
+    static Run Summary(string[] rows, float best = -1f)
+    {
+        Run run = new Run();
+        Directory.CreateDirectory(run.Data);
+        File.WriteAllText(Path.Combine(run.Data, "scores.json"), "{\"data\":[" + string.Join(",", rows) + "]}");
+        run.Start();
+        run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
+        run.Running();
+        if (best >= 0f) Blackboard.Instance.saveData.bestRecord = best;
+        run.Commands("key Space", "wait 10", "frames 30");
+        return run;
+    }
+
+    [Fact]
+    public void WithNoFriendAheadAndThePlayerOffTheBoardTheSummarySaysFirst()
+    {
+        GameAnalyticsSDK.GameAnalytics.GGInt = null;
+        using (Run run = Summary(new[] { Row("f1", 50), Row("f2", 40) }, 1000f))
+        {
+            Assert.Equal("You are the first!", Shown(run, "/PreGameOverOnline/CurrentDistance"));
+            Assert.DoesNotContain("Exception", run.Log);
+        }
+    }
 }
