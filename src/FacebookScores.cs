@@ -161,7 +161,7 @@ public class FacebookScores : MonoBehaviour
                     p.name = userName;
                     p.id = userID;
                     p.score = score;
-                    p.position = profileList.Count;
+                    p.position = profileListUnlimited.Count;
 
                     if (_initializeRows && userScoreRow != null && userID == BravoFacebookManager.UserId)
                     {

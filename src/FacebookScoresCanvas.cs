@@ -14,8 +14,8 @@ using Prime31;
 public class FacebookScoresCanvas : MonoBehaviour
 {
 	/// <summary>
-	/// One leaderboard entry. position is profileList.Count at the moment the entry was parsed, so
-	/// it is the entry's index among the first 25 entries and 25 for every later one.
+	/// One leaderboard entry. position is profileListUnlimited.Count at the moment the entry was
+	/// parsed, so it is the entry's index in the whole reply.
 	/// </summary>
 	public class Profile {
         public string name;
@@ -194,7 +194,7 @@ public class FacebookScoresCanvas : MonoBehaviour
 								newProfile.name = name;
                 				newProfile.id = id;
 								newProfile.score = score;
-                                newProfile.position = profileList.Count;
+                                newProfile.position = profileListUnlimited.Count;
                                 // The player's own entry becomes User. A returned score above the
                                 // saved best overwrites and saves it, so a best of 120 and a
                                 // returned 150 saves 150.

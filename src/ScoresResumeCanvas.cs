@@ -171,7 +171,7 @@ public class ScoresResumeCanvas : MonoBehaviour
 					profile.score = score;
 					// Taken from the list size before the add, so the first parsed entry gets
 					// position 0.
-					profile.position = profileList.Count;
+					profile.position = profileListUnlimited.Count;
 
 					if (id == BravoFacebookManager.UserId) {
 						User = profile;

@@ -64,4 +64,18 @@ public class ScoresResumeTests
             Assert.DoesNotContain("Exception", run.Log);
         }
     }
+
+    [Fact]
+    public void PastTheTwentyFifthFriendTheFriendJustBelowThePlayerIsSaved()
+    {
+        GameAnalyticsSDK.GameAnalytics.GGInt = null;
+        string[] rows = Enumerable.Range(0, 24).Select(i => Row("a" + i, 10000 + i))
+            .Concat(new[] { Row("local-player", 5000) })
+            .Concat(Enumerable.Range(0, 6).Select(i => Row("b" + i, 600 - 100 * i))).ToArray();
+        using (Run run = Summary(rows))
+        {
+            Assert.Equal(5000f, Blackboard.Instance.saveData.bestRecord);
+            Assert.Equal("b0", Blackboard.Instance.saveData.lastPlayerSurpassedID);
+        }
+    }
 }
