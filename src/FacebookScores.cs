@@ -248,6 +248,9 @@ public class FacebookScores : MonoBehaviour
     /// </summary>
     public void RequestPictures()
     {
+        BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
+        BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandlerLastSurpassedFriend;
+        readyPictures = 0;
         BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandler;
         BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandlerLastSurpassedFriend;
 
@@ -282,19 +285,19 @@ public class FacebookScores : MonoBehaviour
     /// </summary>
     void PictureReadyHandler(string _profileId, Texture2D _pictureTexture)
     {
-        readyPictures++;
-
         if (friendsLeaderboard.ContainsKey(_profileId))
         {
+            readyPictures++;
             friendsLeaderboard[_profileId].SetPicture(_pictureTexture);
         }
 
         if (userScoreRow != null && _profileId == BravoFacebookManager.UserId)
         {
+            readyPictures++;
             userScoreRow.SetPicture(_pictureTexture);
         }
 
-        if (readyPictures == friendsLeaderboard.Count)
+        if (readyPictures == friendsLeaderboard.Count + (userScoreRow != null ? 1 : 0))
         {
             BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
         }

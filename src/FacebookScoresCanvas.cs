@@ -50,7 +50,7 @@ public class FacebookScoresCanvas : MonoBehaviour
     /// </summary>
     Dictionary<string, FacebookScoreRowCanvas> friendsLeaderboard = new Dictionary<string, FacebookScoreRowCanvas>();
     /// <summary>
-    /// Counts picture events seen by PictureReadyHandler; only LogoutSucceed resets it.
+    /// Counts the row pictures seen by PictureReadyHandler; RequestPictures and LogoutSucceed reset it.
     /// </summary>
     int readyPictures = 0;
     Profile User;
@@ -271,10 +271,14 @@ public class FacebookScoresCanvas : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Subscribes both picture handlers, then asks for pictures of the listed profiles, the passed
-	/// friend and the player; the replies arrive through PictureReadyEvent.
+	/// Subscribes both picture handlers once, dropping a subscription left from an earlier reply, then
+	/// asks for pictures of the listed profiles, the passed friend and the player; the replies arrive
+	/// through PictureReadyEvent.
 	/// </summary>
 	public void RequestPictures(){
+		BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
+        BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandlerLastSurpassedFriend;
+        readyPictures = 0;
 		BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandler;
         BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandlerLastSurpassedFriend;
 
@@ -306,11 +310,10 @@ public class FacebookScoresCanvas : MonoBehaviour
     }
 	
 	void PictureReadyHandler(string _profileId, Texture2D _pictureTexture){
-        // Every event is counted, including ids not on the board. The handler unsubscribes once
-        // the count equals the number of filled rows, so with 5 rows it unsubscribes on the fifth
-        // event.
-        readyPictures++;
+        // Only pictures of ids on the board are counted. The handler unsubscribes once the count
+        // equals the number of filled rows, so with 5 rows it unsubscribes on the fifth row picture.
         if(friendsLeaderboard.ContainsKey(_profileId)){
+            readyPictures++;
 			friendsLeaderboard[_profileId].SetPicture(_pictureTexture);
 		}
 		
