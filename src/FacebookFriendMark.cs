@@ -100,6 +100,14 @@ public class FacebookFriendMark : MonoBehaviour
 	{
 	}
 
+	void OnDestroy()
+	{
+		if (BravoFacebookManager.Instance != null)
+		{
+			BravoFacebookManager.Instance.PictureReadyEvent -= PictureReady;
+		}
+	}
+
 	void ColistionPoints()
 	{
 		int _numPoints = 30;

@@ -343,6 +343,8 @@ public class FacebookScores : MonoBehaviour
         {
             BravoFacebookManager.Instance.AllInfoReadyEvent -= AllInfoReadyHandler;
             BravoFacebookManager.Instance.LogOutEvent -= LogoutSucceed;
+            BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
+            BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandlerLastSurpassedFriend;
         }
     }
 
