@@ -29,6 +29,8 @@ public class ScoresResume : MonoBehaviour
 	bool nearFriend;
 	bool nearRecord;
 
+	string toBestRecordKey;
+
 
 	void OnEnable ()
 	{
@@ -47,6 +49,9 @@ public class ScoresResume : MonoBehaviour
 			toBestRecordValue.SetColor (toBestRecordColor);
 			toBestRecord.gameObject.SetActive (true);
 			toBestRecord.SetColor (toBestRecordColor);
+			if (toBestRecordKey != null) {
+				toBestRecord.SetKey (toBestRecordKey);
+			}
 			if (toRecordDistance <= 100) {
 				nearRecord = true;
 			}
@@ -54,6 +59,9 @@ public class ScoresResume : MonoBehaviour
 			toBestRecordValue.SetColor (Color.yellow);
 			toBestRecord.SetColor (Color.yellow);
 			toBestRecordValue.SetText (GetFloatFormated (GameMode.Instance.GetDistance ()));
+			if (toBestRecordKey == null) {
+				toBestRecordKey = toBestRecord.GetKey ();
+			}
 			toBestRecord.SetKey ("NEW_HIGHSCORE");
 		}
 	
