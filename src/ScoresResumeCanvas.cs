@@ -259,6 +259,7 @@ public class ScoresResumeCanvas : MonoBehaviour
 
 	void OnDisable ()
 	{
+		FacebookManager.sessionOpenedEvent -= LoginSucceeded;
 		BravoFacebookManager.Instance.PictureReadyEvent -= PictureHandler;
 		nearestScore = null;
 	}
