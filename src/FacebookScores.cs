@@ -197,7 +197,7 @@ public class FacebookScores : MonoBehaviour
 
             foreach (var player in profileListUnlimited)
             {
-                if (player.position == User.position+1  && player.id != User.id )
+                if (player.position == User.position+1  && player.id != User.id && User.id != null)
                 {
                     Profile nextProfile = player;
                     if (fiendT != null)

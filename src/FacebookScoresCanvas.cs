@@ -218,10 +218,10 @@ public class FacebookScoresCanvas : MonoBehaviour
 						
                         // Picks the entry one position after the player's: a player at position 2
                         // selects position 3. It is shown in fiendT, and its id and name are
-                        // saved.
+                        // saved. A player without a score on the board has passed no one.
                         foreach (var item in profileListUnlimited)
                         {
-                            if (item.position == User.position + 1 && item.id != User.id)
+                            if (item.position == User.position + 1 && item.id != User.id && User.id != null)
                             {
                                 var newLastSurpassedFriend = item;
 								if(fiendT != null)

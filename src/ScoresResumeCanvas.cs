@@ -185,9 +185,10 @@ public class ScoresResumeCanvas : MonoBehaviour
 			}
 			
 			// The profile one position after the player's becomes the last surpassed friend and is
-			// written to save data, with a save for each match.
+			// written to save data, with a save for each match; none while the player has no score
+			// on the board.
 			foreach(FacebookScoresCanvas.Profile _lastSurpassedFriend in profileListUnlimited){
-				if(_lastSurpassedFriend.position == User.position + 1 && _lastSurpassedFriend.id != User.id){
+				if(_lastSurpassedFriend.position == User.position + 1 && _lastSurpassedFriend.id != User.id && User.id != null){
 					FacebookScoresCanvas.Profile _currentSuppasedfriend = _lastSurpassedFriend;
 					lastSurpassedFriend = _currentSuppasedfriend;
 					Blackboard.Instance.saveData.lastPlayerSurpassedID = lastSurpassedFriend.id;

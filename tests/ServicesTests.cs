@@ -109,6 +109,19 @@ public class ServicesTests
     }
 
     [Fact]
+    public void APlayerWithoutAScoreOnTheBoardHasPassedNoFriend()
+    {
+        using (Run run = NewRun("{\"data\":[{\"score\":500,\"user\":{\"id\":\"f1\",\"name\":\"Ann\"}},"
+            + "{\"score\":50,\"user\":{\"id\":\"f2\",\"name\":\"Bob\"}}]}"))
+        {
+            run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
+            Assert.True(Active("Canvas/Content/FacebookScores/Row2"));
+            Assert.True(string.IsNullOrEmpty(Blackboard.Instance.saveData.lastPlayerSurpassedID));
+            Assert.False(Active("Canvas/Content/FacebookScores/NextFriend"));
+        }
+    }
+
+    [Fact]
     public void GoingToTheBackgroundWithLivesMissingSchedulesTheRefillNotification()
     {
         using (Run run = NewRun())
