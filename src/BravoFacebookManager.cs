@@ -26,7 +26,6 @@ public class BravoFacebookManager : MonoBehaviour
 	public string[] writePermissions = {"publish_actions"};
 	
 	public string facebookAppId;
-	public string facebookSecretToken;
 	
 	public static bool IsLogged { get; protected set; }
 	public static string UserId { get; protected set; }
@@ -236,8 +235,12 @@ public class BravoFacebookManager : MonoBehaviour
 		{
 			Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object obj)
 			{
+				// A sign-in whose user data can't be had is ended, so that its listeners stop
+				// waiting for the ready event and the player can sign in again.
 				if(error != null)
 				{
+					Debug.LogError("[FACEBOOK] me Graph Request failed: " + error);
+					LogOut();
 					return;
 				}
 				if(obj == null)
@@ -298,19 +301,6 @@ public class BravoFacebookManager : MonoBehaviour
 			{
 				SetAllInfoReady();
 			}
-			
-			// An app token is requested whatever the user token was; its callback sets
-			// HasAccesToken and completes readiness if the id is known.
-			Facebook.instance.getAppAccessToken(facebookAppId, facebookSecretToken, delegate(string _token)
-			{
-				Debug.Log("[FACEBOOK] APP access token retrieved");
-				HasAccesToken = true;
-				
-				if(!string.IsNullOrEmpty(UserId))
-				{
-					SetAllInfoReady();
-				}
-			});
 		}
 		else
 		{

@@ -161,7 +161,7 @@ public class FacebookScores : MonoBehaviour
                     p.name = userName;
                     p.id = userID;
                     p.score = score;
-                    p.position = profileList.Count;
+                    p.position = profileListUnlimited.Count;
 
                     if (_initializeRows && userScoreRow != null && userID == BravoFacebookManager.UserId)
                     {
@@ -197,7 +197,7 @@ public class FacebookScores : MonoBehaviour
 
             foreach (var player in profileListUnlimited)
             {
-                if (player.position == User.position+1  && player.id != User.id )
+                if (player.position == User.position+1  && player.id != User.id && User.id != null)
                 {
                     Profile nextProfile = player;
                     if (fiendT != null)
@@ -248,6 +248,9 @@ public class FacebookScores : MonoBehaviour
     /// </summary>
     public void RequestPictures()
     {
+        BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
+        BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandlerLastSurpassedFriend;
+        readyPictures = 0;
         BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandler;
         BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandlerLastSurpassedFriend;
 
@@ -282,19 +285,19 @@ public class FacebookScores : MonoBehaviour
     /// </summary>
     void PictureReadyHandler(string _profileId, Texture2D _pictureTexture)
     {
-        readyPictures++;
-
         if (friendsLeaderboard.ContainsKey(_profileId))
         {
+            readyPictures++;
             friendsLeaderboard[_profileId].SetPicture(_pictureTexture);
         }
 
         if (userScoreRow != null && _profileId == BravoFacebookManager.UserId)
         {
+            readyPictures++;
             userScoreRow.SetPicture(_pictureTexture);
         }
 
-        if (readyPictures == friendsLeaderboard.Count)
+        if (readyPictures == friendsLeaderboard.Count + (userScoreRow != null ? 1 : 0))
         {
             BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
         }
@@ -340,6 +343,8 @@ public class FacebookScores : MonoBehaviour
         {
             BravoFacebookManager.Instance.AllInfoReadyEvent -= AllInfoReadyHandler;
             BravoFacebookManager.Instance.LogOutEvent -= LogoutSucceed;
+            BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
+            BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandlerLastSurpassedFriend;
         }
     }
 

@@ -14,8 +14,8 @@ using Prime31;
 public class FacebookScoresCanvas : MonoBehaviour
 {
 	/// <summary>
-	/// One leaderboard entry. position is profileList.Count at the moment the entry was parsed, so
-	/// it is the entry's index among the first 25 entries and 25 for every later one.
+	/// One leaderboard entry. position is profileListUnlimited.Count at the moment the entry was
+	/// parsed, so it is the entry's index in the whole reply.
 	/// </summary>
 	public class Profile {
         public string name;
@@ -50,7 +50,7 @@ public class FacebookScoresCanvas : MonoBehaviour
     /// </summary>
     Dictionary<string, FacebookScoreRowCanvas> friendsLeaderboard = new Dictionary<string, FacebookScoreRowCanvas>();
     /// <summary>
-    /// Counts picture events seen by PictureReadyHandler; only LogoutSucceed resets it.
+    /// Counts the row pictures seen by PictureReadyHandler; RequestPictures and LogoutSucceed reset it.
     /// </summary>
     int readyPictures = 0;
     Profile User;
@@ -194,7 +194,7 @@ public class FacebookScoresCanvas : MonoBehaviour
 								newProfile.name = name;
                 				newProfile.id = id;
 								newProfile.score = score;
-                                newProfile.position = profileList.Count;
+                                newProfile.position = profileListUnlimited.Count;
                                 // The player's own entry becomes User. A returned score above the
                                 // saved best overwrites and saves it, so a best of 120 and a
                                 // returned 150 saves 150.
@@ -218,10 +218,10 @@ public class FacebookScoresCanvas : MonoBehaviour
 						
                         // Picks the entry one position after the player's: a player at position 2
                         // selects position 3. It is shown in fiendT, and its id and name are
-                        // saved.
+                        // saved. A player without a score on the board has passed no one.
                         foreach (var item in profileListUnlimited)
                         {
-                            if (item.position == User.position + 1 && item.id != User.id)
+                            if (item.position == User.position + 1 && item.id != User.id && User.id != null)
                             {
                                 var newLastSurpassedFriend = item;
 								if(fiendT != null)
@@ -271,10 +271,14 @@ public class FacebookScoresCanvas : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Subscribes both picture handlers, then asks for pictures of the listed profiles, the passed
-	/// friend and the player; the replies arrive through PictureReadyEvent.
+	/// Subscribes both picture handlers once, dropping a subscription left from an earlier reply, then
+	/// asks for pictures of the listed profiles, the passed friend and the player; the replies arrive
+	/// through PictureReadyEvent.
 	/// </summary>
 	public void RequestPictures(){
+		BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandler;
+        BravoFacebookManager.Instance.PictureReadyEvent -= PictureReadyHandlerLastSurpassedFriend;
+        readyPictures = 0;
 		BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandler;
         BravoFacebookManager.Instance.PictureReadyEvent += PictureReadyHandlerLastSurpassedFriend;
 
@@ -306,11 +310,10 @@ public class FacebookScoresCanvas : MonoBehaviour
     }
 	
 	void PictureReadyHandler(string _profileId, Texture2D _pictureTexture){
-        // Every event is counted, including ids not on the board. The handler unsubscribes once
-        // the count equals the number of filled rows, so with 5 rows it unsubscribes on the fifth
-        // event.
-        readyPictures++;
+        // Only pictures of ids on the board are counted. The handler unsubscribes once the count
+        // equals the number of filled rows, so with 5 rows it unsubscribes on the fifth row picture.
         if(friendsLeaderboard.ContainsKey(_profileId)){
+            readyPictures++;
 			friendsLeaderboard[_profileId].SetPicture(_pictureTexture);
 		}
 		

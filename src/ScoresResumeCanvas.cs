@@ -171,7 +171,7 @@ public class ScoresResumeCanvas : MonoBehaviour
 					profile.score = score;
 					// Taken from the list size before the add, so the first parsed entry gets
 					// position 0.
-					profile.position = profileList.Count;
+					profile.position = profileListUnlimited.Count;
 
 					if (id == BravoFacebookManager.UserId) {
 						User = profile;
@@ -185,9 +185,10 @@ public class ScoresResumeCanvas : MonoBehaviour
 			}
 			
 			// The profile one position after the player's becomes the last surpassed friend and is
-			// written to save data, with a save for each match.
+			// written to save data, with a save for each match; none while the player has no score
+			// on the board.
 			foreach(FacebookScoresCanvas.Profile _lastSurpassedFriend in profileListUnlimited){
-				if(_lastSurpassedFriend.position == User.position + 1 && _lastSurpassedFriend.id != User.id){
+				if(_lastSurpassedFriend.position == User.position + 1 && _lastSurpassedFriend.id != User.id && User.id != null){
 					FacebookScoresCanvas.Profile _currentSuppasedfriend = _lastSurpassedFriend;
 					lastSurpassedFriend = _currentSuppasedfriend;
 					Blackboard.Instance.saveData.lastPlayerSurpassedID = lastSurpassedFriend.id;
@@ -227,13 +228,13 @@ public class ScoresResumeCanvas : MonoBehaviour
 			}
 		}
 
-		// No friend is ahead, so the player's own picture is requested; this needs the player
-		// among the first 25 profiles so that playerScore is set.
+		// No friend is ahead, so the player's own picture is requested, whether or not the player
+		// has a score among the first 25 profiles.
 		if ( nearestScore == null ) {
 			currentDistanceValue.text = "You are the first!";
 
 			BravoFacebookManager.Instance.PictureReadyEvent += PictureHandler;
-			BravoFacebookManager.Instance.RequestProfilePicture(playerScore.id);
+			BravoFacebookManager.Instance.RequestProfilePicture(BravoFacebookManager.UserId);
 		} else {
 			Debug.Log ("NEAREST SCORE FOUND: " + nearestScore.name);
 
@@ -259,6 +260,7 @@ public class ScoresResumeCanvas : MonoBehaviour
 
 	void OnDisable ()
 	{
+		FacebookManager.sessionOpenedEvent -= LoginSucceeded;
 		BravoFacebookManager.Instance.PictureReadyEvent -= PictureHandler;
 		nearestScore = null;
 	}
