@@ -129,13 +129,17 @@ public class GameOverGifts : GameOverPanel
 	
 	private void OnClickedSpendMoney(InputManager.TouchCollision _collisionInfo)
 	{
-		_numberOfKeys+=3;
-		Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, -numberOfSpendCoins);
+		if(Blackboard.Instance.saveData.batteryCells >= numberOfSpendCoins)
+		{
+			_numberOfKeys+=3;
+			Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, -numberOfSpendCoins);
+		}
 		RefreshKeys();
 	}
 	
 	private void OnClickedWatchVideo(InputManager.TouchCollision _collisionInfo)
 	{
+		FyberCallback.AdFinished -= OnVideoFinished;
 		FyberCallback.AdFinished += OnVideoFinished;
 		FyberManager.Instance.RewardedVideoRequest();
 	}

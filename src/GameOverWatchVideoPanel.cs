@@ -64,7 +64,11 @@ public class GameOverWatchVideoPanel : GameOverPanel
 	{
 		if (BravoFacebookManager.IsLogged) {
 		
-			Application.LoadLevel("TestPoseEditor");
+			FyberPlugin.FyberCallback.AdFinished -= OnVideoFinished;
+			FyberPlugin.FyberCallback.AdFinished += OnVideoFinished;
+			FyberPlugin.FyberCallback.AdNotAvailable -= OnVideoNotAvailable;
+			FyberPlugin.FyberCallback.AdNotAvailable += OnVideoNotAvailable;
+			FyberManager.Instance.RewardedVideoRequest ();
 		
 		} else {
 			LoginButtonPressed ();
@@ -84,6 +88,25 @@ public class GameOverWatchVideoPanel : GameOverPanel
 		BravoMissionManager.Instance.IncreaseValue ("FACEBOOK_LOGIN", 1);
 	}
 
+
+	private void OnVideoFinished (FyberPlugin.AdResult result)
+	{
+		if (result.AdFormat != FyberPlugin.AdFormat.REWARDED_VIDEO)
+			return;
+		FyberPlugin.FyberCallback.AdFinished -= OnVideoFinished;
+		FyberPlugin.FyberCallback.AdNotAvailable -= OnVideoNotAvailable;
+		if (result.Message == "CLOSE_FINISHED")
+			HandleOnVideoWatched (0);
+		else
+			HandleOnVideoAborted ();
+	}
+
+	private void OnVideoNotAvailable (FyberPlugin.AdFormat _format)
+	{
+		FyberPlugin.FyberCallback.AdFinished -= OnVideoFinished;
+		FyberPlugin.FyberCallback.AdNotAvailable -= OnVideoNotAvailable;
+		HandleOnNoVideosAvailable ();
+	}
 
 	private void HandleOnVideoAborted ()
 	{
