@@ -130,7 +130,7 @@ public class BoxReward : MonoBehaviour
     public RewardData GetcurrentReward()
     {
         int playerLevel = _playerExperience.GetRankNumberRounded(Blackboard.Instance.saveData.playerExperience);
-        return deterministicRewards[playerLevel];
+        return deterministicRewards[Mathf.Min(playerLevel, deterministicRewards.Count - 1)];
     }
 
     /*
@@ -157,6 +157,7 @@ public class BoxReward : MonoBehaviour
                 break;
             case RewardType.SPECIAL_SKIN:
                 GetSkinsReward(_specialSkinsRewards);
+                _numberOfSpecialskinGetInRange++;
                 break;
             case RewardType.MONEY:
                 GetMoneyReward();
@@ -326,7 +327,6 @@ public class BoxReward : MonoBehaviour
                     && IsAbleToGetMoreSpecialSkins())
                 {
                     randomRewards.Add(RewardType.SPECIAL_SKIN);
-                    _numberOfSpecialskinGetInRange++;
                 }
             }
 
@@ -377,13 +377,13 @@ public class BoxReward : MonoBehaviour
     public void GetArmorReward()
     {
         SkinsManager.Instance.ResetBodySkin();
-        elementToUnlock = _armorRewards[0];
-        PreloadMaterialsHandler(elementToUnlock);
-        Debug.LogWarning("Recompensa!!!!!!!!!!!!!!!!!: " + elementToUnlock.name);
-        Blackboard.Instance.saveData.UnlockItem(elementToUnlock, false);
-        _armorRewards.Remove(elementToUnlock);
+        elementToUnlock = _armorRewards.Count > 0 ? _armorRewards[0] : null;
         if (elementToUnlock != null)
         {
+            PreloadMaterialsHandler(elementToUnlock);
+            Debug.LogWarning("Recompensa!!!!!!!!!!!!!!!!!: " + elementToUnlock.name);
+            Blackboard.Instance.saveData.UnlockItem(elementToUnlock, false);
+            _armorRewards.Remove(elementToUnlock);
             popUpInfo.SetPopUpInformation(elementToUnlock);
             moneyReward.moneyQuantity = moneyReward.AdaptMoneyRewardForLevel(_playerLevel+1);
         }
@@ -404,16 +404,16 @@ public class BoxReward : MonoBehaviour
     {
         bool bodyMode = SkinsManager.Instance.CurrentArmor != null ? false : true;
         int randomIndex = UnityEngine.Random.Range(0, customizables.Count);
-        elementToUnlock = customizables[randomIndex];
-        PreloadMaterialsHandler(elementToUnlock);
+        elementToUnlock = customizables.Count > 0 ? customizables[randomIndex] : null;
         if (elementToUnlock != null)
         {
+            PreloadMaterialsHandler(elementToUnlock);
             popUpInfo.SetPopUpInformation(elementToUnlock);
             moneyReward.moneyQuantity = moneyReward.AdaptMoneyRewardForLevel(_playerLevel + 1);
+            Debug.LogWarning("Recompensa!!!!!!!!!!!!!!!!!: " + elementToUnlock.name);
+            customizables.Remove(elementToUnlock);
+            _numberOfSkinGetInRange++;
         }
-        Debug.LogWarning("Recompensa!!!!!!!!!!!!!!!!!: " + elementToUnlock.name);
-        customizables.Remove(elementToUnlock);
-        _numberOfSkinGetInRange++;
         GetPowIncrement();
     }
 
@@ -425,7 +425,10 @@ public class BoxReward : MonoBehaviour
     private bool IsAbleToGetMoreSkins()
     {
         if ((_playerLevel + 1) % _limitLevelForRandom == 0)
+        {
             _numberOfSkinGetInRange = 0;
+            _numberOfSpecialskinGetInRange = 0;
+        }
         return !(_numberOfSkinGetInRange >= _skinsCanBeUnlockedPerRange);
     }
 
@@ -498,7 +501,7 @@ public class BoxReward : MonoBehaviour
         int playerLevel = player_Experience.GetRankNumberRounded(Blackboard.Instance.saveData.playerExperience);
         if (_playerLevel < deterministicRewards.Count)
         {
-            for (int i = playerLevel; i < playerLevel + rewardBoxConfig.levelsRangeForArmorReward; i++)
+            for (int i = playerLevel; i < playerLevel + rewardBoxConfig.levelsRangeForArmorReward && i < deterministicRewards.Count; i++)
             {
                 Blackboard.Instance.saveData.powerUpJetpack.incrementValue += deterministicRewards[i].powReward.FindAll(x => x.powType == Blackboard.Instance.saveData.powerUpJetpack.powType).Count;
                 Blackboard.Instance.saveData.powerUpMagnetic.incrementValue += deterministicRewards[i].powReward.FindAll(x => x.powType == Blackboard.Instance.saveData.powerUpMagnetic.powType).Count;
@@ -542,7 +545,7 @@ public class BoxReward : MonoBehaviour
     {
         if(_playerLevel < deterministicRewards.Count)
         {
-            for (int i = Blackboard.Instance.saveData.initLevelPowReward; i < Blackboard.Instance.saveData.initLevelPowReward + rewardBoxConfig.levelsRangeForArmorReward; i++)
+            for (int i = Blackboard.Instance.saveData.initLevelPowReward; i < Blackboard.Instance.saveData.initLevelPowReward + rewardBoxConfig.levelsRangeForArmorReward && i < deterministicRewards.Count; i++)
             {
                 if (deterministicRewards[i].powReward.Count > 0)
                 {

@@ -9,11 +9,14 @@ public class LevelUpTests
 {
     /// <summary>A game past the tutorial with these coins and meters towards the level, ended;
     /// the level up open with its count done.</summary>
-    internal static GameOverLevelUpCanvas LevelUpOpen(Run run, int coins, float meters)
+    internal static GameOverLevelUpCanvas LevelUpOpen(Run run, int coins, float meters, SkinsManager.ElementType? ownsAll = null)
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
         run.Running();
         RunbotSaveGame save = Blackboard.Instance.saveData;
+        if (ownsAll != null)
+            foreach (SkinsManager.ElementDefinition element in SkinsManager.Instance.GetElementsFromCollection(ownsAll.Value))
+                save.customization.Add(element.name);
         save.batteryCells = coins;
         save.totalDistanceRun = meters;
         save.firstTimeGamePlay = false;
@@ -77,6 +80,24 @@ public class LevelUpTests
         }
     }
 
+    [Theory]
+    [InlineData(SkinsManager.ElementType.ARMOR)]
+    [InlineData(SkinsManager.ElementType.MATERIAL)]
+    public void ATableRewardOfWhichThePlayerOwnsEveryOneGivesTheLevelWithoutAPopUp(SkinsManager.ElementType owned)
+    {
+        using (Run run = new Run().Start())
+        {
+            LevelUpOpen(run, 1000, 1000f, owned);
+            if (owned == SkinsManager.ElementType.ARMOR)
+                BoxReward.instance.deterministicRewards[1].type = RewardType.ARMOR;
+            string log = run.Output("click Button LevelUp", "frames 1", "click Button GetItNow", "wait 8");
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(2, Level());
+            Assert.Null(BoxReward.instance.elementToUnlock);
+            Assert.False(BoxReward.instance.popUpInfo.gameObject.activeInHierarchy);
+        }
+    }
+
     [Fact]
     public void WithTooFewCoinsTheLevelUpOpensTheStore()
     {
@@ -109,8 +130,32 @@ public class LevelUpTests
             Assert.Equal(RewardType.ARMOR, rewardAt(9));
             Assert.Equal(RewardType.MATERIAL, rewardAt(7));
             Assert.Equal(RewardType.SPECIAL_SKIN, rewardAt(8));
+            int special = 0;
             for (int i = 0; i < 20; i++)
-                Assert.Contains(rewardAt(31), new[] { RewardType.NONE, RewardType.MATERIAL, RewardType.SPECIAL_SKIN });
+            {
+                RewardType type = rewardAt(31);
+                Assert.Contains(type, new[] { RewardType.NONE, RewardType.MATERIAL, RewardType.SPECIAL_SKIN });
+                if (type == RewardType.SPECIAL_SKIN) special++;
+            }
+            // A special skin that could be drawn but was not given does not use up the range's one.
+            Assert.True(special > 1);
+        }
+    }
+
+    [Theory]
+    [InlineData(27)] // (26) its first power-up range, five levels, runs past the table's 30
+    [InlineData(31)] // (30) past the table
+    public void TheLevelUpOpensForALevelNearOrPastTheEndOfTheRewardTable(int level)
+    {
+        using (Run run = new Run().Start())
+        {
+            run.Running();
+            RunbotSaveGame save = Blackboard.Instance.saveData;
+            save.playerExperience = Blackboard.Instance.experienceModule.GetLevelExp(level);
+            int at = Level();
+            Assert.DoesNotContain("Exception", run.Output("key Space", "wait 10", "click Button Continue", "wait 6"));
+            Assert.Equal(at, save.initLevelPowReward);
+            Assert.Contains("CurrentLevel: 等级: " + at, run.Output("show"));
         }
     }
 
