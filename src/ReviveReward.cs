@@ -41,9 +41,9 @@ public class ReviveReward : MonoBehaviour {
 
 	public void SetReviveReward () {
 		
-		// The upper bound is exclusive, so six entries give 0 to 5; once keys are removed, Count
-		// shrinks and the higher cases can no longer be drawn.
-		int _randomIndex = Random.Range (0, powerUps.Count);
+		// One of the six cases below, whatever keys are left; a case whose key was removed draws
+		// again, and the armor's two cases always keep theirs.
+		int _randomIndex = Random.Range (0, 6);
 
 		switch (_randomIndex) {
 
@@ -56,10 +56,11 @@ public class ReviveReward : MonoBehaviour {
 					_componentImg.sprite = icons [0];
 				} else {
 					powerUps.Remove ("MultiDistanceX15");
-					// Redraws with one key fewer, so the number of retries is bounded by the
-					// number of entries.
+					// Redraws with this key gone, so its case draws again if it comes up.
 					SetReviveReward ();
 				}
+			} else {
+				SetReviveReward ();
 			}
 			break;
 
@@ -72,6 +73,8 @@ public class ReviveReward : MonoBehaviour {
 					powerUps.Remove ("MultiDistanceX2");
 					SetReviveReward ();
 				}
+			} else {
+				SetReviveReward ();
 			}
 			break;
 		case 2:
@@ -90,6 +93,8 @@ public class ReviveReward : MonoBehaviour {
 					powerUps.Remove ("NoEnemies");
 					SetReviveReward ();
 				}
+			} else {
+				SetReviveReward ();
 			}
 			break;
 		case 4: 
@@ -101,6 +106,8 @@ public class ReviveReward : MonoBehaviour {
 					powerUps.Remove ("Revive");
 					SetReviveReward ();
 				}
+			} else {
+				SetReviveReward ();
 			}
 			break;
 
@@ -115,8 +122,8 @@ public class ReviveReward : MonoBehaviour {
 
 	public void AddPowerUpToList ()
 	{
-		// Dictionary.Add throws if extraPowerUp already holds this key.
-		Blackboard.Instance.saveData.extraPowerUp.Add (keyPowUnlocked, powerUps [keyPowUnlocked]);
+		// Armor may be granted again while it is owned: its entry is then set once more.
+		Blackboard.Instance.saveData.extraPowerUp [keyPowUnlocked] = powerUps [keyPowUnlocked];
 		// CheckKey turns the key into its card sprite, and ReloadMiniCards puts it in the first
 		// free slot unless that sprite is already shown.
 		cardView.ReloadMiniCards (cardView.CheckKey (keyPowUnlocked));
