@@ -1333,6 +1333,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
             currentPopUp.SetActive(true);
         }
         FyberCallback.AdFinished -= this.OnVideoFinishedLevelUp11;
+        FyberCallback.AdFinished -= this.OnVideoFinishedGetItNow;
         FyberCallback.AdNotAvailable -= this.OnVideoNotAvariable;
         FyberCallback.NativeError -= this.OnVideoNotAvariable;
         FyberCallback.RequestFail -= this.OnVideoNotAvariable;
@@ -1372,9 +1373,9 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
             if (result.Message == "CLOSE_ABORTED")
             {
-                foreach (GameObject _gameObject in GetComponentsInChildren<GameObject>())
+                foreach (PopUpInfoCanvas _popUp in GetComponentsInChildren<PopUpInfoCanvas>())
                 {
-                    _gameObject.SetActive(false);
+                    _popUp.gameObject.SetActive(false);
                 }
 
                 if (currentPopUp != null)
@@ -1414,9 +1415,9 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
                 if (result.Message == "CLOSE_ABORTED")
                 {
-                    foreach (GameObject _gameObject in GetComponentsInChildren<GameObject>())
+                    foreach (PopUpInfoCanvas _popUp in GetComponentsInChildren<PopUpInfoCanvas>())
                     {
-                        _gameObject.SetActive(false);
+                        _popUp.gameObject.SetActive(false);
                     }
 
                     if (currentPopUp != null)

@@ -170,8 +170,8 @@ public class RefillPopUp : MonoBehaviour
 
                 if (result.Message == "CLOSE_ABORTED")
                 {
-                    foreach (GameObject popUp in this.GetComponentsInChildren<GameObject>())
-                        popUp.SetActive(false);
+                    foreach (PopUpInfoCanvas popUp in this.GetComponentsInChildren<PopUpInfoCanvas>())
+                        popUp.gameObject.SetActive(false);
 
                     if (currentPopUp != null)
                         currentPopUp.SetActive(true);

@@ -98,6 +98,36 @@ public class LevelUpTests
         }
     }
 
+    /// <summary>The ad reports this (its event, with this argument) for the video asked for, instead of the stand-in's watched video.</summary>
+    static void AdReports(string ending, object argument)
+    {
+        System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        Type fyber = typeof(FyberPlugin.FyberCallback);
+        ((System.Collections.IList)fyber.Assembly.GetType("FyberPlugin.FyberRunner").GetField("pending", statics).GetValue(null)).Clear();
+        ((Delegate)fyber.GetField(ending, statics).GetValue(null))?.DynamicInvoke(argument);
+    }
+
+    [Theory]
+    [InlineData("AdFinished")] // the video is closed before its end
+    [InlineData("RequestFail")] // no video comes
+    public void AGetItNowVideoNotWatchedGivesNoLevelNowNorAtALaterVideosEnd(string ending)
+    {
+        using (Run run = new Run().Start())
+        {
+            GameOverLevelUpCanvas levelUp = LevelUpOpen(run, 1000, 1000f);
+            run.Commands("click Button LevelUp", "click Button GetItNow");
+            Assert.False(levelUp.getItNow.gameObject.activeSelf);
+            AdReports(ending, ending == "AdFinished" ? new FyberPlugin.AdResult(FyberPlugin.AdFormat.REWARDED_VIDEO, FyberPlugin.AdStatus.OK, "CLOSE_ABORTED") : new FyberPlugin.RequestError());
+            string log = run.Output("wait 3");
+            Assert.True(levelUp.getItNow.gameObject.activeSelf);
+            AdReports("AdFinished", new FyberPlugin.AdResult(FyberPlugin.AdFormat.REWARDED_VIDEO, FyberPlugin.AdStatus.OK, "CLOSE_FINISHED"));
+            log += run.Output("wait 3");
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(1, Level());
+            Assert.True(Blackboard.Instance.saveData.inConstruction);
+        }
+    }
+
     [Fact]
     public void WithTooFewCoinsTheLevelUpOpensTheStore()
     {

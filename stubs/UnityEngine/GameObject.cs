@@ -101,6 +101,9 @@ namespace UnityEngine
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
+            // As Unity: only a component type or an interface can be looked up.
+            if (!typeof(Component).IsAssignableFrom(type) && !type.IsInterface)
+                throw new ArgumentException("GetComponent requires that the requested component '" + type.Name + "' derives from MonoBehaviour or Component or is an interface.");
             List<Component> found = new List<Component>();
             Collect(this, type, includeInactive, found);
             return found.ToArray();
