@@ -62,6 +62,7 @@ public class PopUpInfoBoxReward : PopUpInfoCanvas
 								gameObject.GetComponent<FXSoundPlayer>().soundClip = sounds[1];
 						}
 						SetAnimationToPlay(_animations[2]);
+						ButtonsActivator(true);
 				}
 		}
 
@@ -132,7 +133,7 @@ public class PopUpInfoBoxReward : PopUpInfoCanvas
 				Sprite spr= null;
 				for (int i = 0; i < armorSprites.Count; i++) 
 				{
-						if(curRank == i*curRank && curRank % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward == 0)
+						if(curRank == i*BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward && curRank % BoxReward.instance.rewardBoxConfig.levelsRangeForArmorReward == 0)
 						{
 								spr = armorSprites[i];
 						}
