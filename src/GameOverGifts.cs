@@ -38,6 +38,7 @@ public class GameOverGifts : GameOverPanel
 		RefreshKeys();
 		foreach(SpriteBorderButton sb in gifts)
 		{
+			sb.onTouch += OnClickedGift;
 		}
 
 		keysForWatchVideo.onTouch += OnClickedWatchVideo;
@@ -49,6 +50,7 @@ public class GameOverGifts : GameOverPanel
 	{
 		foreach(SpriteBorderButton sb in gifts)
 		{
+			sb.onTouch -= OnClickedGift;
 		}
 		keysForWatchVideo.onTouch -= OnClickedWatchVideo;
 		keysForSpendMoney.onTouch -= OnClickedSpendMoney;
