@@ -38,6 +38,7 @@ public class GameOverGifts : GameOverPanel
 		RefreshKeys();
 		foreach(SpriteBorderButton sb in gifts)
 		{
+			sb.onTouch += OnClickedGift;
 		}
 
 		keysForWatchVideo.onTouch += OnClickedWatchVideo;
@@ -49,6 +50,7 @@ public class GameOverGifts : GameOverPanel
 	{
 		foreach(SpriteBorderButton sb in gifts)
 		{
+			sb.onTouch -= OnClickedGift;
 		}
 		keysForWatchVideo.onTouch -= OnClickedWatchVideo;
 		keysForSpendMoney.onTouch -= OnClickedSpendMoney;
@@ -129,13 +131,17 @@ public class GameOverGifts : GameOverPanel
 	
 	private void OnClickedSpendMoney(InputManager.TouchCollision _collisionInfo)
 	{
-		_numberOfKeys+=3;
-		Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, -numberOfSpendCoins);
+		if(Blackboard.Instance.saveData.batteryCells >= numberOfSpendCoins)
+		{
+			_numberOfKeys+=3;
+			Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, -numberOfSpendCoins);
+		}
 		RefreshKeys();
 	}
 	
 	private void OnClickedWatchVideo(InputManager.TouchCollision _collisionInfo)
 	{
+		FyberCallback.AdFinished -= OnVideoFinished;
 		FyberCallback.AdFinished += OnVideoFinished;
 		FyberManager.Instance.RewardedVideoRequest();
 	}
