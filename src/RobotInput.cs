@@ -70,7 +70,7 @@ public class RobotInput : MonoBehaviour
         {
             validGestureDistanceChoosen = VALID_GESTURE_DISTANCE_PHONE;
         }
-        aspectRationAngleModifier = Screen.width / Screen.height;
+        aspectRationAngleModifier = (float)Screen.width / Screen.height;
 
         firstQuadrantMargin = angleForSideGesture;
         secondQuadrantMargin = 180.0f - angleForSideGesture;

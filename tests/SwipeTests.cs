@@ -56,6 +56,22 @@ public class SwipeTests
     }
 
     [Fact]
+    public void ASwipeIsReadInScreenPixelsNotInTheScreensStretchedUnits()
+    {
+        using (Run run = new Run().Start())
+        {
+            Transform robot = run.Running().transform;
+            float floor = robot.position.y, top = floor;
+            Vector3 start = robot.position;
+            // 35 degrees above the horizontal on the 16:9 screen: a swipe right, not a jump.
+            run.Commands("drag 640 360 740 430 3");
+            for (int i = 0; i < 30; i++, run.Commands("frames 1")) top = Mathf.Max(top, robot.position.y);
+            Assert.Equal(ModulesManager.Instance.tracksWidth, Side(robot, start), 1);
+            Assert.True(top < floor + 0.5f);
+        }
+    }
+
+    [Fact]
     public void ASwipeAtTheTracksCornerTurnsTheRunOntoTheModuleBeyond()
     {
         using (Run run = new Run().Start())
