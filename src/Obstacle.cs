@@ -152,6 +152,7 @@ public class Obstacle : AbstractTrackElement {
 
     /// <summary>
     /// An obstacle with its own effect spawns it one unit above itself and hides only itself.
+    /// A standalone one without an effect logs that and hides only itself, with no effect.
     /// Otherwise the parent MultiObstacle is hidden and its shared effect is placed one unit up and
     /// one unit back, or two units back for a triple. Simulate advances the effect slightly before
     /// Play.
@@ -165,8 +166,11 @@ public class Obstacle : AbstractTrackElement {
             gameObject.SetActive(false);
         } else {
             // A missing effect is logged only for standalone obstacles.
-            if (transform.parent.GetComponent<MultiObstacle>() == null) {
+            if (multiObstacle == null) {
                 Debug.LogError("[ERROR] The obstacle: " + name + " does not have destroyParticles assigned");
+                gameObject.SetActive(false);
+                DisableOnAction();
+                return;
             }
             Transform parent = transform.parent;
             parent.gameObject.SetActive(false);

@@ -1352,7 +1352,7 @@ public class RunbotPlayer : MonoBehaviour
                     Blackboard.Instance.saveData.extraPowerUp["ExtraArmor"] = shields;
                 }
                 if (robotSpecs.currentAutoArmorCharges != 0) {
-                UpdateAutoArmor((int)shields);
+                UpdateAutoArmor(-1);
                 }
                 hudPlayer.Armor.gameObject.SetActive(false);
                 shield.activateShield = false;
@@ -1876,10 +1876,10 @@ public class RunbotPlayer : MonoBehaviour
     /// <summary>
     /// Updates the auto armor charge value
     /// </summary>
-    /// <param name="_quantity">New charge quantity</param>
+    /// <param name="_quantity">Charges to add (negative to use them)</param>
     public void UpdateAutoArmor(int _quantity)
     {
-        robotSpecs.currentAutoArmorCharges = _quantity;
+        robotSpecs.currentAutoArmorCharges += _quantity;
         hudPlayer.Armor.color = hudPlayer.enable;
         hudPlayer.Armor.gameObject.SetActive(true);
         GameHudCanvas.Instance.armorCharges.UpdateCharges(_quantity);

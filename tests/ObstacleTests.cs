@@ -81,20 +81,44 @@ public class ObstacleTests
         }
     }
 
-    [Fact]
-    public void ArmorTakesTheHitInsteadOfTheEnergy()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(3)]
+    public void ArmorTakesTheHitInsteadOfTheEnergy(int charges)
     {
         using (Run run = new Run().Start())
         {
             RunbotPlayer robot = run.Running();
-            robot.robotSpecs.currentAutoArmorCharges = 1;
+            robot.robotSpecs.currentAutoArmorCharges = charges;
             float life = robot.GetComponent<LifeModule>().GetLife();
 
             GameObject obstacle = Meet(run, robot, "ObstacleJump", null);
 
             Assert.False(obstacle.activeSelf);
             Assert.Equal(life, robot.GetComponent<LifeModule>().GetLife());
-            Assert.Equal(0, robot.robotSpecs.currentAutoArmorCharges);
+            Assert.Equal(charges - 1, robot.robotSpecs.currentAutoArmorCharges);
+        }
+    }
+
+    [Fact]
+    public void AnObstacleOfItsOwnWithNoEffectHidesOnlyItselfWhenHit()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            float life = robot.GetComponent<LifeModule>().GetLife();
+            Run.ClearTrack();
+            GameObject obstacle = Ahead(robot, "ObstacleJump", 12f);
+            obstacle.GetComponent<Obstacle>().onDestroyParticles = null;
+            GameObject holder = new GameObject("Holder");
+            obstacle.transform.SetParent(holder.transform, true);
+
+            RunTo(run, robot, obstacle, 4f);
+            run.Commands("wait 3");
+
+            Assert.False(obstacle.activeSelf);
+            Assert.True(holder.activeSelf);
+            Assert.True(robot.GetComponent<LifeModule>().GetLife() < life);
         }
     }
 
