@@ -1898,10 +1898,10 @@ public class RunbotPlayer : MonoBehaviour
     /// <summary>
     /// Updates the auto shoot charge value
     /// </summary>
-    /// <param name="_quantity">New charge quantity</param>
+    /// <param name="_quantity">Charges to add (negative to use them; the infinite missiles bonus keeps them)</param>
     public void UpdateAutoShoot(int _quantity)
     {
-        if (extraImprovemenets.ContainsKey("ExtraInfiniteAutoMissiles") && _quantity < 0 || _quantity > 0) {
+        if (!extraImprovemenets.ContainsKey("ExtraInfiniteAutoMissiles") && _quantity < 0 || _quantity > 0) {
             robotSpecs.currentAutoShootCharges += _quantity;
             GameHudCanvas.Instance.shootsCharges.UpdateCharges(_quantity);
             robotSpecs.currentAutoShootCharges = Mathf.Clamp(robotSpecs.currentAutoShootCharges, 0, robotSpecs.maxAutoShootCharges);
