@@ -113,7 +113,7 @@ public class LaserStraightBullet : BulletAbstract
 		if (target != null)
 			distance = Vector3.Distance(origin.position, target.position);
 		else
-			distance = Vector3.Distance(origin.position, targetPosition);
+			distance = Vector3.Distance(origin.position, this.targetPosition);
 
 
         Ray ray = new Ray(origin.transform.position, origin.forward);
@@ -193,7 +193,7 @@ public class LaserStraightBullet : BulletAbstract
 					if (player.AutoShieldHit())
 						player.RecieveDamage(damageToDo, GetSource(), true);
 					else	
-						HitShield(_target);
+						HitShield(player.shield.transform);
 				}
 				else
 				{

@@ -54,6 +54,8 @@ public class EnemyFightTests
         {
             RunbotPlayer robot = ShotByADrone(run, 2);
             LifeModule life = robot.GetComponent<LifeModule>();
+            // The shot hit the raised shield, which shows it.
+            Assert.InRange(robot.shield.GetComponent<Renderer>().material.GetFloat("_echoHitMix0"), -1.1f, -0.8f);
             run.Commands("wait 1");
             Assert.Equal(1, robot.robotSpecs.currentAutoShieldCharges);
             Assert.Equal(life.maxLife, life.GetLife());

@@ -158,6 +158,20 @@ public class TrackObjectTests
         }
     }
 
+    [Fact]
+    public void ATrackLasersBeamReachesItsOwnLengthOnly()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            float life = Life(robot);
+            // Fired along the lane the robot has run past, 12 m long: it is ended before the robot is reached.
+            Place(robot, "TracklaserObstacle", -5f).GetComponent<TracklaserObstacle>().RandomInitialization();
+            run.Commands("wait 3");
+            Assert.Equal(life, Life(robot));
+        }
+    }
+
     /// <summary>The helicopter zone's module, built as the track lays it, with the robot at its start.</summary>
     static Module HelicopterModule(Run run, RunbotPlayer robot)
     {
