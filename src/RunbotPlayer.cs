@@ -1752,6 +1752,11 @@ public class RunbotPlayer : MonoBehaviour
         else {
             target = _killer;
         }
+        // The event names the killer: the killed one is the aimed target whose life has run out
+        Transform killed = currentAdquiredTargets.Find(t => t.GetComponent<LifeModule>().GetLife() <= 0);
+        if (killed != null) {
+            target = killed.gameObject;
+        }
         if (target.GetComponent<LifeModule>() != null)
         {
             target.GetComponent<LifeModule>().OnKilled -= EnemyKilled;

@@ -110,6 +110,10 @@ public class EnemyFightTests
             for (int i = 0; i < 10 && drone.gameObject.activeSelf; i++) run.Commands("tap 640 200", "wait 0.2");
             Assert.False(drone.gameObject.activeSelf);
             Assert.Equal(kills + 1, Kills());
+            // The aim let go of the dead drone: the next one that comes is aimed at.
+            Drone(run, robot, 0);
+            run.Commands("wait 0.5");
+            Assert.NotNull(Object.FindObjectOfType<AimReticle>());
         }
     }
 
