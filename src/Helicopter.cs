@@ -144,7 +144,9 @@ public class Helicopter : EnemyAbstract {
 		
 		IEnumerator DelayedMethod(float _delay) {
 			yield return new WaitForSeconds(_delay);
-			owner.fsm.ChangeState(owner.attackingState);
+			if (owner.fsm.GetCurrentState() == this) {
+				owner.fsm.ChangeState(owner.attackingState);
+			}
 		}
 		
 		public override void Exit() {
@@ -376,7 +378,9 @@ public class Helicopter : EnemyAbstract {
 			yield return new WaitForSeconds(1f);
 			
 			state = STATES.exit;
-			owner.fsm.ChangeState(owner.attackingState);
+			if (owner.fsm.GetCurrentState() == this) {
+				owner.fsm.ChangeState(owner.attackingState);
+			}
 		}
 		
 		public override void Exit() {

@@ -170,6 +170,38 @@ public class EnemyFightTests
         }
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheHelicopterKilledBeforeItsNextAttackDoesNotAttackAgain(bool afterTheRearAttack)
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ZoneTests.ToZone(run, ModulesManager.ZONE.HELICOPTER);
+            Blackboard.Instance.godMode = true;
+            robot.robotSpecs.currentAutoShootCharges = 0;
+            Helicopter helicopter = Boss(run);
+            Transform boss = helicopter.transform, runner = robot.transform;
+            if (afterTheRearAttack)
+            {
+                // After its attack from behind the robot it is put back ahead at once, then waits a second.
+                float ahead = 0f, before;
+                int frames = 0;
+                do { before = ahead; run.Commands("frames 1"); ahead = Vector3.Dot(boss.position - runner.position, runner.forward); }
+                while (++frames < 3600 && ahead < before + 5f);
+                Assert.True(frames < 3600);
+                run.Commands("wait 0.3");
+            }
+            else
+            {
+                // The appearing ends after 4 s; it starts to attack 1.2 s later.
+                run.Commands("wait 4.5");
+            }
+            helicopter.GetLifeModule().LossLife(helicopter.GetLifeModule().maxLife, helicopter.gameObject);
+            Assert.DoesNotContain("ATTACKING STATE", run.Output("wait 2"));
+        }
+    }
+
     [Fact]
     public void TheHelicoptersDeathForcesTheZoneChangeOnceAndItGoes()
     {
