@@ -602,11 +602,16 @@ public class RunbotPlayer : MonoBehaviour
         if (currentAvailableActions.Count > 0)
         {
             // Check for an obstacle that accepts this input
+            bool freeActionDone = false; // once, however many obstacles do not accept it
             foreach (var item in currentAvailableActions)
             {
                 if (!ActionTypes.CompareActionVsObstacle(_action, item.obstacleType))
                 {
-                    DoAction(_action);
+                    if (!freeActionDone)
+                    {
+                        DoAction(_action);
+                    }
+                    freeActionDone = true;
                 }
                 else
                 {

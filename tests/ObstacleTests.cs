@@ -123,6 +123,24 @@ public class ObstacleTests
     }
 
     [Fact]
+    public void ASwipeThatTwoObstaclesInRangeDoNotTakeMovesTheRobotOnce()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            Transform t = robot.transform;
+            run.Commands("swipe right", "wait 0.5");
+            Vector3 right = t.position;
+            Run.ClearTrack();
+            GameObject first = Ahead(robot, "ObstacleVault", 12f);
+            Ahead(robot, "ObstacleVault", 13f);
+            RunTo(run, robot, first, 4f);
+            run.Commands("swipe left", "wait 0.5");
+            Assert.Equal(-ModulesManager.Instance.tracksWidth, Vector3.Dot(t.position - right, t.right), 1);
+        }
+    }
+
+    [Fact]
     public void EnoughHitsKillTheRobotAndEndTheGame()
     {
         using (Run run = new Run().Start())
