@@ -118,7 +118,7 @@ public class CloudInfiniteGenerator : MonoBehaviour {
 		{
 			if(previousPosition != Vector3.zero)
 			{
-				myTransform.position += new Vector3(0f, (previousPosition - myTransform.position).y, 0f) + playerTransform.forward * (maxDistance - 2);
+				myTransform.position += new Vector3(0f, (previousPosition - myTransform.position).y, 0f) + (playerTransform.position - previousPosition);
 			}
 
 			foreach(Transform cloud in instantiatedClouds)

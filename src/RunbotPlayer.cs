@@ -497,7 +497,11 @@ public class RunbotPlayer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        ReactivateMeshRenderer();
+        // A robot dead in flight stays active with its renderers off
+        if (currentState != CHARACTER_STATES.Dead)
+        {
+            ReactivateMeshRenderer();
+        }
         if (shield.gameObject.activeSelf) {
             shield.transform.position =  GameObject.Find("Hips").transform.position;
         }

@@ -63,6 +63,10 @@ public class ZoneTests
             float height = cloud.localPosition.y;
             run.Commands("frames 3");
             Assert.NotEqual(height, cloud.localPosition.y);
+            // The clouds keep ahead of the robot as it flies.
+            float ahead = Vector3.Dot(clouds.transform.position - robot.transform.position, robot.transform.forward);
+            run.Commands("wait 1");
+            Assert.Equal(ahead, Vector3.Dot(clouds.transform.position - robot.transform.position, robot.transform.forward), 0);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
 
             // Its final module lands the robot back on the roofs, with its shadow and energy drain.
@@ -73,6 +77,23 @@ public class ZoneTests
             Assert.True(robot.energyLoss);
             Assert.NotEqual(GameMode.GAME_STATE.GAME_OVER, GameMode.Instance.gameState);
             Assert.False(cloud.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void TheRobotKilledInFlightIsNotShownAgain()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ToZone(run, ModulesManager.ZONE.FLYING);
+            run.Commands("wait 5");
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Flying, robot.currentState);
+            Blackboard.Instance.godMode = false;
+            robot.GetComponent<LifeModule>().LossLife(robot.GetComponent<LifeModule>().maxLife, new GameObject("Drone1"));
+            run.Commands("frames 3");
+            Assert.Equal(RunbotPlayer.CHARACTER_STATES.Dead, robot.currentState);
+            Assert.True(robot.gameObject.activeSelf);
+            Assert.False(robot.transform.Find("Robot2Mesh").GetComponent<SkinnedMeshRenderer>().enabled);
         }
     }
 
