@@ -28,6 +28,7 @@ public class FlyingEnemy : EnemyAbstract {
 	private float fixedDeltaTime;
 	
 	private static int enabledEnemies;
+	private bool counted; // this one is among enabledEnemies
 	
 	public int maxEnemies;
 	
@@ -66,7 +67,10 @@ public class FlyingEnemy : EnemyAbstract {
 			initialPosition = GetAppearingPosition();
 			targetPosition = playerTransform.up * 4.0f;
 			
-			enabledEnemies++;
+			if (!counted) {
+				enabledEnemies++;
+			}
+			counted = true;
 		}
 		else{
 		Debug.LogError("Enemy not spawning because there is too many enemies");
@@ -75,7 +79,10 @@ public class FlyingEnemy : EnemyAbstract {
 
 	private void HandleLifeModuleOnKilled (GameObject _killed)
 	{
-		enabledEnemies--;
+		if (counted) {
+			enabledEnemies--;
+		}
+		counted = false;
 		weapon.Stop();
 
 		BravoMissionManager.Instance.IncreaseValue("KILL_DRONE", 1f);
@@ -173,7 +180,10 @@ public class FlyingEnemy : EnemyAbstract {
 	private void DelayedDisable() {
 		gameObject.SetActive(false);
 		weapon.Stop();
-		enabledEnemies--;
+		if (counted) {
+			enabledEnemies--;
+		}
+		counted = false;
 	}
 	
 	private void OnLifeModified(float _currentValue, GameObject _source) {

@@ -95,6 +95,30 @@ public class EnemyFightTests
         }
     }
 
+    static int DronesCounted()
+    {
+        return (int)typeof(FlyingEnemy).GetField("enabledEnemies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+    }
+
+    [Fact]
+    public void ADroneIsCountedOnceAndOnlyWhileItFlies()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            FlyingEnemy drone = Drone(run, robot, 0);
+            run.Commands("wait 1");
+            Assert.Equal(1, DronesCounted());
+            // Shot down, then sent away with the others (as each death of the robot does) twice.
+            drone.GetLifeModule().LossLife(drone.GetLifeModule().maxLife, robot.gameObject);
+            EnemiesManager.Instance.RemoveEnemiesFromScreen();
+            run.Commands("wait 1");
+            EnemiesManager.Instance.RemoveEnemiesFromScreen();
+            run.Commands("wait 1");
+            Assert.Equal(0, DronesCounted());
+        }
+    }
+
     [Fact]
     public void WithNoMissilesLeftATapShootsTheAimedDrone()
     {
