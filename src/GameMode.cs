@@ -168,6 +168,7 @@ public static GameMode Instance
     private void OnDestroy()
     {
         instance = null;
+        SceneLoader.OnSceneLoaded -= OnSceneLoadedFinished;
     }
 
     public bool IntroMode { get; protected set; }

@@ -71,6 +71,10 @@ public class GameOverTests
             Assert.True(old == null);
             Assert.NotNull(GameMode.Instance);
             Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            // A second retry starts its run once: the games gone took their handlers with them.
+            string log = run.Output("wait 12", "key Space", "wait 10", "click Button Continue", "wait 6", "click Button Run", "wait 3");
+            Assert.Equal(lives - 2, Singleton<LivesManager>.Instance.livesAvailable);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "design Game:Start"));
         }
     }
 
