@@ -125,7 +125,6 @@ namespace Host
             poseStore.renderMask = ~(1 << JoystickLayer);
             JoystickController joystickController = controller.AddComponent<JoystickController>();
             joystickController.joystick = joystick;
-            // Read as the joystick ray's length (JoystickController.cs:272).
             joystickController.raycastLayer = 1 << JoystickLayer;
             joystickController.raycastLayerCC = 1 << JointLayer;
             joystickController.poseControl = poseControl;

@@ -269,7 +269,7 @@ public class JoystickController : MonoBehaviour {
 		Ray rayFromCamera = camera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
 		// Once the joystick is grabbed it keeps turning even when the pointer leaves its collider.
-		if (Physics.Raycast(rayFromCamera, out hit, (int)raycastLayer) || _joystickActive){
+		if (Physics.Raycast(rayFromCamera, out hit, float.PositiveInfinity, (int)raycastLayer) || _joystickActive){
 			if (hit.collider != null &&  hit.collider.gameObject == joystick.gameObject || _joystickActive) {
 			    joystick.RotationRelative(_controlPoint);
 				_joystickActive = true;
