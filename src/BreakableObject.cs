@@ -46,6 +46,8 @@ public class BreakableObject : MonoBehaviour
 	void OnEnable()
 	{
 		normalObject.SetActive (true);
+		breakedObject.SetActive (false);
+		particleEffect.SetActive (false);
 		GetComponent<Collider> ().enabled = true;
         if (lifeModule != null)
         {

@@ -51,6 +51,12 @@ public class TrackObjectTests
             Assert.False(prop.normalObject.activeSelf);
             Assert.True(prop.breakedObject.activeSelf);
             Assert.True(prop.particleEffect.activeSelf);
+            // Put away and used again (as its module is), it stands whole.
+            prop.gameObject.SetActive(false);
+            prop.gameObject.SetActive(true);
+            Assert.True(prop.normalObject.activeSelf);
+            Assert.False(prop.breakedObject.activeSelf);
+            Assert.False(prop.particleEffect.activeSelf);
         }
     }
 
