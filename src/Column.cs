@@ -72,7 +72,7 @@ public class Column
 		Vector3 colDirection = GetColumnWorldDirection(_module) * columnAxisOffset;
 
 		//store the local offset
-		Vector3 locOffset = _module.transform.InverseTransformDirection(localOffset);
+		Vector3 locOffset = _module.transform.TransformDirection(localOffset);
 
 		//we store the final position
 		Vector3 position = moduleDirection + colDirection + locOffset;
