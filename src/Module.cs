@@ -553,7 +553,7 @@ public class Module : MonoBehaviour
     {
         Preset p = AddNewPreset(_localDirection, _rows, _oldPreset.columns.Count);
         p.name = _oldPreset.name + "Copy";
-        presets[presets.Count - 1] = p.name;
+        presets[presets.IndexOf(name + (presets.Count - 1).ToString())] = p.name;
 
         // copy from old one if exist
         if (_oldPreset != null)
