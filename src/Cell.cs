@@ -267,14 +267,25 @@ public class Cell
         disabled = _sourceCell.disabled;
         obstacle = _sourceCell.obstacle;
 
+        // Each value is copied too, so that updating one cell leaves the other as it was
         if (_sourceCell.vectorValues != null)
         {
             _sourceCell.vectorValues.CopyTo(vectorValues, 0);
+            for (int i = 0; i < _sourceCell.vectorValues.Length; i++)
+            {
+                if (vectorValues[i] != null)
+                    vectorValues[i] = new CellVector3Values { name = vectorValues[i].name, fieldValue = vectorValues[i].fieldValue };
+            }
         }
 
         if (_sourceCell.floatValues != null)
         {
             _sourceCell.floatValues.CopyTo(floatValues, 0);
+            for (int i = 0; i < _sourceCell.floatValues.Length; i++)
+            {
+                if (floatValues[i] != null)
+                    floatValues[i] = new CellFloatValues { name = floatValues[i].name, fieldValue = floatValues[i].fieldValue };
+            }
         }
 
         cellIndex = _sourceCell.cellIndex;
