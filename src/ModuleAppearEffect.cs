@@ -13,6 +13,7 @@ public class ModuleAppearEffect : MonoBehaviour
     private bool enableColorAnim;
     private List<Shader> originalShaders = new List<Shader>();
     private List<Material> materialsToChange = new List<Material>();
+    private List<Texture> originalTextures = new List<Texture>();
 
     void Awake()
     {
@@ -21,6 +22,7 @@ public class ModuleAppearEffect : MonoBehaviour
         {
             originalShaders.Add(renderObject.material.shader);
             materialsToChange.Add(renderObject.material);
+            originalTextures.Add(renderObject.material.mainTexture);
         }
     }
     void OnEnable()
@@ -59,6 +61,7 @@ public class ModuleAppearEffect : MonoBehaviour
                 if (materialsToChange[i].GetFloat("_echoMix") < 0.2f)
                 {
                     materialsToChange[i].shader = originalShaders[i];
+                    materialsToChange[i].mainTexture = originalTextures[i];
                     enableColorAnim = false;
                 }
             }

@@ -27,19 +27,28 @@ public class StoreAndEffectTests
     {
         using (Run run = new Run().Start())
         {
+            // A module with a glass in the transparent cubemap shader, whose texture the effect takes off.
+            Texture picture = new Texture2D(4, 4);
+            MeshRenderer glass = new GameObject("Glass").AddComponent<MeshRenderer>();
+            glass.sharedMaterial = new Material(Shader.Find("Bravo/Transparent/Cubemap (unlit)")) { mainTexture = picture };
+            glass.transform.SetParent(Host.GamePrefabs.Get("RoofsA").transform, false);
             run.Running();
             Material roof = null;
+            ModuleAppearEffect module = null;
             for (int i = 0; i < 40 && roof == null; i++)
             {
                 run.Commands("wait 0.25");
-                roof = Object.FindObjectsOfType<ModuleAppearEffect>()
-                    .Select(m => m.transform.Find("Roof").GetComponent<Renderer>().sharedMaterial)
-                    .FirstOrDefault(m => m.shader.name == "Bravo/Appear");
+                module = Object.FindObjectsOfType<ModuleAppearEffect>()
+                    .FirstOrDefault(m => m.transform.Find("Glass") != null && m.transform.Find("Roof").GetComponent<Renderer>().sharedMaterial.shader.name == "Bravo/Appear");
+                roof = module?.transform.Find("Roof").GetComponent<Renderer>().sharedMaterial;
             }
             Assert.NotNull(roof);
             Assert.True(roof.GetFloat("_echoMix") > 0.2f);
             run.Commands("wait 2");
             Assert.Equal("Mobile/Unlit (Supports Lightmap)", roof.shader.name);
+            Material glassMaterial = module.transform.Find("Glass").GetComponent<Renderer>().sharedMaterial;
+            Assert.Equal("Bravo/Transparent/Cubemap (unlit)", glassMaterial.shader.name);
+            Assert.Same(picture, glassMaterial.mainTexture);
         }
     }
 }
