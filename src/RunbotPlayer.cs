@@ -497,7 +497,11 @@ public class RunbotPlayer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        ReactivateMeshRenderer();
+        // A robot dead in flight stays active with its renderers off
+        if (currentState != CHARACTER_STATES.Dead)
+        {
+            ReactivateMeshRenderer();
+        }
         if (shield.gameObject.activeSelf) {
             shield.transform.position =  GameObject.Find("Hips").transform.position;
         }
@@ -602,11 +606,16 @@ public class RunbotPlayer : MonoBehaviour
         if (currentAvailableActions.Count > 0)
         {
             // Check for an obstacle that accepts this input
+            bool freeActionDone = false; // once, however many obstacles do not accept it
             foreach (var item in currentAvailableActions)
             {
                 if (!ActionTypes.CompareActionVsObstacle(_action, item.obstacleType))
                 {
-                    DoAction(_action);
+                    if (!freeActionDone)
+                    {
+                        DoAction(_action);
+                    }
+                    freeActionDone = true;
                 }
                 else
                 {
@@ -1352,7 +1361,7 @@ public class RunbotPlayer : MonoBehaviour
                     Blackboard.Instance.saveData.extraPowerUp["ExtraArmor"] = shields;
                 }
                 if (robotSpecs.currentAutoArmorCharges != 0) {
-                UpdateAutoArmor((int)shields);
+                UpdateAutoArmor(-1);
                 }
                 hudPlayer.Armor.gameObject.SetActive(false);
                 shield.activateShield = false;
@@ -1752,6 +1761,11 @@ public class RunbotPlayer : MonoBehaviour
         else {
             target = _killer;
         }
+        // The event names the killer: the killed one is the aimed target whose life has run out
+        Transform killed = currentAdquiredTargets.Find(t => t.GetComponent<LifeModule>().GetLife() <= 0);
+        if (killed != null) {
+            target = killed.gameObject;
+        }
         if (target.GetComponent<LifeModule>() != null)
         {
             target.GetComponent<LifeModule>().OnKilled -= EnemyKilled;
@@ -1876,10 +1890,10 @@ public class RunbotPlayer : MonoBehaviour
     /// <summary>
     /// Updates the auto armor charge value
     /// </summary>
-    /// <param name="_quantity">New charge quantity</param>
+    /// <param name="_quantity">Charges to add (negative to use them)</param>
     public void UpdateAutoArmor(int _quantity)
     {
-        robotSpecs.currentAutoArmorCharges = _quantity;
+        robotSpecs.currentAutoArmorCharges += _quantity;
         hudPlayer.Armor.color = hudPlayer.enable;
         hudPlayer.Armor.gameObject.SetActive(true);
         GameHudCanvas.Instance.armorCharges.UpdateCharges(_quantity);
@@ -1898,10 +1912,10 @@ public class RunbotPlayer : MonoBehaviour
     /// <summary>
     /// Updates the auto shoot charge value
     /// </summary>
-    /// <param name="_quantity">New charge quantity</param>
+    /// <param name="_quantity">Charges to add (negative to use them; the infinite missiles bonus keeps them)</param>
     public void UpdateAutoShoot(int _quantity)
     {
-        if (extraImprovemenets.ContainsKey("ExtraInfiniteAutoMissiles") && _quantity < 0 || _quantity > 0) {
+        if (!extraImprovemenets.ContainsKey("ExtraInfiniteAutoMissiles") && _quantity < 0 || _quantity > 0) {
             robotSpecs.currentAutoShootCharges += _quantity;
             GameHudCanvas.Instance.shootsCharges.UpdateCharges(_quantity);
             robotSpecs.currentAutoShootCharges = Mathf.Clamp(robotSpecs.currentAutoShootCharges, 0, robotSpecs.maxAutoShootCharges);

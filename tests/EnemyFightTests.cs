@@ -54,6 +54,8 @@ public class EnemyFightTests
         {
             RunbotPlayer robot = ShotByADrone(run, 2);
             LifeModule life = robot.GetComponent<LifeModule>();
+            // The shot hit the raised shield, which shows it.
+            Assert.InRange(robot.shield.GetComponent<Renderer>().material.GetFloat("_echoHitMix0"), -1.1f, -0.8f);
             run.Commands("wait 1");
             Assert.Equal(1, robot.robotSpecs.currentAutoShieldCharges);
             Assert.Equal(life.maxLife, life.GetLife());
@@ -93,6 +95,30 @@ public class EnemyFightTests
         }
     }
 
+    static int DronesCounted()
+    {
+        return (int)typeof(FlyingEnemy).GetField("enabledEnemies", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+    }
+
+    [Fact]
+    public void ADroneIsCountedOnceAndOnlyWhileItFlies()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            FlyingEnemy drone = Drone(run, robot, 0);
+            run.Commands("wait 1");
+            Assert.Equal(1, DronesCounted());
+            // Shot down, then sent away with the others (as each death of the robot does) twice.
+            drone.GetLifeModule().LossLife(drone.GetLifeModule().maxLife, robot.gameObject);
+            EnemiesManager.Instance.RemoveEnemiesFromScreen();
+            run.Commands("wait 1");
+            EnemiesManager.Instance.RemoveEnemiesFromScreen();
+            run.Commands("wait 1");
+            Assert.Equal(0, DronesCounted());
+        }
+    }
+
     [Fact]
     public void WithNoMissilesLeftATapShootsTheAimedDrone()
     {
@@ -108,6 +134,10 @@ public class EnemyFightTests
             for (int i = 0; i < 10 && drone.gameObject.activeSelf; i++) run.Commands("tap 640 200", "wait 0.2");
             Assert.False(drone.gameObject.activeSelf);
             Assert.Equal(kills + 1, Kills());
+            // The aim let go of the dead drone: the next one that comes is aimed at.
+            Drone(run, robot, 0);
+            run.Commands("wait 0.5");
+            Assert.NotNull(Object.FindObjectOfType<AimReticle>());
         }
     }
 
@@ -161,6 +191,38 @@ public class EnemyFightTests
             }
             Assert.True(life.GetLife() < before);
             Assert.True(helicopter.gameObject.activeSelf);
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheHelicopterKilledBeforeItsNextAttackDoesNotAttackAgain(bool afterTheRearAttack)
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = ZoneTests.ToZone(run, ModulesManager.ZONE.HELICOPTER);
+            Blackboard.Instance.godMode = true;
+            robot.robotSpecs.currentAutoShootCharges = 0;
+            Helicopter helicopter = Boss(run);
+            Transform boss = helicopter.transform, runner = robot.transform;
+            if (afterTheRearAttack)
+            {
+                // After its attack from behind the robot it is put back ahead at once, then waits a second.
+                float ahead = 0f, before;
+                int frames = 0;
+                do { before = ahead; run.Commands("frames 1"); ahead = Vector3.Dot(boss.position - runner.position, runner.forward); }
+                while (++frames < 3600 && ahead < before + 5f);
+                Assert.True(frames < 3600);
+                run.Commands("wait 0.3");
+            }
+            else
+            {
+                // The appearing ends after 4 s; it starts to attack 1.2 s later.
+                run.Commands("wait 4.5");
+            }
+            helicopter.GetLifeModule().LossLife(helicopter.GetLifeModule().maxLife, helicopter.gameObject);
+            Assert.DoesNotContain("ATTACKING STATE", run.Output("wait 2"));
         }
     }
 

@@ -51,6 +51,12 @@ public class TrackObjectTests
             Assert.False(prop.normalObject.activeSelf);
             Assert.True(prop.breakedObject.activeSelf);
             Assert.True(prop.particleEffect.activeSelf);
+            // Put away and used again (as its module is), it stands whole.
+            prop.gameObject.SetActive(false);
+            prop.gameObject.SetActive(true);
+            Assert.True(prop.normalObject.activeSelf);
+            Assert.False(prop.breakedObject.activeSelf);
+            Assert.False(prop.particleEffect.activeSelf);
         }
     }
 
@@ -155,6 +161,20 @@ public class TrackObjectTests
             Assert.Equal(burnt, Life(robot) < life);
             // The rays stay.
             Assert.True(go.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void ATrackLasersBeamReachesItsOwnLengthOnly()
+    {
+        using (Run run = new Run().Start())
+        {
+            RunbotPlayer robot = run.Running();
+            float life = Life(robot);
+            // Fired along the lane the robot has run past, 12 m long: it is ended before the robot is reached.
+            Place(robot, "TracklaserObstacle", -5f).GetComponent<TracklaserObstacle>().RandomInitialization();
+            run.Commands("wait 3");
+            Assert.Equal(life, Life(robot));
         }
     }
 
