@@ -23,15 +23,8 @@ public class ScoresResumeTests
     public void SignedInItShowsTheGapFromTheBestRecordToTheNextFriend()
     {
         GameAnalyticsSDK.GameAnalytics.GGInt = null;
-        using (Run run = new Run())
+        using (Run run = Summary(new[] { Row("f1", 5000), Row("local-player", 2) }))
         {
-            Directory.CreateDirectory(run.Data);
-            File.WriteAllText(Path.Combine(run.Data, "scores.json"), "{\"data\":[{\"score\":5000,\"user\":{\"id\":\"f1\",\"name\":\"Ann\"}},"
-                + "{\"score\":2,\"user\":{\"id\":\"local-player\",\"name\":\"Player\"}}]}");
-            run.Start();
-            run.Commands("wait 3", "click Button Facebook Connect", "wait 1");
-            run.Running();
-            run.Commands("key Space", "wait 10", "frames 30");
             float best = Blackboard.Instance.saveData.bestRecord;
             Assert.True(best > 0f);
             Assert.Equal(Meters(5000 - best), Shown(run, "/PreGameOverOnline/CurrentDistance"));
