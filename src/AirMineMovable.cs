@@ -24,7 +24,7 @@ public class AirMineMovable : Obstacle {
     private float accumulatedDisplacement;
     private Vector3 originalPosition;
     private Transform myTransform;
-	private float symbol = 1f;
+	private float directionSign = 1f;
     private bool enableMovement;
     // Use this for initialization
     void Awake() {
@@ -41,10 +41,10 @@ public class AirMineMovable : Obstacle {
             if (previousPosition == Vector3.zero) {
                 previousPosition = myTransform.localPosition;
             }
-            myTransform.localPosition += Time.deltaTime * velocity * symbol;
+            myTransform.localPosition += Time.deltaTime * velocity * directionSign;
             accumulatedDisplacement += Vector3.Distance(myTransform.localPosition,previousPosition);
             if(accumulatedDisplacement > maxDistance ){
-                symbol *= -1f;
+                directionSign *= -1f;
                 accumulatedDisplacement = 0f;
             }
             previousPosition = myTransform.localPosition;   
@@ -60,7 +60,7 @@ public class AirMineMovable : Obstacle {
         originalPosition = transform.localPosition + offset;
         transform.localPosition = originalPosition;
         accumulatedDisplacement = 0f;
-        symbol = 1f;
+        directionSign = 1f;
         previousPosition = Vector3.zero;
         GetComponent<AirMineEnemy>().Initialize();
     }
