@@ -91,7 +91,7 @@ public class Blackboard : MonoBehaviour
     public string totalScoreGameCenterLeaderboardId;
 
     private string saveDataName = Environment.UserName.ToString();
-    private SceneISGoingToBeLoaded fr;
+    private SceneISGoingToBeLoaded sceneLoadingListeners;
     private static Blackboard instance;
 
     [HideInInspector]
@@ -120,11 +120,11 @@ public class Blackboard : MonoBehaviour
     {
         add
         {
-            fr += value;
+            sceneLoadingListeners += value;
         }
         remove
         {
-            fr -= value;
+            sceneLoadingListeners -= value;
         }
     }
 
@@ -446,9 +446,9 @@ public class Blackboard : MonoBehaviour
     //--------------------------- SCENE MANAGEMENT -----------------------------
     public void StartingLoadingScene()
     {
-        if (fr != null)
+        if (sceneLoadingListeners != null)
         {
-            fr();
+            sceneLoadingListeners();
         }
     }
 
