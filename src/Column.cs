@@ -66,7 +66,7 @@ public class Column
 
 
 		//store the position of the module
-		Vector3 moduleDirection = _module.transform.position;
+		Vector3 modulePosition = _module.transform.position;
 
 		//we store the offset from the modules beggining
 		Vector3 colDirection = GetColumnWorldDirection(_module) * columnAxisOffset;
@@ -75,7 +75,7 @@ public class Column
 		Vector3 locOffset = _module.transform.TransformDirection(localOffset);
 
 		//we store the final position
-		Vector3 position = moduleDirection + colDirection + locOffset;
+		Vector3 position = modulePosition + colDirection + locOffset;
 
 		return position;
 	}
