@@ -153,9 +153,9 @@ public class Column
 
         for (int n = 0; n < cells.Length; n++)
         { 
-            Cell sourceCell = cells[n];
-            Cell targetCell = _sourceColumn.cells[n];
-            sourceCell.Copy(targetCell);
+            Cell targetCell = cells[n];
+            Cell sourceCell = _sourceColumn.cells[n];
+            targetCell.Copy(sourceCell);
         }
 
     }
