@@ -42,13 +42,13 @@ public class CustomSoftClip :MonoBehaviour{
 			Transform [] objects = objectToHide.GetComponentsInChildren<Transform>(true);
 			foreach ( Transform obj in objects) 
 			{
-				Renderer devanir = obj.GetComponent<Renderer> ();
+				Renderer objRenderer = obj.GetComponent<Renderer> ();
 				//Me aseguro que este objeto ahora i en el futuro puedo recorrer la lista y le asigno el shader y lo meto en la lista
-				if (devanir != null) 
+				if (objRenderer != null) 
 				{
-					if(!materialList.Contains(devanir.sharedMaterial))
+					if(!materialList.Contains(objRenderer.sharedMaterial))
 					{
-						materialList.Add(devanir.sharedMaterial);
+						materialList.Add(objRenderer.sharedMaterial);
 					}
 					objectToChangeMaterial.Add(obj.gameObject);
 				}
