@@ -154,8 +154,8 @@ public class GameOverCards : MonoBehaviour
             }
             if (Blackboard.Instance.saveData.equipedSkin != null)
             {
-                bool p = SkinsManager.Instance.CurrentArmor != null ? false : true;
-                SkinsManager.Instance.LoadSkin(Blackboard.Instance.saveData.equipedSkin.name, p);
+                bool bodyMode = SkinsManager.Instance.CurrentArmor != null ? false : true;
+                SkinsManager.Instance.LoadSkin(Blackboard.Instance.saveData.equipedSkin.name, bodyMode);
             }
         }
         minCoinRewardCard = (int)Blackboard.Instance.saveData.moneyCardRewardData.initValue;
@@ -642,17 +642,17 @@ public class GameOverCards : MonoBehaviour
 
     public void PreviewSkin(SkinsManager.ElementDefinition _skin)
     {
-        bool p = SkinsManager.Instance.CurrentArmor != null ? false : true;
-        SkinsManager.Instance.LoadSkin(_skin.name, p);
+        bool bodyMode = SkinsManager.Instance.CurrentArmor != null ? false : true;
+        SkinsManager.Instance.LoadSkin(_skin.name, bodyMode);
     }
 
     public void TakeSkin()
     {
-        bool p = SkinsManager.Instance.CurrentArmor != null ? false : true;
+        bool bodyMode = SkinsManager.Instance.CurrentArmor != null ? false : true;
 
         if (_skinReward != null)
         {
-            Blackboard.Instance.saveData.UnlockItem(_skinReward, p);
+            Blackboard.Instance.saveData.UnlockItem(_skinReward, bodyMode);
         }
     }
 
@@ -660,14 +660,14 @@ public class GameOverCards : MonoBehaviour
     {
         if (_skinReward != null)
         {
-            bool p = SkinsManager.Instance.CurrentArmor != null ? false : true;
+            bool bodyMode = SkinsManager.Instance.CurrentArmor != null ? false : true;
             if (Blackboard.Instance.saveData.equipedSkin != null)
             {
-                SkinsManager.Instance.LoadSkin(Blackboard.Instance.saveData.equipedSkin.name, p);
+                SkinsManager.Instance.LoadSkin(Blackboard.Instance.saveData.equipedSkin.name, bodyMode);
             }
             else
             {
-                if (p)
+                if (bodyMode)
                     SkinsManager.Instance.ResetBodySkin();
                 else
                     SkinsManager.Instance.ResetBodyArmorSkin();
