@@ -65,7 +65,7 @@ public class GameOverNextLevelInfoPanel : GameOverPanel {
 		#region Metodos Privados
 		private void ControlEquipmentWhenSell()
 		{
-				bool equipedArmor = SkinsManager.Instance.CurrentArmor ? false : true;
+				bool bodyMode = SkinsManager.Instance.CurrentArmor ? false : true;
 				
 				if(Blackboard.Instance.saveData.equipedSkin!=null){
 						BoxReward.instance.PreloadMaterialsHandler(Blackboard.Instance.saveData.equipedSkin);
@@ -73,16 +73,16 @@ public class GameOverNextLevelInfoPanel : GameOverPanel {
 						BoxReward.instance.PreloadMaterialsHandler(null);
 				}
 				
-				SkinsManager.Instance.SaveCurrentCustomization (equipedArmor);
+				SkinsManager.Instance.SaveCurrentCustomization (bodyMode);
 				ShowRewardButtons (false);
 				BoxReward.instance.SetPopUpInfo (BoxReward.instance.rewardGift, true);
 		}
 		
 		private void ControlEquipmentWhenEquip()
 		{
-				bool equipedArmor = SkinsManager.Instance.CurrentArmor ? false : true;
+				bool bodyMode = SkinsManager.Instance.CurrentArmor ? false : true;
 				if (BoxReward.instance.elementToUnlock != null) {
-						Blackboard.Instance.saveData.UnlockItem(BoxReward.instance.elementToUnlock, equipedArmor);
+						Blackboard.Instance.saveData.UnlockItem(BoxReward.instance.elementToUnlock, bodyMode);
 						BoxReward.instance.SetPopUpInfo (BoxReward.instance.rewardGift, false);
 				}
 				Debug.LogWarning ("Elemento desbloqueado: " + BoxReward.instance.elementToUnlock);
