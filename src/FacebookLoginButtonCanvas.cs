@@ -69,7 +69,7 @@ public class FacebookLoginButtonCanvas : MonoBehaviour
         {
             Blackboard.Instance.saveData.firsTimeLogFacebook = false;
             extraCoins.SetActive(false);
-            Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, (int)200);
+            Blackboard.Instance.saveData.SetBankData(RunbotSaveGame.COIN_TYPES.Soft, 200);
             scorePanel.LoggedToFacebook();
             GameAnalytics.SetCustomDimension01("Facebook");
         }
