@@ -120,14 +120,14 @@ public abstract class FixedText : MonoBehaviour
 				{
 					if( dimensions.x != 0 )
 					{
-						fontWidth = (float)drawableZone.x/dimensions.x;
+						fontWidth = drawableZone.x/dimensions.x;
 					}
 				}
 				if(dimensions.y > drawableZone.y && resizeTextHeight)
 				{
 					if( dimensions.y != 0 )
 					{
-						fontHeight = (float)drawableZone.y/dimensions.y;
+						fontHeight = drawableZone.y/dimensions.y;
 					}
 				}
 				if(keepAspectRatio && fontWidth != fontHeight)
