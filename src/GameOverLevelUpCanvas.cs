@@ -572,7 +572,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
         _currentSecondsPowerUpFly = Blackboard.Instance.saveData.powerUpJetpack.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpJetpack.maxValue;
-        float progress = (float)(_currentSecondsPowerUpFly / _maxPowVal);
+        float progress = _currentSecondsPowerUpFly / _maxPowVal;
         float offset = progress - _currentProgressPowerUp;
 
         if (_currentProgressPowerUp < progress)
@@ -619,7 +619,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
         float _currentPowVal = Blackboard.Instance.saveData.powerUpMagnetic.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpMagnetic.maxValue;
-        float progress = (float)(_currentPowVal / _maxPowVal);
+        float progress = _currentPowVal / _maxPowVal;
         float offset = progress - _currentProgressPowerUpMag;
         if (_currentProgressPowerUpMag < progress)
         {
@@ -664,7 +664,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
         float _currentPowVal = Blackboard.Instance.saveData.powerUpCoins.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpCoins.maxValue;
-        float progress = (float)(_currentPowVal / _maxPowVal);
+        float progress = _currentPowVal / _maxPowVal;
         float offset = progress - _currentProgressPowerUpCoin;
         if (_currentProgressPowerUpCoin < progress)
         {
@@ -708,7 +708,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
         float _currentPowVal = Blackboard.Instance.saveData.powerUpDistance.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpDistance.maxValue;
-        float progress = (float)(_currentPowVal / _maxPowVal);
+        float progress = _currentPowVal / _maxPowVal;
         float offset = progress - _currentProgressPowerUpDist;
         if (_currentProgressPowerUpDist < progress)
         {
@@ -755,7 +755,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
 
         float _currentPowVal = Blackboard.Instance.saveData.powerUpSpeed.currentValue;
         float _maxPowVal = Blackboard.Instance.saveData.powerUpSpeed.maxValue;
-        float progress = (float)(_currentPowVal / _maxPowVal);
+        float progress = _currentPowVal / _maxPowVal;
         float offset = progress - _currentProgressPowerUpSpeed;
         if (_currentProgressPowerUpSpeed < progress)
         {
