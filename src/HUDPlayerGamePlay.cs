@@ -105,7 +105,7 @@ public class HUDPlayerGamePlay : MonoBehaviour
 
     IEnumerator AnimationEnergy(float currentEnergy, float maxEnergy)
     {
-        float progress = (float) currentEnergy / (float) maxEnergy;
+        float progress = currentEnergy / maxEnergy;
         float offset = _currentEnergy - progress;
         while (_currentEnergy > progress)
         {
@@ -124,7 +124,7 @@ public class HUDPlayerGamePlay : MonoBehaviour
 
     IEnumerator AnimationExperience(float currentXP, float max_XP)
     {
-        float progress = (float)currentXP / (float)max_XP;
+        float progress = currentXP / max_XP;
         float offset = progress - _currentExperience;
         while (_currentExperience < progress)
         {
