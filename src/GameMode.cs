@@ -1082,8 +1082,8 @@ public static GameMode Instance
         hudCanvasCamera.ToggleIntroMode(_enable);
         runbotPlayer.GetComponent<RobotInput>().enabled = !_enable;
         
-        if ((int)QualitySettingsConfigurator.Instance.currentQualitySetting > 3 &&
-            (int)QualitySettingsConfigurator.Instance.currentQualitySetting < 5)
+        if ((int)QualitySettingsConfigurator.Instance.currentQualitySetting > (int)QualitySettingsConfigurator.Quality.High &&
+            (int)QualitySettingsConfigurator.Instance.currentQualitySetting < (int)QualitySettingsConfigurator.Quality.Ultra)
         {
             activateSunshafts = _enable;
             enableSunShaftAnimation = true;
