@@ -327,7 +327,7 @@ public class GameDirector : MonoBehaviour {
 			RunbotPlayer playerScript = GameObject.FindGameObjectWithTag("Player").GetComponent<RunbotPlayer>();
 			// Rare modules are tried only outside fly mode and when the zone has any. If GetModule
 			// returns null, a normal module is drawn instead, and whether the player is Flying is
-			// passed as forceFlyingMode to both draws.
+			// passed as flyMode to both draws.
 			if (!FlyMode && zoneCollection.rareModules.Length > 0 && UnityEngine.Random.Range(0.0f, 1.0f) > probabilityCapToSpawnRareModule) {
 				nextModule = modulesManager.GetModule(zoneCollection.rareModules, _currentModule, flyMode : playerScript.currentState == RunbotPlayer.CHARACTER_STATES.Flying);
 			}
