@@ -45,8 +45,8 @@ public class Lives : MonoBehaviour
             }
 
             // 125 seconds left gives "02:05".
-            string minutes = ((int)(secondsLeft / 60)).ToString("D2");
-            string seconds = ((int)(secondsLeft % 60)).ToString("D2");
+            string minutes = (secondsLeft / 60).ToString("D2");
+            string seconds = (secondsLeft % 60).ToString("D2");
             countdownText.text = minutes + ":" + seconds;
             
             UpdateBar();
