@@ -537,10 +537,9 @@ public class Module : MonoBehaviour
 
     public Preset AddNewPreset(Vector3 _localDirection, int _rows, int _columns)
     {
-        int columns = _columns;
         Preset p = ScriptableObject.CreateInstance<Preset>();
 
-        p.Initialize( _rows, columns, _localDirection, name + presets.Count.ToString() );
+        p.Initialize( _rows, _columns, _localDirection, name + presets.Count.ToString() );
 
         CalculateDefaultColumnPositions(p);
         presets.Add(p.name);
