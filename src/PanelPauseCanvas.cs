@@ -93,32 +93,26 @@ public class PanelPauseCanvas : MonoBehaviour
         while (num < allChildren.Length)
         {
             Debug.Log("下载界面"+allChildren[num].name+num);
-            bool find_componeng_text = allChildren[num].GetComponent<Text>() != null;
-            if (find_componeng_text)
+            if (allChildren[num].GetComponent<Text>() != null)
             {
                 Debug.Log("文本" + allChildren[num].GetComponent<Text>().text);
-                bool coinsearn = allChildren[num].GetComponent<Text>().text == "Actual coins earned";
-                if (coinsearn)
+                if (allChildren[num].GetComponent<Text>().text == "Actual coins earned")
                 {
                     allChildren[num].GetComponent<Text>().text = "已搜集的金币";
                 }
-                bool distancerun = allChildren[num].GetComponent<Text>().text == "Distance Run";
-                if (distancerun)
+                if (allChildren[num].GetComponent<Text>().text == "Distance Run")
                 {
                     allChildren[num].GetComponent<Text>().text = "里程数";
                 }
-                bool bestdistance = allChildren[num].GetComponent<Text>().text == "Best Distance";
-                if (bestdistance)
+                if (allChildren[num].GetComponent<Text>().text == "Best Distance")
                 {
                     allChildren[num].GetComponent<Text>().text = "最高纪录";
                 }
-                bool resumeback = allChildren[num].GetComponent<Text>().text == "RESUME";
-                if (resumeback)
+                if (allChildren[num].GetComponent<Text>().text == "RESUME")
                 {
                     allChildren[num].GetComponent<Text>().text = "继续";
                 }
-                bool pausePlay = allChildren[num].GetComponent<Text>().text == "PAUSE";
-                if (pausePlay)
+                if (allChildren[num].GetComponent<Text>().text == "PAUSE")
                 {
                     allChildren[num].GetComponent<Text>().text = "暂停";
                 } 
