@@ -11,7 +11,7 @@ public static class ScreenShotUtils
 
 	public static Texture2D TakeScreenShot(Camera camera, int resWidth, int resHeight, LayerMask _renderMask)
 	{
-		LayerMask a = camera.cullingMask;
+		LayerMask originalCullingMask = camera.cullingMask;
 
 		RenderTexture rt = new RenderTexture(resWidth, resHeight, 24);
 		RenderTexture originalTarget = camera.targetTexture;
@@ -28,7 +28,7 @@ public static class ScreenShotUtils
 		RenderTexture.active = null;
 		Object.Destroy(rt);
 
-		camera.cullingMask = a;
+		camera.cullingMask = originalCullingMask;
 		camera.targetTexture = originalTarget;
 	
 		return screenShot;
