@@ -38,11 +38,11 @@ public class QualitySettingsConfigurator : MonoBehaviour
 	}
 
 
-	private QualityChange hs;
+	private QualityChange qualityChangeHandlers;
 
 	public event QualityChange onQualityChange{
-		add { hs += value; }
-		remove { hs -= value; }
+		add { qualityChangeHandlers += value; }
+		remove { qualityChangeHandlers -= value; }
 	}
 
 	public static void Initialize()
@@ -109,9 +109,9 @@ public class QualitySettingsConfigurator : MonoBehaviour
 			}
 	    }
 
-		if(hs != null)
+		if(qualityChangeHandlers != null)
 		{
-			hs();
+			qualityChangeHandlers();
 		}
 	
 		SaveQualitySettings(currentQualitySetting);
@@ -120,9 +120,9 @@ public class QualitySettingsConfigurator : MonoBehaviour
 	public void SetQuality(Quality _q)
 	{
 		currentQualitySetting = _q;
-		if(hs != null)
+		if(qualityChangeHandlers != null)
 		{
-			hs();
+			qualityChangeHandlers();
 		}
 		SaveQualitySettings(currentQualitySetting);
 	}
