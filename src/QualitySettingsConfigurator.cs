@@ -92,7 +92,7 @@ public class QualitySettingsConfigurator : MonoBehaviour
 	{
 	    if(_increase) 
 		{
-			currentQualitySetting = (Quality)(int)currentQualitySetting+1;
+			currentQualitySetting = currentQualitySetting+1;
 
 			if(currentQualitySetting > Quality.Ultra)
 			{
@@ -101,7 +101,7 @@ public class QualitySettingsConfigurator : MonoBehaviour
 		}
 	    else 
 		{
-			currentQualitySetting = (Quality)(int)currentQualitySetting -1;
+			currentQualitySetting = currentQualitySetting -1;
 			
 			if(currentQualitySetting == (Quality)(-1))
 			{
