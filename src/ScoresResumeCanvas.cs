@@ -189,8 +189,7 @@ public class ScoresResumeCanvas : MonoBehaviour
 			// on the board.
 			foreach(FacebookScoresCanvas.Profile _lastSurpassedFriend in profileListUnlimited){
 				if(_lastSurpassedFriend.position == User.position + 1 && _lastSurpassedFriend.id != User.id && User.id != null){
-					FacebookScoresCanvas.Profile _currentSuppasedfriend = _lastSurpassedFriend;
-					lastSurpassedFriend = _currentSuppasedfriend;
+					lastSurpassedFriend = _lastSurpassedFriend;
 					Blackboard.Instance.saveData.lastPlayerSurpassedID = lastSurpassedFriend.id;
 					Blackboard.Instance.saveData.lastPlayerSurpassedName = lastSurpassedFriend.name;
 					Blackboard.Instance.SaveGame ();
