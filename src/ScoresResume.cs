@@ -93,11 +93,11 @@ public class ScoresResume : MonoBehaviour
 		} else {
 			Debug.Log ("NEAREST SCORE FOUND: " + nearestScore.name);
 			
-			float nearRecord = (nearestScore.score - currentDistance);
+			float distanceToNearestFriend = (nearestScore.score - currentDistance);
 			if (nearestScore.score > currentDistance && (playerScore == null || nearestScore.position < playerScore.position)) {
 				nearFriend = true;
 			}
-			toFriendScoreValue.SetText (GetFloatFormated (nearRecord));
+			toFriendScoreValue.SetText (GetFloatFormated (distanceToNearestFriend));
 			
 			BravoFacebookManager.Instance.PictureReadyEvent += PictureHandler;
 			BravoFacebookManager.Instance.RequestProfilePicture (nearestScore.id);
