@@ -1059,15 +1059,15 @@ public class RunbotPlayer : MonoBehaviour
             runbotController.Fly(false);
             afterBurnerOn = true;
             // Max time of afterburner
-            int _maxReferee = 5;
-            int _playerRefree = 0;
+            int _maxUpgradeLevel = 5;
+            int _playerUpgradeLevel = 0;
 
             if (_isAheadStart) {
-                _playerRefree = Blackboard.Instance.saveData.GetUpgradeLevel(RunbotSaveGame.ROBOT_UPGRADES.SystemAfterBurner);
+                _playerUpgradeLevel = Blackboard.Instance.saveData.GetUpgradeLevel(RunbotSaveGame.ROBOT_UPGRADES.SystemAfterBurner);
             } else {
-                _playerRefree = Blackboard.Instance.saveData.GetUpgradeLevel(RunbotSaveGame.ROBOT_UPGRADES.SystemsJetpack);
+                _playerUpgradeLevel = Blackboard.Instance.saveData.GetUpgradeLevel(RunbotSaveGame.ROBOT_UPGRADES.SystemsJetpack);
             }
-            robotSpecs.flightStraightSpeed.SetPercentage((float)_playerRefree / _maxReferee);
+            robotSpecs.flightStraightSpeed.SetPercentage((float)_playerUpgradeLevel / _maxUpgradeLevel);
 
             afterBurnerTime = Time.timeSinceLevelLoad + _calculation;
             maxTime = _calculation;
@@ -1855,9 +1855,9 @@ public class RunbotPlayer : MonoBehaviour
             robotSpecs.currentAutoShootCharges = 5;
         }
         // Ahead start afterburner time
-        int _rgAux = saveData.GetCharges(RunbotSaveGame.ROBOT_UPGRADES.SystemAfterBurner);
+        int _afterBurnerCharges = saveData.GetCharges(RunbotSaveGame.ROBOT_UPGRADES.SystemAfterBurner);
         robotSpecs.aheadStartAfterburnerTime = robotUpgradesDefinition.
-                                        GetAttributeInfo(RunbotSaveGame.ROBOT_UPGRADES.SystemAfterBurner,_rgAux).improvement;
+                                        GetAttributeInfo(RunbotSaveGame.ROBOT_UPGRADES.SystemAfterBurner,_afterBurnerCharges).improvement;
         if (extraImprovemenets.ContainsKey("ExtraAfterburner")) {
             if (robotSpecs.aheadStartAfterburnerTime == -1) {
                 robotSpecs.aheadStartAfterburnerTime = 0;
