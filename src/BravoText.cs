@@ -149,8 +149,7 @@ public abstract class BravoText : MonoBehaviour
 
         if(dimensions.x==0 || dimensions.y==0)
         {
-            Vector2 size = GetSize();
-            this.dimensions = size;
+            this.dimensions = GetSize();
         }
     }
 
