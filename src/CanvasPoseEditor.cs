@@ -14,9 +14,9 @@ public class CanvasPoseEditor : MonoBehaviour
 
 	void OnEnable()
 	{
-		RunbotSceneTransition r = FindObjectOfType<RunbotSceneTransition>();
+		RunbotSceneTransition sceneTransition = FindObjectOfType<RunbotSceneTransition>();
 
-		if(r != null)
+		if(sceneTransition != null)
 		{
 			SceneLoader.OnSceneLoaded += HandleOnSceneLoaded;
 		}
