@@ -67,8 +67,7 @@ public class FollowSpline : MonoBehaviour {
 				lookAtPosition = lookIterator.GetPosition();
 				// The direction uses the position from before this frame's move, because position
 				// is assigned only at the end of Update.
-				Vector3 aux = lookAtPosition - this.transform.position; 
-				Vector3 lookAtDirection =  aux.normalized;
+				Vector3 lookAtDirection = (lookAtPosition - this.transform.position).normalized;
 				this.transform.localRotation = Quaternion.LookRotation(lookAtDirection, upVector);
 			}
 			else if(!disableLookAt){
