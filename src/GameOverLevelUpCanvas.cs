@@ -434,7 +434,7 @@ public class GameOverLevelUpCanvas : MonoBehaviour
     /// <summary>
     /// 当判断数量发生改变时调用
     /// </summary>
-    public void OnBatteryChangedHandler(int x, int y)
+    public void OnBatteryChangedHandler(int _currentBatteryBank, int _quantity)
     {
 
 
