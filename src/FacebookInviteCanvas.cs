@@ -43,8 +43,8 @@ public class FacebookInviteCanvas : MonoBehaviour
 
         for (int i = 0; i < data.Count; i++)
         {
-            Hashtable data2 = data[i] as Hashtable;
-            foreach (var k in data2.Keys)
+            Hashtable friendEntry = data[i] as Hashtable;
+            foreach (var k in friendEntry.Keys)
             {
                 Debug.Log("FACEBOOK COMBO AL BUSCAR AMIGOS: " + k);
             }
@@ -53,8 +53,8 @@ public class FacebookInviteCanvas : MonoBehaviour
 
             // Each friend entry needs id and name keys; a missing key yields null, and ToString on
             // null throws.
-            id = data2["id"].ToString();
-            name = data2["name"].ToString();
+            id = friendEntry["id"].ToString();
+            name = friendEntry["name"].ToString();
 
             array.Add(id);
             // Dictionary.Add throws if the same id appears twice in the data.
