@@ -424,7 +424,7 @@ public class ModulesManager : MonoBehaviour
 
 		int contadorLOQuiero=10;
 
-		while(nextZone == _currentZone || nextZone ==0)
+		while(nextZone == _currentZone || nextZone == ZONE.NONE)
 		{
 			nextZone = (ZONE)allZoneTypes.GetValue (Random.Range(0, allZoneTypes.Length));
 			
