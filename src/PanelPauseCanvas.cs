@@ -89,35 +89,35 @@ public class PanelPauseCanvas : MonoBehaviour
     void ChangePauseUI()
     {
         Transform[] allChildren = transform.GetComponentsInChildren<Transform>();
-        int num = 0;
-        while (num < allChildren.Length)
+        int i = 0;
+        while (i < allChildren.Length)
         {
-            Debug.Log("下载界面"+allChildren[num].name+num);
-            if (allChildren[num].GetComponent<Text>() != null)
+            Debug.Log("下载界面"+allChildren[i].name+i);
+            if (allChildren[i].GetComponent<Text>() != null)
             {
-                Debug.Log("文本" + allChildren[num].GetComponent<Text>().text);
-                if (allChildren[num].GetComponent<Text>().text == "Actual coins earned")
+                Debug.Log("文本" + allChildren[i].GetComponent<Text>().text);
+                if (allChildren[i].GetComponent<Text>().text == "Actual coins earned")
                 {
-                    allChildren[num].GetComponent<Text>().text = "已搜集的金币";
+                    allChildren[i].GetComponent<Text>().text = "已搜集的金币";
                 }
-                if (allChildren[num].GetComponent<Text>().text == "Distance Run")
+                if (allChildren[i].GetComponent<Text>().text == "Distance Run")
                 {
-                    allChildren[num].GetComponent<Text>().text = "里程数";
+                    allChildren[i].GetComponent<Text>().text = "里程数";
                 }
-                if (allChildren[num].GetComponent<Text>().text == "Best Distance")
+                if (allChildren[i].GetComponent<Text>().text == "Best Distance")
                 {
-                    allChildren[num].GetComponent<Text>().text = "最高纪录";
+                    allChildren[i].GetComponent<Text>().text = "最高纪录";
                 }
-                if (allChildren[num].GetComponent<Text>().text == "RESUME")
+                if (allChildren[i].GetComponent<Text>().text == "RESUME")
                 {
-                    allChildren[num].GetComponent<Text>().text = "继续";
+                    allChildren[i].GetComponent<Text>().text = "继续";
                 }
-                if (allChildren[num].GetComponent<Text>().text == "PAUSE")
+                if (allChildren[i].GetComponent<Text>().text == "PAUSE")
                 {
-                    allChildren[num].GetComponent<Text>().text = "暂停";
+                    allChildren[i].GetComponent<Text>().text = "暂停";
                 } 
             }
-            num++;
+            i++;
         }
     }
 
