@@ -527,14 +527,14 @@ public class ScrollList : UIControl
 	#region Snap methods
 	void SnapCloserElement()
 	{
-		float minX = float.MaxValue;
+		float minDistance = float.MaxValue;
 		int index = 0;
 		foreach( GameObject item in this.scrollableElements)
 		{
 			float distance = Vector3.Distance(item.transform.position, this.snapPosition.position);
-			if (distance < minX)
+			if (distance < minDistance)
 			{
-				minX = distance;
+				minDistance = distance;
 				this.indexToSnap = index;
 			}
 			index++;
